@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections;
+using Invector;
+
+public class ArmChairChecker : MonoBehaviour
+{
+    private v_AIController aiController;
+    private Coroutine checkCoroutine;
+    private ArmChairObject armChair;
+    private YieldInstruction yi = new WaitForSeconds(3);
+
+    void Awake()
+    {
+        aiController = GetComponent<v_AIController>();
+        // Without a v_AIController on this object no checking runs.
+        if (aiController)
+        {
+            checkCoroutine = StartCoroutine(CheckChair());
+            // Death stops the loop at once, instead of after the next wait.
+            aiController.onDead.AddListener(StopChecking);
+        }
+    }
+
+    void StopChecking(GameObject obj)
+    {
+        StopCoroutine(checkCoroutine);
+    }
+
+    IEnumerator CheckChair()
+    {
+        // One random interval of 2 to 3 seconds, reused for every check by this bot.
+        yi = new WaitForSeconds(Random.Range(2f, 3f));
+        while (!aiController.isDead)
+        {
+            yield return yi;
+            // Scans only while following a target and while armChair is unset.
+            if(aiController.currentState == v_AIMotor.AIStates.FollowTarget && !armChair)
+            {
+                // Radius 7.5 around the bot; the first uncaptured chair in collider order becomes
+                // the target point.
+                Collider[] hitColliders = Physics.OverlapSphere(aiController.transform.position, 7.5f);
+                for (int i = 0; i < hitColliders.Length; i++)
+                {
+                    if (hitColliders[i].GetComponent<ArmChairObject>())
+                    {
+                        armChair = hitColliders[i].GetComponent<ArmChairObject>();
+                        if (!armChair.isCaptured)
+                        {
+                            aiController.SetPoint(hitColliders[i].transform);
+                            aiController.currentState = v_AIMotor.AIStates.RunToPoint;
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,169 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+[Serializable]
+public class MobCloudData
+{
+    public int level;
+    public float health;
+    public float damage;
+}
+
+[Serializable]
+public class BossCloudData
+{
+    public int level;
+    public float health;
+    public float damage1;
+    public float damage2;
+    public float damage3;
+}
+
+[Serializable]
+public class AddStatsCloudData
+{
+    public int max_numbers = 7;
+    public float min_distance = 20;
+    public int health_potion_price = 1;
+}
+
+[Serializable]
+public class BossNamesCloudData
+{
+    public string name = string.Empty;
+}
+
+/// <summary>
+/// Singleton that loads balance tables once per run and survives scene loads; stats are keyed by
+/// the level column.
+/// </summary>
+public class BotsStatsLoader : MonoBehaviour
+{
+    private static BotsStatsLoader _instance;
+    
+    private string mobSheetName = "mobs";
+    private string bossesSheetName = "bosses";
+    private string pupilsSheetName = "pupils";
+    private string spawnStatsSheetName = "add_stats";
+    private string bossNamesSheetName = "boss_names";
+    
+    public Dictionary<int, MobCloudData> mobsStats = new Dictionary<int, MobCloudData>();
+    public Dictionary<int, MobCloudData> pupilsStats = new Dictionary<int, MobCloudData>();
+    public Dictionary<int, BossCloudData> bossesStats = new Dictionary<int, BossCloudData>();
+
+    [HideInInspector] 
+    public List<string> bossesNames = new List<string>();
+    
+    [HideInInspector] 
+    public AddStatsCloudData spawnStats = new AddStatsCloudData();
+
+    /// <summary>
+    /// Lazily finds or creates the loader, so callers never get null; a created object is kept
+    /// across scene loads.
+    /// </summary>
+    public static BotsStatsLoader Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<BotsStatsLoader>();
+                if (_instance == null)
+                {
+                    GameObject singleSpawnerInjector = new GameObject("BotsStatsLoader");
+                    _instance = singleSpawnerInjector.AddComponent<BotsStatsLoader>();
+                    DontDestroyOnLoad(singleSpawnerInjector);
+                }
+            }
+            return _instance;
+        }
+    }
+    
+    private void Awake()
+    {
+        // The first instance owns the tables, and any later copy destroys its own GameObject in
+        // the else branch.
+        if (_instance == null)
+        {
+            _instance = this;
+            // Init runs before the sheet names are overridden below, so this first load reads the
+            // default names set in the field initialisers.
+            Init();
+            DontDestroyOnLoad(this);
+
+            if (SheetsManager.Instance && SheetsManager.Instance.sheetsList)
+            {
+                mobSheetName = SheetsManager.Instance.sheetsList.MobsSheet;
+                bossesSheetName = SheetsManager.Instance.sheetsList.BossesSheet;
+                spawnStatsSheetName = SheetsManager.Instance.sheetsList.AddStatsSheet;
+                bossNamesSheetName = SheetsManager.Instance.sheetsList.BossNamesSheet;
+            }
+        }
+        else
+        {
+            Destroy(this.gameObject);
+        }
+    }
+    
+    /// <summary>
+    /// Empty or blank sheet names skip that table, and a null or empty read leaves the previous
+    /// contents in place.
+    /// </summary>
+    public void Init()
+    {
+        if (mobSheetName.Trim().Length > 0)
+        {
+            MobCloudData[] mobsArr = CloudManager.ReadSheet<MobCloudData>(CloudSettings.CloudBalanceId, mobSheetName);
+            if (mobsArr != null && mobsArr.Length > 0)
+            {
+                for (int i = 0; i < mobsArr.Length; i++)
+                {
+                    // Dictionary.Add throws on a repeated level, so each sheet must hold unique
+                    // level values or loading stops at the duplicate.
+                    mobsStats.Add(mobsArr[i].level, mobsArr[i]);
+                }
+            }
+        }
+        
+        if (pupilsSheetName.Trim().Length > 0)
+        {
+            MobCloudData[] mobsArr = CloudManager.ReadSheet<MobCloudData>(CloudSettings.CloudBalanceId, pupilsSheetName);
+            if (mobsArr != null && mobsArr.Length > 0)
+            {
+                for (int i = 0; i < mobsArr.Length; i++)
+                {
+                    pupilsStats.Add(mobsArr[i].level, mobsArr[i]);
+                }
+            }
+        }
+        
+        if (bossesSheetName.Trim().Length > 0)
+        {
+            BossCloudData[] bossArr = CloudManager.ReadSheet<BossCloudData>(CloudSettings.CloudBalanceId, bossesSheetName);
+            if (bossArr != null && bossArr.Length > 0)
+            {
+                for (int i = 0; i < bossArr.Length; i++)
+                {
+                    bossesStats.Add(bossArr[i].level, bossArr[i]);
+                }
+            }
+        }
+        
+        if (spawnStatsSheetName.Trim().Length > 0)
+        {
+            AddStatsCloudData[] statsArr = CloudManager.ReadSheet<AddStatsCloudData>(CloudSettings.CloudBalanceId, spawnStatsSheetName);
+            if (statsArr != null && statsArr.Length > 0)
+            {
+                // Only the first row of the spawn stats sheet is used; without it, the field
+                // defaults of 7, 20 and 1 stay.
+                spawnStats = statsArr[0];
+            }
+        }
+        
+        // The boss names block does nothing, so bossesNames keeps whatever it held before.
+        if (bossNamesSheetName.Trim().Length > 0)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IItemChecker
+{
+    void CheckItem(GameObject item);
+    void UncheckItem(GameObject item);
+}

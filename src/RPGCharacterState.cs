@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum RPGCharacterState 
+{
+	DEFAULT,BLOCKING,STRAFING,CLIMBING,SWIMMING
+}

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Seeds heroes, skins, skills and totems from the balance sheets into the save cell, but only for
+/// parts of the save that are still empty.
+/// </summary>
+public class SaveManagerDataReader : MonoBehaviour
+{
+    public ShopController shopController;
+
+    private string SkinsSheet = "shop_skins";
+
+    private string HeroesSheet = "heroes";
+    private string SkillsSheet = "shop_skills";
+
+    private string TotemsSheet = "totems";
+
+    private string ConsumablesSheet = "consumables";
+
+    Dictionary<string, HeroesCloudData> heroeDictionary = new Dictionary<string, HeroesCloudData>();
+
+
+    private void Awake()
+    {
+        // Sheet names from SheetsManager override the built-in defaults whenever its sheet list is
+        // present.
+        if (SheetsManager.Instance && SheetsManager.Instance.sheetsList)
+        {
+            HeroesSheet = SheetsManager.Instance.sheetsList.HeroesSheet;
+            SkillsSheet = SheetsManager.Instance.sheetsList.SkillsSheet;
+            SkinsSheet = SheetsManager.Instance.sheetsList.SkinsSheet;
+            TotemsSheet = SheetsManager.Instance.sheetsList.TotemsSheet;
+            ConsumablesSheet = SheetsManager.Instance.sheetsList.ConsumablesSheet;
+        }
+
+        // Reading needs a loaded save cell, so this relies on SaveManager.Awake having run first.
+        if (SaveManager.Instance && SaveManager.Instance.saveCell != null)
+            ReadData();
+    }
+
+    private void ReadData()
+    {
+        HeroesCloudData[] heroesDatas = null;
+
+        // Without a cloud balance id, heroesDatas stays null and hero seeding is skipped.
+        if (CloudBalance.CloudBalanceId != null)
+        {
+            heroesDatas = SheetReader.ReadSheet<HeroesCloudData>(CloudBalance.CloudBalanceId, HeroesSheet);
+
+            for (int i = 0; i < heroesDatas.Length; i++)
+            {
+                // A duplicate hero name keeps its first row, and null rows are skipped.
+                if (heroesDatas[i] != null && !heroeDictionary.ContainsKey(heroesDatas[i].name))
+                {
+                    heroeDictionary.Add(heroesDatas[i].name, heroesDatas[i]);
+                }
+            }
+        }
+
+        // Heroes are seeded only on first run or after ClearData; an existing save is never
+        // overwritten.
+        if (SaveManager.Instance.saveCell.Heroes.Length == 0 && heroesDatas != null)
+        {
+            SaveManager.Instance.saveCell.Heroes = new HeroesData[heroesDatas.Length];
+            // Null sheet rows leave null slots in Heroes, and the loop further down then throws on
+            // them.
+            for (int i = 0; i < heroesDatas.Length; i++)
+                if (heroesDatas[i] != null)
+                {
+                    var heroData = new HeroesData();
+                    heroData.heroName = heroesDatas[i].name;
+                    heroData.cloudData = heroesDatas[i];
+
+                    // Heroes with a price of 0 start out owned.
+                    heroData.isBought = heroesDatas[i].price == 0;
+                    SaveManager.Instance.saveCell.Heroes[i] = heroData;
+                }
+
+
+            SkinCloudData[] skinsDatas =
+                SheetReader.ReadSheet<SkinCloudData>(
+                    CloudBalance.CloudBalanceId, SkinsSheet);
+            CharacteristicsCloudData[] statCloudDatas =
+                SheetReader.ReadSheet<CharacteristicsCloudData>(CloudBalance.CloudBalanceId, SkillsSheet);
+
+            var stats = new List<CharacteristicData>();
+            for (int i = 0; i < statCloudDatas.Length; i++)
+            {
+                var stat = new CharacteristicData();
+                stat.name = statCloudDatas[i].name;
+                stat.skin = string.Empty;
+                stat.level = 0;
+                stats.Add(stat);
+            }
+
+            int length = SaveManager.Instance.saveCell.Heroes.Length;
+            for (int i = 0; i < length; i++)
+            {
+                SaveManager.Instance.saveCell.Heroes[i].currentSkin = 0;
+                SaveManager.Instance.saveCell.Heroes[i].currentWeapon = 0;
+                // Each hero gets a new list, but the SkinCloudData items in it are shared, so
+                // marking a skin bought for hero 0 marks it for every hero.
+                SaveManager.Instance.saveCell.Heroes[i].skins = new List<SkinCloudData>(skinsDatas);
+                if (SaveManager.Instance.saveCell.Heroes[i].skins.Count > 0 && i == 0)
+                {
+                    SaveManager.Instance.saveCell.Heroes[i].skins[0].isBought = true;
+                }
+
+                // The CharacteristicData objects are shared across heroes the same way, so
+                // levelling a stat on one hero changes it on all of them.
+                SaveManager.Instance.saveCell.Heroes[i].stats = new List<CharacteristicData>(stats);
+            }
+
+            SaveManager.Instance.SaveData();
+        }
+
+
+        // Totems are seeded only when the save holds none, and only if the sheet returns rows.
+        if (SaveManager.Instance.saveCell.Totems.Length == 0)
+        {
+            var totemsDatas =
+                SheetReader.ReadSheet<TotemCloudData>(CloudBalance.CloudBalanceId, TotemsSheet);
+            if (totemsDatas != null && totemsDatas.Length > 0)
+            {
+                SaveManager.Instance.saveCell.Totems = new TotemData[totemsDatas.Length];
+                for (int i = 0; i < totemsDatas.Length; i++)
+                {
+                    var totem = new TotemData();
+                    totem.totem = totemsDatas[i].name;
+                    totem.maxTime = totemsDatas[i].time;
+                    totem.time = 0;
+                    totem.value = totemsDatas[i].value;
+                    SaveManager.Instance.saveCell.Totems[i] = totem;
+                }
+            }
+        }
+
+
+        // The shop is initialised after seeding so it sees the filled save cell.
+        if (shopController != null)
+        {
+            shopController.Initialize();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public enum ShopPanelMode
+{
+    All,
+    OnlyMenu,
+    OnlyGame
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct Sounds
+{
+    public SoundType type;
+    public AudioClip clip;
+}

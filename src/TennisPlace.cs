@@ -1,0 +1,72 @@
+using Invector;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TennisPlace : ObjectPlace
+{
+    int lineMax = 0;
+    public vWaypointArea tennisCourtArea;
+    public vWaypointArea formationLineArea;
+    private Dictionary<Pupil, vWaypoint> pupilsDictionary = new Dictionary<Pupil, vWaypoint>();
+    private Dictionary<Pupil, vWaypoint> formationDictionary = new Dictionary<Pupil, vWaypoint>();
+
+    public override void Awake()
+    {
+        base.Awake();
+        if (formationLineArea)
+        {
+            lineMax = formationLineArea.waypoints.Count;
+        }
+    }
+
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public override void AddPupil(Pupil pupil)
+    {
+        if (pupil)
+        {
+            pupil.pupilState = PupilState.TennisCourt;
+            // Fills the formation line in waypoint order until it is full, then sends further
+            // pupils to random court waypoints. The line slot is chosen from the current count, so
+            // after a removal a new pupil can take an already used waypoint.
+            if (formationLineArea && lineMax > 0 && formationDictionary.Count < lineMax)
+            {
+                pupil.pathArea = formationLineArea;
+                // The duplicate check is only done for the court, so a pupil added twice here
+                // causes Add to throw.
+                vWaypoint wp = formationLineArea.waypoints[formationDictionary.Count];
+                pupil.SetPoint(wp);
+                formationDictionary.Add(pupil, wp);
+            }
+            else if (tennisCourtArea && !pupilsDictionary.ContainsKey(pupil))
+            {
+                vWaypoint wp = tennisCourtArea.waypoints.RandomItem();
+                pupil.pathArea = tennisCourtArea;
+                pupil.SetPoint(wp);
+                pupilsDictionary.Add(pupil, wp);
+            }
+        }
+    }
+
+    public override void RemovePupil(Pupil pupil)
+    {
+        if (pupilsDictionary.ContainsKey(pupil))
+        {
+            pupilsDictionary.Remove(pupil);
+        }
+
+        if (formationDictionary.ContainsKey(pupil))
+        {
+            formationDictionary.Remove(pupil);
+        }
+    }
+
+    public override void CleanPupils()
+    {
+        pupilsDictionary.Clear();
+        formationDictionary.Clear();
+    }
+}

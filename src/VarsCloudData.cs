@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Serializable name/value pair.
+/// </summary>
+[Serializable]
+public class VarsCloudData {
+
+	public string name;
+	public float value;
+
+}
