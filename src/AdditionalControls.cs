@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
-using Invector.vShooter;
 using System.Linq;
 
 /// <summary>

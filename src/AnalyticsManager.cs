@@ -24,12 +24,12 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
     private void Start()
     {
         // Each interstitial impression is reported with the menu current at that moment.
-        AdvertisingPack.Advertisements.Interstitial.OnImpression += OnImpression;
+        AdvertisingPack.Advertising.Interstitial.OnImpression += OnImpression;
     }
 
     private void OnDestroy()
     {
-        AdvertisingPack.Advertisements.Interstitial.OnImpression -= OnImpression;
+        AdvertisingPack.Advertising.Interstitial.OnImpression -= OnImpression;
     }
 
     public void OnImpression()

@@ -6,15 +6,6 @@ using Invector.CharacterController;
 using Invector;
 using System.Collections.Generic;
 
-[Serializable]
-public class BonusEffect
-{
-    public UnityEngine.ParticleSystem particle;
-    public PrizeType type;
-
-    [SerializeField] public float time;
-}
-
 public class BonusCounter : MonoBehaviour
 {
     #region UI INTERFACE

@@ -114,7 +114,7 @@ public class BotsStatsLoader : MonoBehaviour
     {
         if (mobSheetName.Trim().Length > 0)
         {
-            MobCloudData[] mobsArr = CloudManager.ReadSheet<MobCloudData>(CloudSettings.CloudBalanceId, mobSheetName);
+            MobCloudData[] mobsArr = CloudBalance.ReadSheet<MobCloudData>(CloudBalance.CloudBalanceId, mobSheetName);
             if (mobsArr != null && mobsArr.Length > 0)
             {
                 for (int i = 0; i < mobsArr.Length; i++)
@@ -128,7 +128,7 @@ public class BotsStatsLoader : MonoBehaviour
         
         if (pupilsSheetName.Trim().Length > 0)
         {
-            MobCloudData[] mobsArr = CloudManager.ReadSheet<MobCloudData>(CloudSettings.CloudBalanceId, pupilsSheetName);
+            MobCloudData[] mobsArr = CloudBalance.ReadSheet<MobCloudData>(CloudBalance.CloudBalanceId, pupilsSheetName);
             if (mobsArr != null && mobsArr.Length > 0)
             {
                 for (int i = 0; i < mobsArr.Length; i++)
@@ -140,7 +140,7 @@ public class BotsStatsLoader : MonoBehaviour
         
         if (bossesSheetName.Trim().Length > 0)
         {
-            BossCloudData[] bossArr = CloudManager.ReadSheet<BossCloudData>(CloudSettings.CloudBalanceId, bossesSheetName);
+            BossCloudData[] bossArr = CloudBalance.ReadSheet<BossCloudData>(CloudBalance.CloudBalanceId, bossesSheetName);
             if (bossArr != null && bossArr.Length > 0)
             {
                 for (int i = 0; i < bossArr.Length; i++)
@@ -152,7 +152,7 @@ public class BotsStatsLoader : MonoBehaviour
         
         if (spawnStatsSheetName.Trim().Length > 0)
         {
-            AddStatsCloudData[] statsArr = CloudManager.ReadSheet<AddStatsCloudData>(CloudSettings.CloudBalanceId, spawnStatsSheetName);
+            AddStatsCloudData[] statsArr = CloudBalance.ReadSheet<AddStatsCloudData>(CloudBalance.CloudBalanceId, spawnStatsSheetName);
             if (statsArr != null && statsArr.Length > 0)
             {
                 // Only the first row of the spawn stats sheet is used; without it, the field

@@ -37,8 +37,8 @@ public class CharacteristicsShop : Shop
         if (SaveManager.Instance)
             currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
 
-        var sheetObjects = SheetReader.ReadSheet<CharacteristicsCloudData>
-            (CloudConfig.CloudBalanceId, sheetName);
+        var sheetObjects = CloudBalance.ReadSheet<CharacteristicsCloudData>
+            (CloudBalance.CloudBalanceId, sheetName);
 
 	    if ( sheetObjects != null && sheetObjects.Length > 0 )
 	    {
@@ -74,8 +74,8 @@ public class CharacteristicsShop : Shop
         // loop, which reads the resulting indices.
         SetHeroStatsDictionary();
 
-        var sheetPricesObjects = SheetReader.ReadSheet<CharacteristicsPricesCloudData>
-            (CloudConfig.CloudBalanceId, sheetCharacteristicsPricesName);
+        var sheetPricesObjects = CloudBalance.ReadSheet<CharacteristicsPricesCloudData>
+            (CloudBalance.CloudBalanceId, sheetCharacteristicsPricesName);
 
 	    if ( sheetPricesObjects != null && sheetPricesObjects.Length > 0 )
 	    {
@@ -217,7 +217,7 @@ public class CharacteristicsShop : Shop
                 // The in-memory level and the saved stat are each raised by one, and they must
                 // stay in step.
                 charaDict[ability.abilityTypeName].level++;
-                NotEnoughMessage.Instance.Show("upgrade");
+                AdsManager.Instance.Show("upgrade");
                 if(SoundManager.Instance)
                       SoundManager.Instance.PlayOneShotSound(SoundType.BUY_ITEM);
 

@@ -19,7 +19,7 @@ public class Chest : MonoBehaviour
 	Transform selfTransform = null;
 
 	public ChestState state = ChestState.CLOSE;
-	public ChestType type = ChestType.EASY;
+	public ChestType type = ChestType.SIMPLE;
 	bool hasPrize = false;
 	ParticleSystem sparkle = null;
 

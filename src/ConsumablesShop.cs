@@ -69,7 +69,7 @@ public class ConsumablesShop : Shop
             sheetName = "consumables";
         }
 
-        cloudData = CloudBalance.ReadSheet<ConsumablesCloudData>(BalanceConfig.CloudBalanceId, sheetName);
+        cloudData = CloudBalance.ReadSheet<ConsumablesCloudData>(CloudBalance.CloudBalanceId, sheetName);
         ConsumableShopItem shopItem;
         // Declared outside the loop, so a row with no matching icon keeps the sprite of the
         // previous row.
@@ -181,8 +181,8 @@ public class ConsumablesShop : Shop
             ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[item.itemName.ToUpper()]];
             if (data.max <= 0 || data.amount < cloudDataDictionary [data.name].max) {
                 if (MoneyController.Instance.BuyItem(item.price)) {
-                    if (Notification.Instance)
-                        Notification.Instance.Show("upgrade");
+                    if (AdsManager.Instance)
+                        AdsManager.Instance.Show("upgrade");
                     data.amount++;
 
                     // Any item whose name contains both words also updates the health potion bonus

@@ -88,7 +88,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
 
     private YieldInstruction yiAttack = new WaitForSeconds(2);
 
-    private v_SpriteHealthUpdate spriteHealth;
+    private v_SpriteHealth spriteHealth;
 
     public Action<GameObject> onDead;
 
@@ -163,7 +163,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
 
         // The health sprite is looked up only here, so hits before this call do not update any
         // health bar.
-        spriteHealth = GetComponentInChildren<v_SpriteHealthUpdate>();
+        spriteHealth = GetComponentInChildren<v_SpriteHealth>();
         if (spriteHealth)
         {
             spriteHealth.SetParameters(maxHealth, currentHealth);

@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour {
     public void PauseButton(bool isPause){
 		if(isPause) {
 			SetGameState(MenuState.Pause);
-			CrossPromotionManager.Instance.Show("pause");
+			AdsManager.Instance.Show("pause");
 		}
 		else {
 			SetGameState(MenuState.Game);

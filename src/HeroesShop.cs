@@ -42,7 +42,7 @@ public class HeroesShop : Shop
             }
         }
 
-        HeroesCloudData[] cloudData = CloudBalance.ReadSheet<HeroesCloudData>(BalanceConfig.CloudBalanceId, sheetName);
+        HeroesCloudData[] cloudData = CloudBalance.ReadSheet<HeroesCloudData>(CloudBalance.CloudBalanceId, sheetName);
         if (cloudData != null && cloudData.Length > 0) {
             foreach (var data in cloudData) {
                 bool isBought = false;
@@ -157,7 +157,7 @@ public class HeroesShop : Shop
                 SetNewSkin(itemName);
                 itemPanel.SetChanged(true);
 
-                Notification.Instance.Show("buyitem");
+                AdsManager.Instance.Show("buyitem");
             }
         }
     }

@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour {
         if (SoundManager.Instance) SoundManager.Instance.PlayOneShotSound(SoundType.LOSE);
         if (KillPointsController.Instance) KillPointsController.Instance.DeathPlayer();
 
-        if (UnlockChallengeController.Instance) UnlockChallengeController.Instance.Show("lose");
+        if (AdsManager.Instance) AdsManager.Instance.Show("lose");
         if (WeaponController.Instance) WeaponController.Instance.EndRound();
         StartCoroutine(DeathAndViewLosePanel());
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Invector.CharacterController;
-using StatusUI;
 
 [System.Serializable]
 public class Quests

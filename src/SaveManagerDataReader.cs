@@ -46,7 +46,7 @@ public class SaveManagerDataReader : MonoBehaviour
         // Without a cloud balance id, heroesDatas stays null and hero seeding is skipped.
         if (CloudBalance.CloudBalanceId != null)
         {
-            heroesDatas = SheetReader.ReadSheet<HeroesCloudData>(CloudBalance.CloudBalanceId, HeroesSheet);
+            heroesDatas = CloudBalance.ReadSheet<HeroesCloudData>(CloudBalance.CloudBalanceId, HeroesSheet);
 
             for (int i = 0; i < heroesDatas.Length; i++)
             {
@@ -79,10 +79,10 @@ public class SaveManagerDataReader : MonoBehaviour
 
 
             SkinCloudData[] skinsDatas =
-                SheetReader.ReadSheet<SkinCloudData>(
+                CloudBalance.ReadSheet<SkinCloudData>(
                     CloudBalance.CloudBalanceId, SkinsSheet);
             CharacteristicsCloudData[] statCloudDatas =
-                SheetReader.ReadSheet<CharacteristicsCloudData>(CloudBalance.CloudBalanceId, SkillsSheet);
+                CloudBalance.ReadSheet<CharacteristicsCloudData>(CloudBalance.CloudBalanceId, SkillsSheet);
 
             var stats = new List<CharacteristicData>();
             for (int i = 0; i < statCloudDatas.Length; i++)
@@ -120,7 +120,7 @@ public class SaveManagerDataReader : MonoBehaviour
         if (SaveManager.Instance.saveCell.Totems.Length == 0)
         {
             var totemsDatas =
-                SheetReader.ReadSheet<TotemCloudData>(CloudBalance.CloudBalanceId, TotemsSheet);
+                CloudBalance.ReadSheet<TotemCloudData>(CloudBalance.CloudBalanceId, TotemsSheet);
             if (totemsDatas != null && totemsDatas.Length > 0)
             {
                 SaveManager.Instance.saveCell.Totems = new TotemData[totemsDatas.Length];

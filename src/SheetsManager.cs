@@ -7,9 +7,17 @@ public class SheetsManager : MonoBehaviour
     [SerializeField] GameObject loadingPanel;
     [SerializeField] Text charText;
     [SerializeField] string bookId;
+    public SheetList sheetsList;
+
+    public static SheetsManager Instance { get; private set; }
 
     private bool adsLoaded;
     private bool balanceLoaded;
+
+    void Awake()
+    {
+        Instance = this;
+    }
 
     void Start()
     {
@@ -20,13 +28,13 @@ public class SheetsManager : MonoBehaviour
     {
         // The panel stays visible until the ad load reports back.
         loadingPanel.SetActive(true);
-        FyberSdk.AddOnLoadListener(OnAdsLoad);
+        AdsInitializer.AddOnLoadListener(OnAdsLoad);
     }
 
     void OnDisable()
     {
         // Unsubscribe so the SDK keeps no callback to a disabled object.
-        FyberSdk.RemoveOnLoadListener(OnAdsLoad);
+        AdsInitializer.RemoveOnLoadListener(OnAdsLoad);
     }
 
     private void OnAdsLoad(bool ok)
@@ -44,7 +52,7 @@ public class SheetsManager : MonoBehaviour
         // answered, so succsess only picks the message.
         if (id == bookId)
         {
-            var array = DataLoader.ReadSheet<CharInfo>(bookId, "characters");
+            var array = CloudBalance.ReadSheet<CharInfo>(bookId, "characters");
             if (array != null)
             {
                 charText.text += (succsess) ? "Облако доступно\nЗагружены данные из <b>облака</b>\n" :

@@ -89,7 +89,7 @@ public class SkinsShop : Shop
                 nextButton.gameObject.SetActive(false);
         }
 
-        var gameData = CloudSheets.ReadSheet<SkinCloudData>(CloudInitializer.CloudBalanceId, sheetName);
+        var gameData = CloudBalance.ReadSheet<SkinCloudData>(CloudBalance.CloudBalanceId, sheetName);
         if(gameData != null && gameData.Length > 0)
         {
             // Without a SaveManager the saved hero and skin fall back to index 0.
@@ -231,8 +231,8 @@ public class SkinsShop : Shop
 
                     SetNewSkin(skinName);
 
-                    if (MissionsManager.Instance)
-                        MissionsManager.Instance.Show("buyitem");
+                    if (AdsManager.Instance)
+                        AdsManager.Instance.Show("buyitem");
 
                     if (SoundManager.Instance)
                         SoundManager.Instance.PlayOneShotSound(SoundType.BUY_ITEM);

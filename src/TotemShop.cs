@@ -60,7 +60,7 @@ public class TotemShop : Shop
             }
         }
 
-        var gameData = CloudSheets.ReadSheet<TotemCloudData>(CloudInitializer.CloudBalanceId, sheetName);
+        var gameData = CloudBalance.ReadSheet<TotemCloudData>(CloudBalance.CloudBalanceId, sheetName);
         if (gameData != null && gameData.Length > 0)
         {
             for (int i = 0; i < gameData.Length; i++)

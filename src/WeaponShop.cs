@@ -43,7 +43,7 @@ public class WeaponShop : Shop
 			}
 		}
 			
-		var gameData = CloudSheets.ReadSheet<WeaponsCloudData>(CloudInitializer.CloudBalanceId, sheetName);
+		var gameData = CloudBalance.ReadSheet<WeaponsCloudData>(CloudBalance.CloudBalanceId, sheetName);
 		if (gameData != null && gameData.Length > 0)
 		{
 			if (SaveManager.Instance && SaveManager.Instance.saveCell)
@@ -148,8 +148,8 @@ public class WeaponShop : Shop
 
 						SetNewWeapon(weaponID);
 
-						if (MissionsManager.Instance)
-							MissionsManager.Instance.Show("missiontrigger1");
+						if (AdsManager.Instance)
+							AdsManager.Instance.Show("missiontrigger1");
 
 						if (SoundManager.Instance)
 							SoundManager.Instance.PlayOneShotSound(SoundType.BUY_ITEM);

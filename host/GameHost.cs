@@ -1,0 +1,153 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+namespace Host
+{
+    /// <summary>Holds the build settings, loads scene 0, runs the player loop and carries out the typed commands.</summary>
+    public class GameHost
+    {
+        const float ReachDistance = 1.2f;
+        readonly TextWriter output;
+
+        public GameHost(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public void Start()
+        {
+            UnityEngine.Random.InitState(UnityEngine.Random.DefaultSeed);
+            SceneManager.AddToBuildSettings("loading", LoadingScene.Build);
+            SceneManager.AddToBuildSettings("menu", MenuScene.Build);
+            SceneManager.AddToBuildSettings("game", GameScene.Build);
+            SceneManager.sceneLoaded += (scene, mode) => output.WriteLine("Scene loaded: " + scene.name);
+            SceneManager.LoadNow(0);
+            Wait(1f);
+        }
+
+        /// <summary>Carries out one command line; false when the game should end.</summary>
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return true;
+            output.WriteLine("> " + line.Trim());
+            string rest = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    Wait(Number(words, 1));
+                    break;
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "show":
+                    Show(rest);
+                    break;
+                case "stick":
+                    Stick(Number(words, 1), Number(words, 2), Number(words, 3));
+                    break;
+                case "walk":
+                    Walk(rest);
+                    break;
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+            return true;
+        }
+
+        static float Number(string[] words, int index)
+        {
+            return words.Length > index && float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0f;
+        }
+
+        public void Wait(float seconds)
+        {
+            int steps = Math.Max(1, (int)Math.Round(seconds / Time.fixedDeltaTime));
+            for (int i = 0; i < steps; i++) EngineLoop.Step();
+        }
+
+        static GameObject FindActive(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        }
+
+        void Tap(string name)
+        {
+            GameObject go = FindActive(name);
+            Button button = go != null ? go.GetComponent<Button>() : null;
+            if (button == null || !button.isActiveAndEnabled)
+            {
+                output.WriteLine("no active button named " + name);
+                return;
+            }
+            if (!button.interactable)
+            {
+                output.WriteLine(name + " is not interactable");
+                return;
+            }
+            button.onClick.Invoke();
+            EngineLoop.Step();
+        }
+
+        void Show(string name)
+        {
+            GameObject go = FindActive(name);
+            if (go == null)
+            {
+                output.WriteLine(name + ": not active");
+                return;
+            }
+            var texts = go.GetComponentsInChildren<Text>().Where(t => t.enabled).Select(t => t.name + "=\"" + t.text + "\"");
+            Vector3 p = go.transform.position;
+            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts));
+        }
+
+        void Stick(float x, float y, float seconds)
+        {
+            SetStick(x, y);
+            Wait(seconds);
+            SetStick(0f, 0f);
+            EngineLoop.Step();
+        }
+
+        static void SetStick(float x, float y)
+        {
+            CrossPlatformInputManager.SetAxis("Horizontal", x);
+            CrossPlatformInputManager.SetAxis("Vertical", y);
+        }
+
+        void Walk(string name)
+        {
+            GameObject target = FindActive(name);
+            GameObject hero = GameObject.FindWithTag("Player");
+            if (target == null || hero == null)
+            {
+                output.WriteLine(target == null ? name + ": not active" : "no hero to walk");
+                return;
+            }
+            for (float t = 0f; t < 60f; t += Time.fixedDeltaTime)
+            {
+                if (target == null || hero == null) break;
+                Vector3 d = target.transform.position - hero.transform.position;
+                d.y = 0f;
+                if (d.magnitude <= ReachDistance) break;
+                d = d.normalized;
+                SetStick(d.x, d.z);
+                EngineLoop.Step();
+            }
+            SetStick(0f, 0f);
+            EngineLoop.Step();
+            if (hero != null) output.WriteLine("hero at " + hero.transform.position);
+        }
+    }
+}

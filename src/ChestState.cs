@@ -1,0 +1,8 @@
+public enum ChestState
+{
+    CLOSE,
+    OPENS,
+    FULL,
+    EMPTY,
+    DOWN
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ConsumablesIcons
+{
+    public string name;
+    public Sprite sprite;
+}

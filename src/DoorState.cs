@@ -1,0 +1,7 @@
+public enum DoorState
+{
+    CLOSED,
+    OPENED,
+    LOCKED,
+    MOVING_OPENED
+}

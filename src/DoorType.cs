@@ -1,0 +1,6 @@
+public enum DoorType
+{
+    SIMPLE,
+    ONE_SIDE,
+    KEY
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct LegendData
+{
+    public string description;
+    public Sprite mapmark;
+}

@@ -1,0 +1,12 @@
+public enum MenuState
+{
+    Game,
+    FirstScreen,
+    Shop,
+    Missions,
+    Loading,
+    Pause,
+    Minimap,
+    Quest,
+    WinLose
+}

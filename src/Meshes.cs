@@ -1,0 +1,5 @@
+[System.Serializable]
+public struct Meshes
+{
+    public RendererMaterial[] meshesArray;
+}

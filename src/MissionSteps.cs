@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct MissionSteps
+{
+    public string description;
+    public string progress;
+}

@@ -1,0 +1,6 @@
+public enum PrizeType
+{
+    NONE,
+    GOLD,
+    HEALTH_POTION
+}

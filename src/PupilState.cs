@@ -1,0 +1,9 @@
+public enum PupilState
+{
+    None,
+    School,
+    Stadium,
+    Swimpool,
+    TennisCourt,
+    EscapeFromSchool
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct RendererMaterial
+{
+    public Renderer renderer;
+    public Material material;
+}

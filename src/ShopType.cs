@@ -1,0 +1,10 @@
+public enum ShopType
+{
+    SKINS,
+    WEAPON,
+    CHARACTERISTICS,
+    HEROES,
+    CONSUMABLES,
+    TOTEM,
+    MISSIONS
+}

@@ -1,0 +1,6 @@
+public enum TargetType
+{
+    CAPTURE,
+    DESTROY,
+    REACH
+}

@@ -1,0 +1,5 @@
+public enum UnitType
+{
+    PERCENT,
+    UNIT
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public struct WeaponPrefabs
+{
+    public string name;
+}

@@ -1,0 +1,16 @@
+// Part of the stand-in for the Invector character-controller asset: the AI's locomotion values (nothing is animated).
+namespace Invector
+{
+    public class v_AIAnimator : v_AIMotor
+    {
+        protected float speed;
+        protected float direction;
+
+        /// <summary>Keeps the forward speed and the sideways direction the AI moves with.</summary>
+        protected void UpdateAnimator(float newSpeed, float newDirection)
+        {
+            speed = newSpeed;
+            direction = newDirection;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+// Part of the stand-in for the Unity engine: the animator holds its parameters and the state last played;
+// it animates nothing. A played state counts a nominal length of one second for normalizedTime.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        string state;
+        float stateTime;
+
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFFu;
+            foreach (char ch in name ?? "")
+            {
+                crc ^= (byte)ch;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0f; }
+
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { ints[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id) { return ints.TryGetValue(id, out int v) ? v : 0; }
+
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { bools[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }
+
+        /// <summary>A trigger stays set until ResetTrigger: no state machine here consumes it.</summary>
+        public void SetTrigger(string name) { SetBool(name, true); }
+        public void SetTrigger(int id) { SetBool(id, true); }
+        public void ResetTrigger(string name) { SetBool(name, false); }
+        public void ResetTrigger(int id) { SetBool(id, false); }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, normalizedTime); }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f)
+        {
+            Enter(stateName, normalizedTimeOffset);
+        }
+
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
+        {
+            Enter(stateName, fixedTimeOffset);
+        }
+
+        void Enter(string stateName, float time)
+        {
+            state = stateName;
+            stateTime = float.IsInfinity(time) ? 0f : time;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, stateTime); }
+
+        internal override void EngineUpdate(float dt)
+        {
+            if (state != null) stateTime += dt * speed;
+        }
+    }
+}

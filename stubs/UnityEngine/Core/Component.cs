@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine: components, behaviours and the script base class with coroutines and Invoke.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public override string name
+        {
+            get { return gameObject != null ? gameObject.name : base.name; }
+            set { if (gameObject != null) gameObject.name = value; else base.name = value; }
+        }
+
+        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
+        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
+
+        internal virtual void EngineFixedStep(float dt) { }
+        internal virtual void EngineUpdate(float dt) { }
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (gameObject != null) EngineLoop.Refresh(gameObject);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, onEnabled, started;
+
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var m = EngineLoop.FindMethod(GetType(), methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+        }
+
+        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine, null); }
+        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, null, routine); }
+        public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
+
+        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Invoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

@@ -1,0 +1,35 @@
+// Part of the stand-in for the Unity engine: the layout groups; they hold their settings and lay out nothing.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class LayoutGroup : UIBehaviour
+    {
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+
+        int count = 2;
+
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; }
+        public Constraint constraint { get; set; }
+
+        public int constraintCount
+        {
+            get { return count; }
+            set { count = Mathf.Max(1, value); }
+        }
+    }
+}
