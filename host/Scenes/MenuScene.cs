@@ -28,6 +28,8 @@ namespace Host
                 Panel(MenuState.FirstScreen, first),
                 Panel(MenuState.Loading, loading),
             };
+            MenuScreens.Build(canvas.transform, menu, first);
+            MenuShops.Build(canvas.transform, menu, first);
         }
 
         public static Panel Panel(MenuState state, params GameObject[] objects)
