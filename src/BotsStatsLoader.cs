@@ -87,9 +87,6 @@ public class BotsStatsLoader : MonoBehaviour
         if (_instance == null)
         {
             _instance = this;
-            // Init runs before the sheet names are overridden below, so this first load reads the
-            // default names set in the field initialisers.
-            Init();
             DontDestroyOnLoad(this);
 
             if (SheetsManager.Instance && SheetsManager.Instance.sheetsList)
@@ -99,6 +96,7 @@ public class BotsStatsLoader : MonoBehaviour
                 spawnStatsSheetName = SheetsManager.Instance.sheetsList.AddStatsSheet;
                 bossNamesSheetName = SheetsManager.Instance.sheetsList.BossNamesSheet;
             }
+            Init();
         }
         else
         {
@@ -161,9 +159,16 @@ public class BotsStatsLoader : MonoBehaviour
             }
         }
         
-        // The boss names block does nothing, so bossesNames keeps whatever it held before.
         if (bossNamesSheetName.Trim().Length > 0)
         {
+            BossNamesCloudData[] namesArr = CloudBalance.ReadSheet<BossNamesCloudData>(CloudBalance.CloudBalanceId, bossNamesSheetName);
+            if (namesArr != null && namesArr.Length > 0)
+            {
+                for (int i = 0; i < namesArr.Length; i++)
+                {
+                    bossesNames.Add(namesArr[i].name);
+                }
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -14,6 +15,9 @@ namespace Game.Tests
             Directory.CreateDirectory(DataPath);
         }
 
+        /// <summary>More environment for the game, e.g. BALANCE_PATH for another balance book.</summary>
+        public Dictionary<string, string> Environment { get; } = new Dictionary<string, string>();
+
         public string SavePath { get { return Path.Combine(DataPath, "data.json"); } }
         public string PrefsPath { get { return Path.Combine(DataPath, "playerprefs.json"); } }
 
@@ -28,6 +32,7 @@ namespace Game.Tests
                 UseShellExecute = false,
             };
             info.Environment["PERSISTENT_DATA_PATH"] = DataPath;
+            foreach (var pair in Environment) info.Environment[pair.Key] = pair.Value;
             using (Process p = Process.Start(info))
             {
                 var stdout = p.StandardOutput.ReadToEndAsync();

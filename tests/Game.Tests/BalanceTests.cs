@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BalanceTests
+    {
+        [Fact]
+        public void NewSaveIsSeededFromTheSheetsOnce()
+        {
+            using (var play = new Play())
+            {
+                play.Run("wait 0.1");
+                JObject save = JObject.Parse(File.ReadAllText(play.SavePath));
+                var heroes = (JArray)save["Heroes"];
+                Assert.Equal(new[] { "PUPIL", "ATHLETE" }, heroes.Select(h => (string)h["heroName"]));
+                Assert.True((bool)heroes[0]["isBought"]);
+                Assert.False((bool)heroes[1]["isBought"]);
+                Assert.Equal(new[] { true, false, false }, heroes[0]["skins"].Select(s => (bool)s["isBought"]));
+                Assert.Equal(new[] { "HEALTH", "ENDURANCE", "SPEED", "DAMAGE", "LUCK" }, heroes[0]["stats"].Select(s => (string)s["name"]));
+                Assert.All(heroes[0]["stats"], s => Assert.Equal(0, (int)s["level"]));
+                Assert.Equal(new[] { "DAMAGE", "HEALTH", "STAMINA", "RESSURRECTION" }, save["Totems"].Select(t => (string)t["totem"]));
+                Assert.Equal("HEALTH POTION", (string)save["Consumables"][0]["name"]);
+
+                heroes[1]["isBought"] = true;
+                File.WriteAllText(play.SavePath, save.ToString());
+                play.Run("wait 0.1");
+                save = JObject.Parse(File.ReadAllText(play.SavePath));
+                Assert.True((bool)save["Heroes"][1]["isBought"]);
+                Assert.Equal(2, ((JArray)save["Heroes"]).Count);
+            }
+        }
+
+        [Fact]
+        public void FreshSaveTakesAChangedSheetValue()
+        {
+            using (var play = new Play())
+            {
+                string book = Path.Combine(play.DataPath, "Balance");
+                CopyFolder(Path.Combine(AppContext.BaseDirectory, "Balance"), book);
+                string heroes = Path.Combine(book, "balance", "heroes.csv");
+                File.WriteAllText(heroes, File.ReadAllText(heroes).Replace("ATHLETE,1500", "ATHLETE,2750"));
+                play.Environment["BALANCE_PATH"] = book;
+                play.Run("wait 0.1");
+                Assert.Equal(2750, (int)JObject.Parse(File.ReadAllText(play.SavePath))["Heroes"][1]["cloudData"]["price"]);
+            }
+        }
+
+        [Fact]
+        public void ReaderFillsFieldsByNameAndTypeAndMissingSheetIsNull()
+        {
+            WeaponsCloudData[] weapons = CloudBalance.ReadSheet<WeaponsCloudData>(CloudBalance.CloudBalanceId, "weapons");
+            WeaponsCloudData stick = weapons.Single(w => w.name == "STICK");
+            Assert.Equal(200, stick.price);
+            Assert.Equal(0.9f, stick.shopMobility);
+            Assert.False(stick.isBought);
+            Assert.True(weapons.Single(w => w.name == "HANDS").isBought);
+            Assert.Null(CloudBalance.ReadSheet<WeaponsCloudData>(CloudBalance.CloudBalanceId, "no_such_sheet"));
+        }
+
+        static void CopyFolder(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(from, to));
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(from, to));
+        }
+    }
+}
