@@ -58,6 +58,9 @@ namespace Host
                 case "walk":
                     Walk(rest);
                     break;
+                case "devtodev":
+                    DevToDev(rest);
+                    break;
                 default:
                     output.WriteLine("unknown command: " + words[0]);
                     break;
@@ -76,9 +79,14 @@ namespace Host
             for (int i = 0; i < steps; i++) EngineLoop.Step();
         }
 
+        /// <summary>The active object named NAME; "NAME#2" is the second of that name (cards made from one prefab share it).</summary>
         static GameObject FindActive(string name)
         {
-            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            int hash = name.LastIndexOf('#');
+            int nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0) name = name.Substring(0, hash);
+            else nth = 1;
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(nth - 1).FirstOrDefault();
         }
 
         void Tap(string name)
@@ -108,8 +116,18 @@ namespace Host
                 return;
             }
             var texts = go.GetComponentsInChildren<Text>().Where(t => t.enabled).Select(t => t.name + "=\"" + t.text + "\"");
+            var sliders = go.GetComponentsInChildren<Slider>().Select(s => s.name + "=" + s.value.ToString(CultureInfo.InvariantCulture));
+            var audio = go.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + " plays " + (a.clip != null ? a.clip.name : "a one-shot") + " at " + a.volume.ToString(CultureInfo.InvariantCulture));
             Vector3 p = go.transform.position;
-            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts));
+            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(audio)));
+        }
+
+        /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook.</summary>
+        void DevToDev(string what)
+        {
+            if (what == "clearprefs") _DevToDev.ClearPrefs();
+            else output.WriteLine("unknown devtodev command: " + what);
+            EngineLoop.Step();
         }
 
         void Stick(float x, float y, float seconds)

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,7 @@ using UnityEngine;
 public class GameController : MonoBehaviour {
 	public static GameController Instance { get; private set; }
 	public Languages language;
+	public Action<Languages> changeLanguageAction;
 
 	private void Awake() {
 		Instance = this;
@@ -15,5 +17,8 @@ public class GameController : MonoBehaviour {
 	public void ChangeLanguage(Languages newLanguage) {
 		language = newLanguage;
 		PlayerPrefs.SetInt("language", (int)language);
+		if (changeLanguageAction != null) {
+			changeLanguageAction(language);
+		}
 	}
 }

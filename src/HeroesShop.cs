@@ -26,8 +26,7 @@ public class HeroesShop : Shop
     private Dictionary<string, ModelPrefabs> modelsDictionary = new Dictionary<string, ModelPrefabs>();
     
     /// <summary>
-    /// Holds the normalised key of the selected skin; save value 2 marks selected and 1 marks owned
-    /// but not selected.
+    /// Holds the normalised key of the selected hero, the save's CURRENT_HERO.
     /// </summary>
     string currentHeroName = string.Empty;
 
@@ -51,12 +50,13 @@ public class HeroesShop : Shop
                 // Keyed by the normalised name, while shopItemsDictionary uses the raw sheet name.
                 cloudDataDictionary.Add(itemName, data);
 
-                int value = SaveManager.Instance.GetValueByName(itemName);
+                // The save's hero of this row, keyed by the normalised name as BuySkin and
+                // currentHeroName use it; 2 marks the save's current hero.
+                heroesDataDictionary.Add(itemName, System.Array.Find(SaveManager.Instance.saveCell.Heroes, hero => hero.heroName == data.name));
+                int value = SaveManager.Instance.saveCell.Heroes[SaveManager.Instance.saveCell.CURRENT_HERO] == heroesDataDictionary[itemName] ? 2 : 0;
 
-                // heroesDataDictionary is never filled in this class, so isBought stays false
-                // unless it is filled from outside before Init.
-                if (heroesDataDictionary.ContainsKey(data.name)) {
-                    isBought = heroesDataDictionary[data.name].isBought;
+                if (heroesDataDictionary.ContainsKey(itemName)) {
+                    isBought = heroesDataDictionary[itemName].isBought;
                 }
 
                 // Sheet order decides the result; if several entries hold 2, the last one is
@@ -163,14 +163,12 @@ public class HeroesShop : Shop
     }
 
     /// <summary>
-    /// Demotes the old skin to owned, marks the new one selected, saves, then notifies listeners
-    /// with the new key.
+    /// Makes the new hero the save's current hero, saves, then notifies listeners with the new key.
     /// </summary>
     void SetNewSkin(string newSkinName)
     {
         if (SaveManager.Instance != null) {
-            SaveManager.Instance.SetIntValueByName(currentHeroName, 1);
-            SaveManager.Instance.SetIntValueByName(newSkinName, 2);
+            SaveManager.Instance.saveCell.CURRENT_HERO = System.Array.IndexOf(SaveManager.Instance.saveCell.Heroes, heroesDataDictionary[newSkinName]);
             SaveManager.Instance.SaveData();
         }
 

@@ -128,7 +128,7 @@ public class MenuManager : MonoBehaviour {
 		if(shopController)
 		{
 			// Wiring happens after the initial state is set, so an OpenShop call made above in
-			// this Awake does not reach shopController.OpenShop.
+			// this Awake reaches shopController.OpenShop only from Start, once every Awake has run.
 			openShopAction += shopController.OpenShop;
 			shopController.openMenuAction += OpenMenu;
 			shopController.playAction += StartGame;
@@ -140,6 +140,9 @@ public class MenuManager : MonoBehaviour {
 	void Start () {
 		// Resets any time scale a paused panel left behind in the previous scene.
 		Time.timeScale = 1;
+		if(state == MenuState.Shop && openShopAction != null) {
+			openShopAction();
+		}
 		if(moneyText.Length > 0) {
 			if(MoneyController.Instance) {
 				SetMoneyEvents();
@@ -202,6 +205,7 @@ public class MenuManager : MonoBehaviour {
 	}
 		
 	private void OnDestroy() {
+		_DevToDev.OnClearPrefs -= CleanAndRestart;
 	}
 
 	// SHOP

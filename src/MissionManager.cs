@@ -62,6 +62,13 @@ public class MissionManager : MonoBehaviour
             missionsDictionary.Add(MissionsPrefabs[i].MissionName, MissionsPrefabs[i]);
         }
 
+        // The missions the shop sells, from the balance book's missions sheet.
+        MissionCloudData[] cloudData = CloudBalance.ReadSheet<MissionCloudData>(CloudBalance.CloudBalanceId, SheetsManager.Instance && SheetsManager.Instance.sheetsList ? SheetsManager.Instance.sheetsList.MissionsSheet : "missions");
+        for (int i = 0; cloudData != null && i < cloudData.Length; i++)
+        {
+            cloudDictionary.Add(cloudData[i].name, cloudData[i]);
+        }
+
         if(missionPanel)
         {
             // Refreshes the step list every time the panel is enabled.

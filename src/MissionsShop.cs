@@ -100,7 +100,8 @@ public class MissionsShop : Shop
                 else
                 {
                     tempItem = Instantiate(shopItemPrefab, rootWindowTransform);
-                    tempItem.SetShopItem(cloud.price, cloud.name, count, cloud.price == 0, iconRef);
+                    // A mission bought before is kept in PlayerPrefs under "MISSIONS_<name>".
+                    tempItem.SetShopItem(cloud.price, cloud.name, count, cloud.price == 0 || PlayerPrefs.GetInt(shopType + "_" + cloud.name) == 1, iconRef);
                 }
 
                 tempItem.tapToButton += ClickToItem;
@@ -129,6 +130,9 @@ public class MissionsShop : Shop
     {
         if (item.IsBought)
         {
+            // The manager is told which mission to play, and the choice is kept for the game scene.
+            manager.GenerateMission(item.itemName);
+            SetItem(item.itemName);
             if(MenuManager.Instance)
             {
                 MenuManager.Instance.StartGame();
@@ -140,6 +144,7 @@ public class MissionsShop : Shop
             if(MoneyController.Instance && MoneyController.Instance.BuyItem(item.missionPrice))
             {
                 item.SetBoughted();
+                PlayerPrefs.SetInt(shopType + "_" + item.itemName, 1);
             }
         }
     }

@@ -30,6 +30,10 @@ public class MoneyController : MonoBehaviour {
 		_DevToDev.OnAddMoney += AddMoney;
 	}
 
+	private void OnDestroy() {
+		_DevToDev.OnAddMoney -= AddMoney;
+	}
+
 	//if I need add or remove money
 	public void AddMoney(int add)
 	{

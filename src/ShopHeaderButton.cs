@@ -11,4 +11,12 @@ public class ShopHeaderButton : MonoBehaviour
         Image image = GetComponent<Image>();
         if (image && spriteOn) image.sprite = spriteOn;
     }
+
+    /// <summary>The tab's button: lights the tab and asks the header for its shop.</summary>
+    public void Click()
+    {
+        SetSpriteOn();
+        ShopHeaderButtons header = GetComponentInParent<ShopHeaderButtons>();
+        if (header && header.setShopAction != null) header.setShopAction(shopType);
+    }
 }

@@ -265,10 +265,8 @@ public class SkinsShop : Shop
                 }
             }
 
-            // The previous skin is stored as 1 and the new one as 2 under their names; the old
-            // name must be written before currentSkinName is replaced.
-            SaveManager.Instance.SetIntValueByName(currentSkinName, 1);
-            SaveManager.Instance.SetIntValueByName(newSkinName, 2);
+            // Ownership is in the hero's skins[].isBought (BuySkin) and the choice in its
+            // currentSkin (above); both are saved here.
             SaveManager.Instance.SaveData();
             currentSkinName = newSkinName;
 

@@ -12,7 +12,7 @@ namespace Host
             GameObject canvas = Make.Ui("Canvas", null);
             MenuManager menu = Make.Add<MenuManager>("MenuManager");
             Make.Add<MoneyController>("MoneyController");
-            Make.Add<SaveManagerDataReader>("SaveManagerDataReader");
+            SaveManagerDataReader reader = Make.Add<SaveManagerDataReader>("SaveManagerDataReader");
 
             GameObject first = Make.Ui("FirstScreen", canvas.transform);
             Make.Text("MoneyText", first.transform, "0");
@@ -30,6 +30,8 @@ namespace Host
             };
             MenuScreens.Build(canvas.transform, menu, first);
             MenuShops.Build(canvas.transform, menu, first);
+            Make.Button("CloseShopButton", canvas.transform.Find("ShopPanel"), menu.CloseShop, "X");
+            reader.shopController = menu.shopController;
         }
 
         public static Panel Panel(MenuState state, params GameObject[] objects)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    /// <summary>The prefab that WorldInit keeps across scenes: save, balance sheets, analytics and ads.</summary>
+    /// <summary>The prefab that WorldInit keeps across scenes: save, balance sheets, analytics, ads and the language.</summary>
     public static class Services
     {
         static GameObject prefab;
@@ -31,6 +31,7 @@ namespace Host
                 analytics.AddComponent<AnalyticsPack.Analytics>().engineParams = new AnalyticsPack.EventsEscape();
                 analytics.AddComponent<AnalyticsManager>();
                 Make.Add<AdsManager>("AdsManager", root.transform);
+                Make.Add<GameController>("GameController", root.transform);
                 return root;
             });
             return prefab;
