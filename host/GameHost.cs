@@ -58,8 +58,17 @@ namespace Host
                 case "walk":
                     Walk(rest);
                     break;
+                case "drag":
+                    Drag(Number(words, 1), Number(words, 2), Number(words, 3));
+                    break;
+                case "pinch":
+                    Pinch(Number(words, 1), Number(words, 2));
+                    break;
                 case "devtodev":
                     DevToDev(rest);
+                    break;
+                case "level":
+                    Level(rest);
                     break;
                 default:
                     output.WriteLine("unknown command: " + words[0]);
@@ -118,8 +127,18 @@ namespace Host
             var texts = go.GetComponentsInChildren<Text>().Where(t => t.enabled).Select(t => t.name + "=\"" + t.text + "\"");
             var sliders = go.GetComponentsInChildren<Slider>().Select(s => s.name + "=" + s.value.ToString(CultureInfo.InvariantCulture));
             var audio = go.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + " plays " + (a.clip != null ? a.clip.name : "a one-shot") + " at " + a.volume.ToString(CultureInfo.InvariantCulture));
+            var bars = go.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled).Select(i => i.name + "=" + i.fillAmount.ToString("0.###", CultureInfo.InvariantCulture));
+            var health = go.GetComponentsInChildren<Invector.v_SpriteHealth>().Select(h => h.name + "=" + h.currentHealth.ToString(CultureInfo.InvariantCulture) + "/" + h.maxHealth.ToString(CultureInfo.InvariantCulture));
+            Image icon = go.GetComponent<Button>() != null ? go.GetComponent<Image>() : null;
+            var sprite = icon != null && icon.sprite != null ? new[] { "icon=" + icon.sprite.name } : new string[0];
+            var faded = icon != null && icon.color.a < 1f ? new[] { "alpha=" + icon.color.a.ToString("0.##", CultureInfo.InvariantCulture) } : new string[0];
+            var size = go.GetComponents<Camera>().Where(c => c.orthographic).Select(c => "size=" + c.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)
+                + (c.renderCount > 0 ? " renders=" + c.renderCount + " last at " + c.lastRenderPosition + " size " + c.lastRenderSize.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+            var ai = go.GetComponents<Invector.v_AIMotor>().Select(a => "state=" + a.currentState + (a is Pupil pupil ? " place=" + pupil.pupilState : ""));
+            var sitting = go.GetComponents<Invector.CharacterController.vCharacter>().Where(c => c.isSitting).Select(c => "sitting");
+            var place = go.GetComponents<ObjectPlace>().Select(o => "pupils=" + (o.pupils != null ? o.pupils.Count : 0) + "/" + o.pupilsMax);
             Vector3 p = go.transform.position;
-            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(audio)));
+            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(audio)));
         }
 
         /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook.</summary>
@@ -127,6 +146,15 @@ namespace Host
         {
             if (what == "clearprefs") _DevToDev.ClearPrefs();
             else output.WriteLine("unknown devtodev command: " + what);
+            EngineLoop.Step();
+        }
+
+        /// <summary>The level-event SDK's debug panel: "lose" raises its lose-level hook, "win" its win-level hook.</summary>
+        void Level(string what)
+        {
+            if (what == "lose") LevelEvents.OnLoseLevel?.Invoke();
+            else if (what == "win") GamevOverUIController.OnWinLevel?.Invoke();
+            else output.WriteLine("unknown level command: " + what);
             EngineLoop.Step();
         }
 
@@ -142,6 +170,40 @@ namespace Host
         {
             CrossPlatformInputManager.SetAxis("Horizontal", x);
             CrossPlatformInputManager.SetAxis("Vertical", y);
+        }
+
+        /// <summary>One finger on the screen, moved by (dx, dy) pixels over the seconds, then lifted.</summary>
+        void Drag(float dx, float dy, float seconds)
+        {
+            int steps = Math.Max(1, (int)Math.Round(seconds / Time.fixedDeltaTime));
+            Vector2 step = new Vector2(dx / steps, dy / steps);
+            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            for (int i = 0; i < steps; i++)
+            {
+                at += step;
+                Input.SetTouches(new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved });
+                EngineLoop.Step();
+            }
+            Input.SetTouches();
+            EngineLoop.Step();
+        }
+
+        /// <summary>Two fingers on the screen, spread apart by d pixels (drawn together when negative) over the seconds, then lifted.</summary>
+        void Pinch(float d, float seconds)
+        {
+            int steps = Math.Max(1, (int)Math.Round(seconds / Time.fixedDeltaTime));
+            Vector2 middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Vector2 half = new Vector2(Screen.height / 4f, 0f);
+            Vector2 step = new Vector2(d / steps / 2f, 0f);
+            for (int i = 0; i < steps; i++)
+            {
+                half += step;
+                Input.SetTouches(new Touch { position = middle + half, deltaPosition = step, phase = TouchPhase.Moved, fingerId = 0 },
+                    new Touch { position = middle - half, deltaPosition = -step, phase = TouchPhase.Moved, fingerId = 1 });
+                EngineLoop.Step();
+            }
+            Input.SetTouches();
+            EngineLoop.Step();
         }
 
         void Walk(string name)

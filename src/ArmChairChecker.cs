@@ -4,15 +4,15 @@ using Invector;
 
 public class ArmChairChecker : MonoBehaviour
 {
-    private v_AIController aiController;
+    private Pupil aiController;
     private Coroutine checkCoroutine;
     private ArmChairObject armChair;
     private YieldInstruction yi = new WaitForSeconds(3);
 
     void Awake()
     {
-        aiController = GetComponent<v_AIController>();
-        // Without a v_AIController on this object no checking runs.
+        aiController = GetComponent<Pupil>();
+        // Without a Pupil on this object no checking runs.
         if (aiController)
         {
             checkCoroutine = StartCoroutine(CheckChair());
@@ -33,8 +33,8 @@ public class ArmChairChecker : MonoBehaviour
         while (!aiController.isDead)
         {
             yield return yi;
-            // Scans only while following a target and while armChair is unset.
-            if(aiController.currentState == v_AIMotor.AIStates.FollowTarget && !armChair)
+            // Scans only while patrolling its waypoints and while armChair is unset.
+            if(aiController.currentState == v_AIMotor.AIStates.PatrolWaypoints && !armChair)
             {
                 // Radius 7.5 around the bot; the first uncaptured chair in collider order becomes
                 // the target point.

@@ -6,7 +6,7 @@ public class ArmChairObject : MonoBehaviour
 {
     [HideInInspector]
     public bool isCaptured;
-    private v_AIController botCtrl;
+    private v_AIMotor botCtrl;
     private Transform selfTransform;
     [HideInInspector]
     public bool isArmChair;
@@ -20,7 +20,7 @@ public class ArmChairObject : MonoBehaviour
     {
         if (!isCaptured)
         {
-            v_AIController ai = other.GetComponent<v_AIController>();
+            v_AIMotor ai = other.GetComponent<v_AIMotor>();
             // Only bots carrying ArmChairChecker sit, and a captured chair ignores entries until
             // FreeChair.
             if (ai && ai.GetComponent<ArmChairChecker>())

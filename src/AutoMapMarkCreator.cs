@@ -50,7 +50,7 @@ public class MapMark : MonoBehaviour {
 			// used when there is no MinimapController.
 			height = MinimapController.Instance.MapHeight - 5;
 		}
-		selfTransform.position = new Vector3(0, height, 0);
+		selfTransform.localPosition = new Vector3(0, height, 0);
 	}
         
 }

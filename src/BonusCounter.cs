@@ -147,10 +147,8 @@ public class BonusCounter : MonoBehaviour
                 {
                     if (item.amount < item.max || item.max <= 0)
                     {
-                        // Sends the amount before the increment, so the interface shows one less
-                        // than the saved value.
-                        if (upp.Contains("HEALTH") && upp.Contains("POTION")) SetHealthPotion?.Invoke(item.amount);              
                         item.amount++;
+                        if (upp.Contains("HEALTH") && upp.Contains("POTION")) SetHealthPotion?.Invoke(item.amount);              
                     }
                     break;
                 }

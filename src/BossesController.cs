@@ -175,13 +175,11 @@ public class BossesController : MonoBehaviour
                                             bossController.onDead.AddListener(killsCounter.AddBossKill);
                                         }
 
-                                        if (gameInterface)
+                                        if (questController)
                                         {
 
                                             if (bossNameUI)
                                             {
-                                                // Checks gameInterface but calls questController,
-                                                // which can be null.
                                                 questController.SetTaskBossText(true, bossNameUI.BossNameText.text);
                                             }
                                             else

@@ -10,7 +10,7 @@ using UnityEngine;
 public class BotStatManager : MonoBehaviour
 {
     private vMeleeManager           botMeleeManager;
-    private v_AIController          aiController;
+    private v_AIMotor               aiController;
     private EnemyBot                botController;
 
     private int[]                   botDamages;
@@ -27,7 +27,7 @@ public class BotStatManager : MonoBehaviour
     private void Init()
     {
         botMeleeManager = GetComponent<vMeleeManager>();
-        aiController = GetComponent<v_AIController>();
+        aiController = GetComponent<v_AIMotor>();
         botController = GetComponent<EnemyBot>();
     }
 

@@ -9,6 +9,7 @@ public class BotsController : MonoBehaviour
     #region INTERFACE PARAMETERS
     public QuestController questController;
     public BotsStatsLoader statsLoader;
+    public KillsCounter killsCounter;
     #endregion INTERFACE PARAMETERS
 
     #region ENEMIES SPAWN PARAMETERS
@@ -213,7 +214,7 @@ public class BotsController : MonoBehaviour
 
             if (aliveMobs < maxBotsNumber)
             {
-                for (int i = aliveMobs; i < maxBotsNumber; i++)
+                for (int i = aliveMobs; i < maxBotsNumber && nearestPoints.Count > 0; i++)
                 {
                     var pointTransform = nearestPoints.RandomItem();
                     if (botsPrefabs.Length > 0)
@@ -223,7 +224,7 @@ public class BotsController : MonoBehaviour
                         nearestPoints.Remove(pointTransform);
                         botController = Instantiate(
                             botsPrefabs.RandomItem(),
-                            lastPos,
+                            pointTransform.position,
                             Quaternion.Euler(0f, Random.Range(0f, 360f), 0f)
                             ).GetComponent<v_AIController>();
 
@@ -255,6 +256,10 @@ public class BotsController : MonoBehaviour
                         if (DamageController.Instance)
                         {
                             DamageController.Instance.AddBot(botController);
+                        }
+                        if (killsCounter)
+                        {
+                            botController.onDead.AddListener(killsCounter.AddMobKill);
                         }
                         botsList.Add(botController);
                     }

@@ -6,7 +6,8 @@ using Invector;
 using UnityEngine.Events;
 
 /// <summary>
-/// Spawns the hero prefab for the saved skin and points the game systems at its controller.
+/// Spawns the hero prefab for the saved hero (CustomizeMaterial dresses it in the saved skin) and
+/// points the game systems at its controller.
 /// </summary>
 public class ChangeHeroController : MonoBehaviour
 {
@@ -34,15 +35,15 @@ public class ChangeHeroController : MonoBehaviour
         // save current instance
         Instance = this;
 
-        // pre init skin
+        // pre init hero
         if (HeroesPrefabs.Length > 0 && SaveManager.Instance)
         {
-            // The saved skin index is used only when it is inside the prefab array; otherwise the
+            // The saved hero index is used only when it is inside the prefab array; otherwise the
             // inspector HeroPrefab is kept.
-            int currentSkin = SaveManager.Instance.saveCell.Heroes[SaveManager.Instance.saveCell.CURRENT_HERO].currentSkin;
-            if (currentSkin >= 0 && currentSkin < HeroesPrefabs.Length)
+            int currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
+            if (currentHero >= 0 && currentHero < HeroesPrefabs.Length)
             {
-                HeroPrefab = HeroesPrefabs[currentSkin];
+                HeroPrefab = HeroesPrefabs[currentHero];
             }
         }
         
@@ -57,6 +58,8 @@ public class ChangeHeroController : MonoBehaviour
             heroController.gameObject.SetActive(true);
         
             GameController.OnReloadGame.AddListener(ReloadGame);
+            // A bought resurrection (MenuManager.ContinueGame) brings a new hero from HeroPrefab.
+            if (MenuCtrl) MenuCtrl.continueGameAction += GameController.Respawn;
             SetHeroSkin();
         }
         
@@ -140,7 +143,14 @@ public class ChangeHeroController : MonoBehaviour
         }
 
         CheckElements();
-        
+    }
+
+    /// <summary>
+    /// Raised at Start, not in Awake, so listeners that subscribe in their Start (PlayerController,
+    /// made before this in the scene) hear it.
+    /// </summary>
+    private void Start()
+    {
         if (GetPersonControllerAction != null)
         {
             // Subscribers get the current controller, which may be null when none was found.

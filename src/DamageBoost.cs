@@ -26,26 +26,26 @@ public class DamageBoost : Boost
 				switch (type)
 				{
 					case UnitType.PERCENT:
-						// A value of 25 gives multiplier 1.25, so damage 40 becomes a modifier of
-						// 50.
+						// A value of 25 gives multiplier 1.25, so damage 40 gets a modifier of 10
+						// and hits for 50.
 						multiplier = value * 0.01f + 1;
 						
 						if (meleeManager.rightWeapon)
-							meleeManager.rightWeapon.damageModifier = (int)(multiplier * meleeManager.rightWeapon.damage.damageValue);
+							meleeManager.rightWeapon.damageModifier = (int)(multiplier * meleeManager.rightWeapon.damage.damageValue) - meleeManager.rightWeapon.damage.damageValue;
 
 						if (meleeManager.leftWeapon)
-							meleeManager.leftWeapon.damageModifier = (int)(multiplier * meleeManager.leftWeapon.damage.damageValue);
+							meleeManager.leftWeapon.damageModifier = (int)(multiplier * meleeManager.leftWeapon.damage.damageValue) - meleeManager.leftWeapon.damage.damageValue;
 						break;
 
 					case UnitType.UNIT:
-						// Flat bonus: a value of 5 on damage 40 gives a modifier of 45.
+						// Flat bonus: a value of 5 gives a modifier of 5, so damage 40 hits for 45.
 						multiplier = value;
 						
 						if (meleeManager.rightWeapon)
-							meleeManager.rightWeapon.damageModifier = (int)(multiplier + meleeManager.rightWeapon.damage.damageValue);
+							meleeManager.rightWeapon.damageModifier = (int)multiplier;
 
 						if (meleeManager.leftWeapon)
-							meleeManager.leftWeapon.damageModifier = (int)(multiplier + meleeManager.leftWeapon.damage.damageValue);
+							meleeManager.leftWeapon.damageModifier = (int)multiplier;
 						break;
 				}
 
@@ -87,18 +87,18 @@ public class DamageBoost : Boost
 			{
 				case UnitType.PERCENT:
 					if (meleeManager.rightWeapon)
-						meleeManager.rightWeapon.damageModifier = (int)(meleeManager.rightWeapon.damage.damageValue / multiplier);
+						meleeManager.rightWeapon.damageModifier = 0;
 
 					if (meleeManager.leftWeapon)
-						meleeManager.leftWeapon.damageModifier = (int)(meleeManager.leftWeapon.damage.damageValue / multiplier);
+						meleeManager.leftWeapon.damageModifier = 0;
 					break;
 
 				case UnitType.UNIT:
 					if (meleeManager.rightWeapon)
-						meleeManager.rightWeapon.damageModifier = (int)(meleeManager.rightWeapon.damage.damageValue - multiplier);
+						meleeManager.rightWeapon.damageModifier = 0;
 
 					if (meleeManager.leftWeapon)
-						meleeManager.leftWeapon.damageModifier = (int)(meleeManager.leftWeapon.damage.damageValue - multiplier);
+						meleeManager.leftWeapon.damageModifier = 0;
 					break;
 			}
 		}

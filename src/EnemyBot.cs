@@ -110,6 +110,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
         // Health is reset to the maximum here, so the serialized starting value of currentHealth
         // is always overwritten.
         currentHealth = maxHealth;
+        SetStartHealthParameters(maxHealth);
 
         agent = GetComponent<NavMeshAgent>();
         body = GetComponent<Rigidbody>();

@@ -15,6 +15,13 @@ public class ExitFromSchool : MonoBehaviour
 
         if (pupil && pupil.pupilState == PupilState.EscapeFromSchool && !pupil.isDead)
         {
+            if (SimpleBotsController.Instance)
+            {
+                foreach (ObjectPlace place in SimpleBotsController.Instance.places)
+                {
+                    place.RemovePupil(pupil);
+                }
+            }
             Destroy(pupil.gameObject);
         }
     }

@@ -35,8 +35,8 @@ public class HealthBoost : Boost
                 case UnitType.UNIT:
                     multiplier = value; //give value to base boost
 
-                    tpc.ChangeMaxHealth((int)(multiplier + tpc.maxHealth)); //change health by value
-                    tpc.ChangeHealth((int)(multiplier + tpc.currentHealth)); //change current health by value
+                    tpc.ChangeMaxHealth((int)multiplier); //change health by value
+                    tpc.ChangeHealth((int)multiplier); //change current health by value
                     break;
             }
 

@@ -77,6 +77,11 @@ public class KillPointsController : MonoBehaviour
         }
     }
 
+    public void AddBossPoints(int add)
+    {
+        bossPoints += add;
+    }
+
     public void DeathPlayer()
     {
         if (MoneyController.Instance)

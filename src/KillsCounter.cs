@@ -47,6 +47,8 @@ public class KillsCounter : MonoBehaviour
             return;
 
         bossKills++;
+        if (KillPointsController.Instance)
+            KillPointsController.Instance.AddBossPoints(1);
         // The record is saved only when this run beats it.
         if (bossKills > bossKillsMax)
         {

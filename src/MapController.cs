@@ -88,8 +88,8 @@ public class MapController : MonoBehaviour
     {
         if(state == MenuState.Minimap)
         {
-            OnOpen();
             isMiniMapOpened = true;
+            OnOpen();
         }
         else
         {

@@ -264,7 +264,14 @@ public class MenuManager : MonoBehaviour {
 		SceneManager.LoadSceneAsync("game");
 	}
 
+	/// <summary>
+	/// Pays the resurrection and carries on the round with everything kept (ContinueGame); short of
+	/// coins, MoneyController raises noMoneyEvent and nothing else happens.
+	/// </summary>
 	public void BuyRessurrrection (int price) {
+		if(MoneyController.Instance && MoneyController.Instance.BuyItem(price)) {
+			ContinueGame();
+		}
 	}
 
 	public void ContinueGame () {
@@ -400,6 +407,9 @@ public class MenuManager : MonoBehaviour {
 		}
 		if(WeaponController.Instance) {
 			WeaponController.Instance.EndRound();
+		}
+		if(PlayerController.Instance && PlayerController.Instance.stopRoundAction != null) {
+			PlayerController.Instance.stopRoundAction();
 		}
 		// Realtime wait, so it still runs when a paused panel has set timeScale to 0.
 		yield return new WaitForSecondsRealtime(2);

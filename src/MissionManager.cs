@@ -77,7 +77,11 @@ public class MissionManager : MonoBehaviour
 
         if (MissionsPrefabs.Length > 0)
         {
-            GenerateRandomMission();
+            // The mission started from the missions shop (Shop.SetItem keeps its name), else a
+            // random one.
+            string chosenMission = PlayerPrefs.GetString(ShopType.MISSIONS + "_changedItem");
+            if (missionsDictionary.ContainsKey(chosenMission)) GenerateMission(chosenMission);
+            else GenerateRandomMission();
 
             ViewMissionData();
         }
@@ -109,8 +113,8 @@ public class MissionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tells whether an object still counts toward an unfinished step of its type. Template names
-    /// are uppercased, so objectName must already be uppercase to match.
+    /// Tells whether an object still counts toward an unfinished step of its type. Names are
+    /// compared uppercased.
     /// </summary>
     public bool CheckObject(MissionObject targetObject)
     {
@@ -128,7 +132,7 @@ public class MissionManager : MonoBehaviour
                     {
                         targName = currentMission.template.steps[i].Targets[j].objectName.ToUpper();
 
-                        if(targName.Equals(targetObject.objectName))
+                        if(targName.Equals(targetObject.objectName.ToUpper()))
                         {
                             return true;                            
                         }                      
@@ -329,6 +333,14 @@ public class MissionManager : MonoBehaviour
             currentMission.stepsProgress[i] = 0;
         }
 
+        StartMission();
+    }
+
+    /// <summary>
+    /// Spawns the key of a key step and hands the win to the new mission, drawn or chosen.
+    /// </summary>
+    private void StartMission()
+    {
         foreach(Step lStep in currentMission.template.steps)
         {
             // Only the first capture step mentioning "key" spawns a key, at a random waypoint,
@@ -355,14 +367,13 @@ public class MissionManager : MonoBehaviour
         currentMission = new Mission();
         currentMission.template = null;
 
-        string lowName = name.ToLower();
-
-        // Lookup is by lowercase name, so only templates whose MissionName is lowercase can be
-        // found. An unknown name leaves template null with zero steps.
-        if (missionsDictionary.ContainsKey(lowName))
+        // Looked up by MissionName as given. An unknown name leaves template null with zero steps.
+        if (missionsDictionary.ContainsKey(name))
         {
-            currentMission.template = missionsDictionary[lowName];
+            currentMission.template = missionsDictionary[name];
             currentMission.stepsProgress = new int[currentMission.template.steps.Count];
+            missionStepsCount = currentMission.stepsProgress.Length;
+            StartMission();
         }
         else currentMission.stepsProgress = new int[0];
     }
@@ -399,8 +410,7 @@ public class MissionManager : MonoBehaviour
                 {
                     foreach(MissionObject targetObject in currentMission.template.steps[i].Targets)
                     {
-                        // Unlike CheckObject, this compares names exactly, with case as given.
-                        if(objectForFind.objectName.Equals(targetObject.objectName))
+                        if(objectForFind.objectName.ToUpper().Equals(targetObject.objectName.ToUpper()))
                         {
                             return true;
                         }

@@ -39,6 +39,16 @@ public class MissionObject : MonoBehaviour
         }
     }
 
+    private void Start()
+    {
+        // Capture and reach targets of the current mission open their trigger for the hero;
+        // defeat targets report by their death.
+        if (type != TargetType.DESTROY && MissionManager.Instance && MissionManager.Instance.FindTarget(this))
+        {
+            SwitchOnTrigger();
+        }
+    }
+
     public void SwitchOnTrigger()
     {
         if(!triggerCollider)

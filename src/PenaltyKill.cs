@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PenaltyKill : MonoBehaviour
 {
-    private v_AIController aiController;
+    private v_AIMotor aiController;
 
     [Range(0, 100)]
     public int moneyPenalty;
@@ -15,7 +15,7 @@ public class PenaltyKill : MonoBehaviour
         // Trimming lets a message of only spaces count as empty, so no message is shown for it.
         penaltyMessage = penaltyMessage.Trim();
 
-        aiController = GetComponent<v_AIController>();
+        aiController = GetComponent<v_AIMotor>();
 
         if (aiController)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Trigger relay on the hero: forwards seat and bonus contact to listeners, applies bonuses and
+/// Trigger relay on the hero: forwards seat, chest and bonus contact to listeners, applies bonuses and
 /// weapon pickups itself, and stops reacting once the hero dies.
 /// </summary>
 public class PlayerChecker : MonoBehaviour
@@ -68,6 +68,10 @@ public class PlayerChecker : MonoBehaviour
         {
             if (addStudyPlaceAction!=null) addStudyPlaceAction(other.GetComponent<ArmChairObject>());
         }
+        else if (other.GetComponent<Chest>())
+        {
+            if (addObjectEvent != null) addObjectEvent(other.GetComponent<Chest>());
+        }
         else if (other.GetComponent<WeaponItem>())
         {
             // The name is trimmed so stray whitespace in the item setup still matches the weapon
@@ -77,6 +81,11 @@ public class PlayerChecker : MonoBehaviour
             // The pickup is destroyed even when no WeaponController exists, so the weapon is lost
             // in that case.
             Destroy(other.gameObject);
+        }
+        else if (other.GetComponent<MissionObject>())
+        {
+            // A mission target whose trigger is on is taken or reached.
+            other.GetComponent<MissionObject>().TakeObject();
         }
     }
 
@@ -90,6 +99,10 @@ public class PlayerChecker : MonoBehaviour
 
         else if (removeBonusEvent != null && other.GetComponent<Bonus>()) {
             removeBonusEvent(other.GetComponent<Bonus>());
+        }
+
+        else if (removeObjectEvent != null && other.GetComponent<Chest>()) {
+            removeObjectEvent(other.GetComponent<Chest>());
         }
     }
 }

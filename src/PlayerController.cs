@@ -329,11 +329,11 @@ public class PlayerController : MonoBehaviour {
 					case "SPEED":
 						if (personController) {
 							if (freeSpeedStart == null) {
-								freeSpeedStart = personController.freeSpeed;
+								freeSpeedStart = JsonUtility.FromJson<vThirdPersonMotor.vMovementSpeed>(JsonUtility.ToJson(personController.freeSpeed));
 							}
 
 							if (strafeSpeedStart == null) {
-								strafeSpeedStart = personController.strafeSpeed;
+								strafeSpeedStart = JsonUtility.FromJson<vThirdPersonMotor.vMovementSpeed>(JsonUtility.ToJson(personController.strafeSpeed));
 							}
 
 							// Each level adds 5 percent. For example, level 6 gives 1.3 times the

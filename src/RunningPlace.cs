@@ -33,6 +33,7 @@ public class RunningPlace : ObjectPlace
             {
                 vWaypoint point = watchersArea.GetRandomWayPoint();
                 watchersDictionary.Add(pupil, point);
+                pupils.Add(pupil);
                 // The state is set first because SetPoint(vWaypoint) never changes it.
                 pupil.currentState = Invector.v_AIMotor.AIStates.PatrolWaypoints;
                 pupil.pathArea = watchersArea;
@@ -42,9 +43,10 @@ public class RunningPlace : ObjectPlace
             {
                 foreach (var waypoint in runningArea.waypoints)
                 {
-                    if (!runnersDictionary.ContainsKey(pupil))
+                    if (!runnersDictionary.ContainsKey(pupil) && !runnersDictionary.ContainsValue(waypoint))
                     {
                         runnersDictionary.Add(pupil, waypoint);
+                        pupils.Add(pupil);
                         // In PatrolSubPoints a runner circles the sub points of its waypoint.
                         pupil.currentState = Invector.v_AIMotor.AIStates.PatrolSubPoints;
                         pupil.pathArea = runningArea;
@@ -60,10 +62,12 @@ public class RunningPlace : ObjectPlace
     {
         if (runnersDictionary.ContainsKey(pupil)) runnersDictionary.Remove(pupil);
         if (watchersDictionary.ContainsKey(pupil)) watchersDictionary.Remove(pupil);
+        pupils.Remove(pupil);
     }
     public override void CleanPupils()
     {
         runnersDictionary.Clear();
         watchersDictionary.Clear();
+        pupils.Clear();
     }
 }

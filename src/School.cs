@@ -27,16 +27,19 @@ public class School : ObjectPlace
             pupil.pathArea = schoolArea;
             pupil.SetPoint(point);
             pupilsDictionary.Add(pupil, point);
+            pupils.Add(pupil);
         }
     }
 
     public override void RemovePupil(Pupil pupil)
     {
         if (pupilsDictionary.ContainsKey(pupil)) pupilsDictionary.Remove(pupil);
+        pupils.Remove(pupil);
     }
     public override void CleanPupils()
     {
         pupilsDictionary.Clear();
+        pupils.Clear();
     }
 
 

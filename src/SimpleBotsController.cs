@@ -126,6 +126,10 @@ public class SimpleBotsController : MonoBehaviour
         {
             pupilsInClassesList.Remove(pupil);
         }
+        foreach (ObjectPlace place in places)
+        {
+            place.RemovePupil(pupil);
+        }
     }
 
     IEnumerator CheckPupilNumbers()

@@ -25,6 +25,7 @@ public class SwimPool : ObjectPlace
             pupil.pathArea = swimpoolArea;
             pupil.SetPoint(wp);
             pupilsDictionary.Add(pupil, wp);
+            pupils.Add(pupil);
         }
     }
 
@@ -37,10 +38,12 @@ public class SwimPool : ObjectPlace
         {
             pupilsDictionary.Remove(pupil);
         }
+        pupils.Remove(pupil);
     }
 
     public override void CleanPupils()
     {
         pupilsDictionary.Clear();
+        pupils.Clear();
     }
 }

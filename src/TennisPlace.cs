@@ -40,6 +40,7 @@ public class TennisPlace : ObjectPlace
                 vWaypoint wp = formationLineArea.waypoints[formationDictionary.Count];
                 pupil.SetPoint(wp);
                 formationDictionary.Add(pupil, wp);
+                pupils.Add(pupil);
             }
             else if (tennisCourtArea && !pupilsDictionary.ContainsKey(pupil))
             {
@@ -47,6 +48,7 @@ public class TennisPlace : ObjectPlace
                 pupil.pathArea = tennisCourtArea;
                 pupil.SetPoint(wp);
                 pupilsDictionary.Add(pupil, wp);
+                pupils.Add(pupil);
             }
         }
     }
@@ -62,11 +64,13 @@ public class TennisPlace : ObjectPlace
         {
             formationDictionary.Remove(pupil);
         }
+        pupils.Remove(pupil);
     }
 
     public override void CleanPupils()
     {
         pupilsDictionary.Clear();
         formationDictionary.Clear();
+        pupils.Clear();
     }
 }

@@ -34,6 +34,7 @@ public class TotemsController : MonoBehaviour {
 		if (PlayerController) {
 			PlayerController.playerDeadAction += PlayerDead;
 			PlayerController.startRoundAction += StartGame;
+			PlayerController.stopRoundAction += StopGame;
 		}
 
 		if (TotemShopController) {

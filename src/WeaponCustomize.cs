@@ -13,13 +13,14 @@ public class WeaponCustomize : MonoBehaviour {
 	void Awake()	{
 		meleeManager = GetComponent<vMeleeManager>();
 		aiController = GetComponent<v_AIController>();
+		if(aiController) aiController.onDead.AddListener(WeaponCheck);
 		if(meleeManager && weapons.Length > 0) {
             StartCoroutine(CheckMeleeManager());
 		}
 	}
 
     /// <summary>
-    /// Not referenced here; once run it removes itself from onDead so the drop happens only once,
+    /// Added to onDead in Awake; once run it removes itself from onDead so the drop happens only once,
     /// placing the right weapon one unit above the body.
     /// </summary>
     void WeaponCheck(GameObject obj){

@@ -14,14 +14,15 @@ public class WeaponSpawner : MonoBehaviour {
 		SetWeaponAsActive();
 	}
 	/// <summary>
-	/// Called from Awake and again by WeaponCustomize, so the same listener can be added twice and
-	/// roll twice.
+	/// Called from Awake and again by WeaponCustomize; the listener is taken off first, so it is
+	/// added once and rolls once.
 	/// </summary>
 	public void SetWeaponAsActive()	{
 		if(!aiController)	{
 			aiController = GetComponent<v_AIController>();
 		}
 		if(aiController && WeaponPrefab) {
+			aiController.onDead.RemoveListener(SpawnWeapon);
 			aiController.onDead.AddListener(SpawnWeapon);
 		}
 	}

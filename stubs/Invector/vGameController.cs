@@ -52,6 +52,10 @@ namespace Invector
         {
             if (playerPrefab == null) return;
             GameObject old = currentPlayer;
+            // Cleared first, so the new player's scripts that look up the current controller as
+            // they wake find the new one, not the dead one still in the scene.
+            currentController = null;
+            currentPlayer = null;
             Vector3 position = spawnPoint != null ? spawnPoint.position : Vector3.zero;
             Quaternion rotation = spawnPoint != null ? spawnPoint.rotation : Quaternion.identity;
             GameObject player = Instantiate(playerPrefab, position, rotation);

@@ -19,12 +19,8 @@ public class vMeleeAttackObject : MonoBehaviour
     bool canApplyDamage;
     readonly HashSet<GameObject> struck = new HashSet<GameObject>();
 
-    /// <summary>Sets the damage this object deals from now on (damage.damageValue).</summary>
-    public int damageModifier
-    {
-        get { return damage.damageValue; }
-        set { damage.damageValue = value; }
-    }
+    /// <summary>Added to the damage of each hit this object deals; damage.damageValue is left as it is set.</summary>
+    public int damageModifier;
 
     /// <summary>While active, each fixed step hits what is in reach, each thing once per activation.</summary>
     public void SetActiveDamage(bool value)
@@ -45,7 +41,7 @@ public class vMeleeAttackObject : MonoBehaviour
     /// Hits every attack receiver or character whose solid (not trigger) collider lies within reach
     /// of the fighter (the body the manager belongs to, also the damage's sender) and not behind
     /// it, skipping the fighter itself, things sharing its tag and things already struck. Each hit
-    /// carries a copy of template with sender, receiver and hit position.
+    /// carries a copy of template with sender, receiver and hit position, plus the source's damageModifier.
     /// </summary>
     internal static void Strike(vMeleeManager manager, vMeleeAttackObject source, vDamage template, float reach, HashSet<GameObject> struck)
     {
@@ -69,6 +65,7 @@ public class vMeleeAttackObject : MonoBehaviour
             struck.Add(target.gameObject);
 
             var hit = new vDamage(template) { sender = self, receiver = target.transform, hitPosition = point };
+            if (source != null) hit.damageValue += source.damageModifier;
             var info = new vHitInfo(source, c, point);
             if (source != null) source.onDamageHit.Invoke(info);
             manager.onDamageHit.Invoke(info);

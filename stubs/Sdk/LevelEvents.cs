@@ -1,4 +1,4 @@
-// Stand-in for the maker's level-event SDK: the lose-level hook. The game sets it and nothing in the stand-in raises it.
+// Stand-in for the maker's level-event SDK: the lose-level hook. The game sets it; the host's `level lose` raises it, as the SDK's debug panel would.
 using System;
 
 public static class LevelEvents

@@ -1,5 +1,6 @@
-// Part of the stand-in for the Unity engine: a camera holds its settings and renders nothing. Camera.main is
-// the first enabled camera on an active object tagged "MainCamera".
+// Part of the stand-in for the Unity engine: a camera holds its settings and draws nothing; of the renders
+// asked for in code (Render) it keeps the count and where it stood for the last. Camera.main is the first
+// enabled camera on an active object tagged "MainCamera".
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -36,6 +37,17 @@ namespace UnityEngine
             }
         }
 
-        public void Render() { }
+        /// <summary>How many times Render was asked for, and the camera's position and orthographic size at the last.</summary>
+        public int renderCount { get; private set; }
+        public Vector3 lastRenderPosition { get; private set; }
+        public float lastRenderSize { get; private set; }
+
+        /// <summary>Draws nothing; counts the render and keeps where the camera stood.</summary>
+        public void Render()
+        {
+            renderCount++;
+            lastRenderPosition = transform.position;
+            lastRenderSize = orthographicSize;
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: screen and touch input. The host has no touch screen: no touches.
+// Stand-in for the Unity engine: screen and touch input. The fingers on the screen are the ones the host
+// sets for the frame (its drag and pinch commands); none otherwise.
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -13,8 +14,18 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+        static Touch[] touches = new Touch[0];
+
+        public static int touchCount { get { return touches.Length; } }
+
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= touches.Length) throw new System.ArgumentException("Index out of bounds.");
+            return touches[index];
+        }
+
+        /// <summary>The host's touch screen: the fingers on it from now on (none to lift them all).</summary>
+        public static void SetTouches(params Touch[] fingers) { touches = fingers; }
         public static bool GetMouseButton(int button) { return false; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
