@@ -171,6 +171,8 @@ namespace Host
             Make.Text("NoMoneyText", noMoney.transform, "NOT ENOUGH COINS");
             Make.Button("CloseNoMoneyButton", noMoney.transform, () => noMoney.SetActive(false), "OK");
 
+            Button next = Make.Button("NextSceneButton", canvas.transform, null);
+            next.onClick.AddListener(next.gameObject.AddComponent<SceneSwaper>().NextScene);
             GameObject loading = Make.Ui("LoadingPanel", canvas.transform, false);
             Make.Text("LoadingText", loading.transform, "Loading").gameObject.AddComponent<LoadingText>();
             menu.loadingPanel = loading;

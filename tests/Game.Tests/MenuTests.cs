@@ -117,7 +117,9 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                Assert.Contains("> tap NextSceneButton\nScene loaded: game", play.Run("tap NextSceneButton"));
+                string output = play.Run("tap NextSceneButton", "wait 1", "tap NextSceneButton");
+                Assert.Contains("> tap NextSceneButton\nScene loaded: game", output);
+                Assert.Matches("Scene loaded: game[^>]*> wait 1[^>]*> tap NextSceneButton[^>]*Scene loaded: loading", output);
             }
         }
     }
