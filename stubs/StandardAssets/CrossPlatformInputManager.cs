@@ -20,11 +20,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             return axes.ContainsKey(name);
         }
 
-        public static bool ButtonExists(string name)
-        {
-            return buttons.ContainsKey(name);
-        }
-
         /// <summary>A second axis under a name already taken is refused, and the first one stays.</summary>
         public static void RegisterVirtualAxis(VirtualAxis axis)
         {
@@ -34,16 +29,6 @@ namespace UnityStandardAssets.CrossPlatformInput
                 return;
             }
             axes.Add(axis.name, axis);
-        }
-
-        public static void RegisterVirtualButton(VirtualButton button)
-        {
-            if (buttons.ContainsKey(button.name))
-            {
-                Debug.LogError("There is already a virtual button named " + button.name + " registered.");
-                return;
-            }
-            buttons.Add(button.name, button);
         }
 
         public static void UnRegisterVirtualAxis(string name)
@@ -60,11 +45,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static float GetAxis(string name)
         {
             return axes.TryGetValue(name, out VirtualAxis axis) ? axis.GetValue : 0f;
-        }
-
-        public static float GetAxisRaw(string name)
-        {
-            return axes.TryGetValue(name, out VirtualAxis axis) ? axis.GetValueRaw : 0f;
         }
 
         public static bool GetButton(string name)
@@ -137,11 +117,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             }
 
             public float GetValue
-            {
-                get { return value; }
-            }
-
-            public float GetValueRaw
             {
                 get { return value; }
             }

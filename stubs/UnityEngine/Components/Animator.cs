@@ -13,8 +13,6 @@ namespace UnityEngine
         float stateTime;
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public static int StringToHash(string name)
         {
@@ -49,16 +47,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) { SetBool(id, false); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, normalizedTime); }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f)
-        {
-            Enter(stateName, normalizedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
-        {
-            Enter(stateName, fixedTimeOffset);
-        }
 
         void Enter(string stateName, float time)
         {

@@ -3,11 +3,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        readonly string state;
-
         internal AnimatorStateInfo(string state, float time)
         {
-            this.state = state;
             normalizedTime = time / length;
         }
 
@@ -15,13 +12,5 @@ namespace UnityEngine
         public float normalizedTime { get; }
         public float length { get { return 1f; } }
 
-        static string ShortName(string name) { return name.Substring(name.LastIndexOf('.') + 1); }
-
-        /// <summary>True for the name of the state last played, with or without its layer ("Base Layer.Open").</summary>
-        public bool IsName(string name)
-        {
-            if (state == null || name == null) return false;
-            return name == state || ShortName(name) == ShortName(state) && (!name.Contains(".") || !state.Contains("."));
-        }
     }
 }

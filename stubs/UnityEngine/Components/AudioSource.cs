@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public void Pause() { if (playing) paused = true; }
 
-        public void UnPause() { paused = false; }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 

@@ -59,7 +59,6 @@ namespace UnityEngine
     {
         internal bool awoken, onEnabled, started;
 
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
 
@@ -74,7 +73,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
 
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Invoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }

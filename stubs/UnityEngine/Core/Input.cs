@@ -26,8 +26,6 @@ namespace UnityEngine
 
         /// <summary>The host's touch screen: the fingers on it from now on (none to lift them all).</summary>
         public static void SetTouches(params Touch[] fingers) { touches = fingers; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 
     public static class Screen

@@ -10,8 +10,6 @@ namespace UnityEngine.AI
     {
         Vector3 target;
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
@@ -19,10 +17,8 @@ namespace UnityEngine.AI
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool hasPath { get; private set; }
-        public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public bool isOnOffMeshLink { get { return false; } }
-        public bool autoBraking { get; set; } = true;
         public Vector3 velocity { get; set; }
         public Vector3 nextPosition { get; set; }
         public NavMeshPath path { get; set; } = new NavMeshPath();
@@ -56,14 +52,6 @@ namespace UnityEngine.AI
         }
 
         public void ResetPath() { hasPath = false; }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            nextPosition = newPosition;
-            hasPath = false;
-            return true;
-        }
 
         public void Move(Vector3 offset) { transform.position += offset; }
 

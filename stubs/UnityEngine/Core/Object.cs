@@ -18,7 +18,6 @@ namespace UnityEngine
             set { objectName = value ?? ""; }
         }
 
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceId; }
 
@@ -69,7 +68,6 @@ namespace UnityEngine
             else EngineLoop.DestroyAtEndOfFrame(obj);
         }
 
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -96,6 +94,4 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

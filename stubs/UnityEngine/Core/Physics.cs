@@ -9,8 +9,6 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Collider : Component
     {
         bool isEnabled = true;
@@ -69,7 +67,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
@@ -77,19 +74,15 @@ namespace UnityEngine
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += force / mass; }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             Vector3 d = transform.position - explosionPosition;
             if (!isKinematic && d.magnitude <= explosionRadius) velocity += d.normalized * explosionForce / mass;
         }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
     }
 
     public class CharacterJoint : Component
     {
-        public Rigidbody connectedBody { get; set; }
     }
 
     public struct RaycastHit

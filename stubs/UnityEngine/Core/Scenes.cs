@@ -17,11 +17,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return SceneManager.Loaded(handle) != null; } }
         public bool IsValid() { return isLoaded; }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return EngineLoop.SceneObjects().Where(g => g.sceneHandle == h && g.transform.parent == null).ToArray();
-        }
     }
 
     public static class SceneManager
@@ -108,7 +103,6 @@ namespace UnityEngine.SceneManagement
                 {
                     EngineLoop.UnloadScenes();
                     loaded.Clear();
-                    Time.levelLoadTime = Time.time;
                 }
                 int handle = ++nextHandle;
                 loaded[handle] = p.entry;

@@ -19,7 +19,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         protected virtual void OnEnable() { if (!enabledSystems.Contains(this)) enabledSystems.Add(this); }
 

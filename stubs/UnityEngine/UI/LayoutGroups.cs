@@ -18,18 +18,7 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
-        int count = 2;
-
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
         public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-
-        public int constraintCount
-        {
-            get { return count; }
-            set { count = Mathf.Max(1, value); }
-        }
     }
 }

@@ -56,7 +56,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected virtual void Set(float input, bool sendCallback)
         {

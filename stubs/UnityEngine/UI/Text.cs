@@ -11,7 +11,5 @@ namespace UnityEngine.UI
             set { shown = value ?? ""; }
         }
 
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
     }
 }

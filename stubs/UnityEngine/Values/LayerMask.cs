@@ -34,7 +34,6 @@ namespace UnityEngine
             layerNames[layer] = string.IsNullOrEmpty(name) ? null : name;
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? layerNames[layer] ?? "" : "";
 
         public static int NameToLayer(string layerName)
         {
@@ -43,18 +42,6 @@ namespace UnityEngine
                 if (layerNames[i] != null && layerNames[i] == layerName) return i;
             }
             return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) throw new ArgumentNullException(nameof(layerNames));
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;

@@ -123,7 +123,6 @@ namespace UnityEngine
             return onNormal * (Dot(vector, onNormal) / sqr);
         }
 
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) => vector - Project(vector, planeNormal);
 
         public static float Angle(Vector3 from, Vector3 to)
         {
