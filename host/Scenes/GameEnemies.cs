@@ -131,27 +131,15 @@ namespace Host
         /// </summary>
         static v_AIController Fighter(string name, float detect, int damage, float attackInterval, int points)
         {
-            GameObject bot = Make.Object(name);
-            bot.tag = "Enemy";
+            v_AIController ai = Make.MeleeBot(name, Vector3.zero, 50f, detect, damage);
+            GameObject bot = ai.gameObject;
             bot.layer = EnemyLayer;
-            bot.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-            bot.AddComponent<Rigidbody>().isKinematic = true;
-            bot.AddComponent<NavMeshAgent>();
-            v_AIController ai = bot.AddComponent<v_AIController>();
-            ai.maxHealth = 50f;
-            ai.maxDetectDistance = detect;
             ai.lostTargetDistance = 15f;
-            ai.chaseSpeed = 2.5f;
             ai.attackInterval = attackInterval;
-            vMeleeWeapon fist = Make.Add<vMeleeWeapon>("Fist", bot.transform);
-            fist.damage = new vDamage(damage);
-            fist.staminaCost = 0f;
-            bot.AddComponent<vMeleeManager>().rightWeapon = fist;
             bot.AddComponent<BotStatManager>();
             bot.AddComponent<BotDead>().points = points;
             bot.AddComponent<AudioSource>();
             bot.AddComponent<BotSoundEffects>();
-            Make.Add<v_SpriteHealth>("HealthSprite", bot.transform);
             Mark(bot).AddComponent<MapMarkDestroyer>();
             return ai;
         }

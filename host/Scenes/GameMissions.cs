@@ -206,23 +206,8 @@ namespace Host
         /// <summary>A melee bot as the training bot is made: it notices the hero within 3 units and hits for 5 every 2 seconds.</summary>
         static v_AIController Bot(string name, Vector3 position, float health)
         {
-            GameObject bot = Make.Object(name);
-            bot.tag = "Enemy";
-            bot.transform.position = position;
-            bot.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-            bot.AddComponent<Rigidbody>().isKinematic = true;
-            bot.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            v_AIController ai = bot.AddComponent<v_AIController>();
-            ai.maxHealth = health;
-            ai.maxDetectDistance = 3f;
-            ai.chaseSpeed = 2.5f;
-            ai.attackInterval = 2f;
-            vMeleeWeapon fist = Make.Add<vMeleeWeapon>("Fist", bot.transform);
-            fist.damage = new vDamage(5);
-            fist.staminaCost = 0f;
-            bot.AddComponent<vMeleeManager>().rightWeapon = fist;
-            bot.AddComponent<BotDead>();
-            Make.Add<v_SpriteHealth>("HealthSprite", bot.transform);
+            v_AIController ai = Make.MeleeBot(name, position, health, 3f, 5);
+            ai.gameObject.AddComponent<BotDead>();
             return ai;
         }
 

@@ -148,28 +148,15 @@ namespace Host
                 });
             }
 
-            GameObject bot = Make.Object("ArmedBot");
-            bot.tag = "Enemy";
-            bot.transform.position = position;
+            v_AIController ai = Make.MeleeBot("ArmedBot", position, 30f, 4f, 5, "BotStick");
+            GameObject bot = ai.gameObject;
             bot.transform.rotation = Quaternion.LookRotation(Vector3.left);
-            bot.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-            bot.AddComponent<Rigidbody>().isKinematic = true;
-            bot.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            v_AIController ai = bot.AddComponent<v_AIController>();
-            ai.maxHealth = 30f;
-            ai.maxDetectDistance = 4f;
-            ai.chaseSpeed = 2.5f;
-            ai.attackInterval = 2f;
-            bot.AddComponent<vMeleeManager>();
-            vMeleeWeapon stick = Make.Add<vMeleeWeapon>("BotStick", bot.transform);
-            stick.damage = new vDamage(5);
-            stick.staminaCost = 0f;
+            vMeleeWeapon stick = bot.GetComponent<vMeleeManager>().rightWeapon;
             WeaponSpawner spawner = stick.gameObject.AddComponent<WeaponSpawner>();
             spawner.aiController = ai;
             spawner.WeaponPrefab = stickItem.transform;
             spawner.ChanceRate = 1f;
             bot.AddComponent<WeaponCustomize>().weapons = new[] { new WeaponPair { rightWeapon = stick } };
-            Make.Add<v_SpriteHealth>("HealthSprite", bot.transform);
         }
 
         /// <summary>

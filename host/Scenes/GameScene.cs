@@ -396,24 +396,9 @@ namespace Host
         /// </summary>
         static void TrainingBot(Vector3 position)
         {
-            GameObject bot = Make.Object("TrainingBot");
-            bot.tag = "Enemy";
-            bot.transform.position = position;
+            GameObject bot = Make.MeleeBot("TrainingBot", position, 50f, 4f, 10).gameObject;
             bot.transform.rotation = Quaternion.LookRotation(Vector3.back);
-            bot.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-            bot.AddComponent<Rigidbody>().isKinematic = true;
-            bot.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            v_AIController ai = bot.AddComponent<v_AIController>();
-            ai.maxHealth = 50f;
-            ai.maxDetectDistance = 4f;
-            ai.chaseSpeed = 2.5f;
-            ai.attackInterval = 2f;
-            vMeleeWeapon fist = Make.Add<vMeleeWeapon>("Fist", bot.transform);
-            fist.damage = new vDamage(10);
-            fist.staminaCost = 0f;
-            bot.AddComponent<vMeleeManager>().rightWeapon = fist;
             bot.AddComponent<BotDead>().points = 1;
-            Make.Add<v_SpriteHealth>("HealthSprite", bot.transform);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using Invector;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -60,6 +61,32 @@ namespace Host
             go.tag = "MainCamera";
             go.AddComponent<AudioListener>();
             return go.AddComponent<Camera>();
+        }
+
+        /// <summary>
+        /// A melee bot as the game's enemy prefabs hold it: tagged "Enemy", a solid collider, a kinematic
+        /// body, a navigation agent, the AI (chases at 2.5, hits every 2 seconds), a weapon child that
+        /// hits for damage, and a health bar.
+        /// </summary>
+        public static v_AIController MeleeBot(string name, Vector3 position, float health, float detect, int damage, string weapon = "Fist")
+        {
+            GameObject bot = Object(name);
+            bot.tag = "Enemy";
+            bot.transform.position = position;
+            bot.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+            bot.AddComponent<Rigidbody>().isKinematic = true;
+            bot.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            v_AIController ai = bot.AddComponent<v_AIController>();
+            ai.maxHealth = health;
+            ai.maxDetectDistance = detect;
+            ai.chaseSpeed = 2.5f;
+            ai.attackInterval = 2f;
+            vMeleeWeapon hand = Add<vMeleeWeapon>(weapon, bot.transform);
+            hand.damage = new vDamage(damage);
+            hand.staminaCost = 0f;
+            bot.AddComponent<vMeleeManager>().rightWeapon = hand;
+            Add<v_SpriteHealth>("HealthSprite", bot.transform);
+            return ai;
         }
 
         /// <summary>Blank placeholder art.</summary>
