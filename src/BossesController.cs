@@ -175,11 +175,13 @@ public class BossesController : MonoBehaviour
                                             bossController.onDead.AddListener(killsCounter.AddBossKill);
                                         }
 
-                                        if (questController)
+                                        if (gameInterface)
                                         {
 
                                             if (bossNameUI)
                                             {
+                                                // Checks gameInterface but calls questController,
+                                                // which can be null.
                                                 questController.SetTaskBossText(true, bossNameUI.BossNameText.text);
                                             }
                                             else

@@ -9,7 +9,6 @@ public class BotsController : MonoBehaviour
     #region INTERFACE PARAMETERS
     public QuestController questController;
     public BotsStatsLoader statsLoader;
-    public KillsCounter killsCounter;
     #endregion INTERFACE PARAMETERS
 
     #region ENEMIES SPAWN PARAMETERS
@@ -256,10 +255,6 @@ public class BotsController : MonoBehaviour
                         if (DamageController.Instance)
                         {
                             DamageController.Instance.AddBot(botController);
-                        }
-                        if (killsCounter)
-                        {
-                            botController.onDead.AddListener(killsCounter.AddMobKill);
                         }
                         botsList.Add(botController);
                     }

@@ -87,6 +87,9 @@ public class BotsStatsLoader : MonoBehaviour
         if (_instance == null)
         {
             _instance = this;
+            // Init runs before the sheet names are overridden below, so this first load reads the
+            // default names set in the field initialisers.
+            Init();
             DontDestroyOnLoad(this);
 
             if (SheetsManager.Instance && SheetsManager.Instance.sheetsList)
@@ -96,7 +99,6 @@ public class BotsStatsLoader : MonoBehaviour
                 spawnStatsSheetName = SheetsManager.Instance.sheetsList.AddStatsSheet;
                 bossNamesSheetName = SheetsManager.Instance.sheetsList.BossNamesSheet;
             }
-            Init();
         }
         else
         {

@@ -6,8 +6,7 @@ using Invector;
 using UnityEngine.Events;
 
 /// <summary>
-/// Spawns the hero prefab for the saved hero (CustomizeMaterial dresses it in the saved skin) and
-/// points the game systems at its controller.
+/// Spawns the hero prefab for the saved skin and points the game systems at its controller.
 /// </summary>
 public class ChangeHeroController : MonoBehaviour
 {
@@ -35,15 +34,15 @@ public class ChangeHeroController : MonoBehaviour
         // save current instance
         Instance = this;
 
-        // pre init hero
+        // pre init skin
         if (HeroesPrefabs.Length > 0 && SaveManager.Instance)
         {
-            // The saved hero index is used only when it is inside the prefab array; otherwise the
+            // The saved skin index is used only when it is inside the prefab array; otherwise the
             // inspector HeroPrefab is kept.
-            int currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
-            if (currentHero >= 0 && currentHero < HeroesPrefabs.Length)
+            int currentSkin = SaveManager.Instance.saveCell.Heroes[SaveManager.Instance.saveCell.CURRENT_HERO].currentSkin;
+            if (currentSkin >= 0 && currentSkin < HeroesPrefabs.Length)
             {
-                HeroPrefab = HeroesPrefabs[currentHero];
+                HeroPrefab = HeroesPrefabs[currentSkin];
             }
         }
         

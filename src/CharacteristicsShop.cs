@@ -121,7 +121,7 @@ public class CharacteristicsShop : Shop
                 // Items whose name has no sheet row get no prices and no upgrade handler.
                 if ( charaDict.ContainsKey(item) )
             {
-                    AbilityShopItems[i].SetAbility(charaDict[item].prices, charaDict[item].level);
+                    AbilityShopItems[i].SetAbility(charaDict[AbilityShopItems[i].abilityTypeName].prices, charaDict[AbilityShopItems[i].abilityTypeName].level);
                     AbilityShopItems[i].UpgradeEvent += CheckUpgrade;
             }
         }

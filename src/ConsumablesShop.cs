@@ -78,8 +78,9 @@ public class ConsumablesShop : Shop
         if (cloudData != null) {
             for (int i = 0; i < cloudData.Length; i++) {
                 string itemName = cloudData[i].name.ToUpper();
-                // Keyed by the upper-cased name, as positionDictionary and the cards are.
-                cloudDataDictionary.Add(itemName, cloudData[i]);
+                // Keyed by the raw sheet name, while positionDictionary uses upper case; lookups
+                // by one key in the other only match when the sheet name is already upper case.
+                cloudDataDictionary.Add(cloudData[i].name, cloudData[i]);
                 if (iconsDictionary.ContainsKey(itemName)) {
                     ConsumablesIcons iconData = iconsDictionary[itemName];
                     if (iconData.sprite) {
@@ -100,7 +101,7 @@ public class ConsumablesShop : Shop
 
                     shopItem.SetShopItem(
                         (int) cloudData [i].price,
-                        itemName,
+                        cloudData [i].name,
                         icon,
                         cloudData [i].shop_name.ToUpper()
                     );

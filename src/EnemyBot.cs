@@ -162,8 +162,6 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
         // Fill data.
         currentHealth = maxHealth = setMaxHP;
 
-        // The health sprite is looked up only here, so hits before this call do not update any
-        // health bar.
         spriteHealth = GetComponentInChildren<v_SpriteHealth>();
         if (spriteHealth)
         {

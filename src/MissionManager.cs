@@ -113,8 +113,8 @@ public class MissionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tells whether an object still counts toward an unfinished step of its type. Names are
-    /// compared uppercased.
+    /// Tells whether an object still counts toward an unfinished step of its type. Template names
+    /// are uppercased, so objectName must already be uppercase to match.
     /// </summary>
     public bool CheckObject(MissionObject targetObject)
     {
@@ -132,7 +132,7 @@ public class MissionManager : MonoBehaviour
                     {
                         targName = currentMission.template.steps[i].Targets[j].objectName.ToUpper();
 
-                        if(targName.Equals(targetObject.objectName.ToUpper()))
+                        if(targName.Equals(targetObject.objectName))
                         {
                             return true;                            
                         }                      
@@ -367,10 +367,13 @@ public class MissionManager : MonoBehaviour
         currentMission = new Mission();
         currentMission.template = null;
 
-        // Looked up by MissionName as given. An unknown name leaves template null with zero steps.
-        if (missionsDictionary.ContainsKey(name))
+        string lowName = name.ToLower();
+
+        // Lookup is by lowercase name, so only templates whose MissionName is lowercase can be
+        // found. An unknown name leaves template null with zero steps.
+        if (missionsDictionary.ContainsKey(lowName))
         {
-            currentMission.template = missionsDictionary[name];
+            currentMission.template = missionsDictionary[lowName];
             currentMission.stepsProgress = new int[currentMission.template.steps.Count];
             missionStepsCount = currentMission.stepsProgress.Length;
             StartMission();
@@ -410,7 +413,8 @@ public class MissionManager : MonoBehaviour
                 {
                     foreach(MissionObject targetObject in currentMission.template.steps[i].Targets)
                     {
-                        if(objectForFind.objectName.ToUpper().Equals(targetObject.objectName.ToUpper()))
+                        // Unlike CheckObject, this compares names exactly, with case as given.
+                        if(objectForFind.objectName.Equals(targetObject.objectName))
                         {
                             return true;
                         }

@@ -130,8 +130,7 @@ public class MissionsShop : Shop
     {
         if (item.IsBought)
         {
-            // The manager is told which mission to play, and the choice is kept for the game scene.
-            manager.GenerateMission(item.itemName);
+            // The choice is kept for the game scene.
             SetItem(item.itemName);
             if(MenuManager.Instance)
             {

@@ -254,10 +254,10 @@ public class QuestController : MonoBehaviour
         int oldValue = extraQuestsMonsters[num];
 
         QuestsList[MonsterNames[oldValue]].isActive = false;
-        QuestsList[MonsterNames[oldValue]].kills = 0;
         if (QuestsList[MonsterNames[oldValue]].N < maxN)
         {
             QuestsList[MonsterNames[oldValue]].startN++;
+            QuestsList[MonsterNames[oldValue]].kills = 0;
         }
 
         // With 3 names or fewer halves are too small, so up to 10 random draws are tried and then

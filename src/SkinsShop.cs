@@ -265,8 +265,10 @@ public class SkinsShop : Shop
                 }
             }
 
-            // Ownership is in the hero's skins[].isBought (BuySkin) and the choice in its
-            // currentSkin (above); both are saved here.
+            // The previous skin is stored as 1 and the new one as 2 under their names; the old
+            // name must be written before currentSkinName is replaced.
+            SaveManager.Instance.SetIntValueByName(currentSkinName, 1);
+            SaveManager.Instance.SetIntValueByName(newSkinName, 2);
             SaveManager.Instance.SaveData();
             currentSkinName = newSkinName;
 

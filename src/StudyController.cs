@@ -23,7 +23,6 @@ public class StudyController : MonoBehaviour {
 	private vThirdPersonController tpc;
 
 	private void Awake() {
-		Instance = this;
 		StartCoroutine(CheckPlayer());
 		if (vGameController.instance) {
 			// A respawned hero brings a new PlayerChecker, so the player is looked up again.

@@ -8,7 +8,7 @@ using UnityEngine.AI;
 namespace Host
 {
     /// <summary>
-    /// The game scene's enemies (issue 7): the roaming mobs (BotsController on the NearWaypoints
+    /// The game scene's enemies: the roaming mobs (BotsController on the NearWaypoints
     /// ground), the boss with its henchmen (BossesController), a stand-alone EnemyBot, the titans
     /// (LocationMobsCreator), and the round's kill counter and damage alert (KillsCounter,
     /// DamageController). Each enemy prefab holds what the game's prefabs hold: stats (BotStatManager,
@@ -57,7 +57,6 @@ namespace Host
             Make.Add<NearWaypoints>("NearWaypoints").area = mobGround;
             BotsController bots = Make.Add<BotsController>("BotsController");
             bots.questController = scene.Quests;
-            bots.killsCounter = kills;
             bots.botsPrefabs = new vCharacter[] { bully.GetComponent<v_AIController>() };
             bots.waypointArea = mobGround;
             bots.maxBotsNumber = 5;

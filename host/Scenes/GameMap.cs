@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The game scene's map (issue 11): the map camera rendering into a texture, following the hero as
+    /// The game scene's map: the map camera rendering into a texture, following the hero as
     /// the HUD's minimap (MinimapController, with the boss cursor) and panned and zoomed as the full map
     /// (MapController, in MenuState.Minimap, with the legend beside it); and a few marked things of the
     /// grounds: a fountain (an AutoMapMarkCreator mark), a chest and a door with their marks, and a bot

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The game scene's missions, quests and doors (issue 10): the mission manager with its two
+    /// The game scene's missions, quests and doors: the mission manager with its two
     /// templates (the missions sheet's Cleanup and Key Hunt), the step list on the HUD, the mission
     /// targets (troublemakers to defeat, the key to find, the storeroom to reach), the doors, the
     /// hero's backpack, and the kill quests with their panel.
@@ -56,7 +56,7 @@ namespace Host
             Troublemaker(new Vector3(21f, 0f, 10f));
             MissionObject storeroom = Make.Add<MissionObject>("Storeroom");
             storeroom.transform.position = new Vector3(30f, 0f, 20f);
-            storeroom.objectName = "Storeroom";
+            storeroom.objectName = "STOREROOM";
             storeroom.type = TargetType.REACH;
             SphereCollider room = storeroom.gameObject.AddComponent<SphereCollider>();
             room.isTrigger = true;
@@ -120,8 +120,8 @@ namespace Host
         static MissionTemplate[] Templates()
         {
             if (templates != null) return templates;
-            MissionObject troublemaker = Target("Troublemaker", TargetType.DESTROY);
-            MissionObject storeroom = Target("Storeroom", TargetType.REACH);
+            MissionObject troublemaker = Target("TROUBLEMAKER", TargetType.DESTROY);
+            MissionObject storeroom = Target("STOREROOM", TargetType.REACH);
             keyPrefab = EngineLoop.Prefab(() =>
             {
                 GameObject key = Make.Object("MissionKey");
@@ -129,7 +129,7 @@ namespace Host
                 trigger.isTrigger = true;
                 trigger.radius = 1f;
                 MissionObject target = key.AddComponent<MissionObject>();
-                target.objectName = "Key";
+                target.objectName = "KEY";
                 target.type = TargetType.CAPTURE;
                 return key;
             });
@@ -138,7 +138,7 @@ namespace Host
             {
                 Make.Asset<MissionTemplate>(t =>
                 {
-                    t.name = t.MissionName = "Cleanup";
+                    t.name = t.MissionName = "cleanup";
                     t.MissionDescription = "Defeat the troublemakers";
                     t.money = 300;
                     t.Icon = Make.Sprite("cleanup");
@@ -150,7 +150,7 @@ namespace Host
                 }),
                 Make.Asset<MissionTemplate>(t =>
                 {
-                    t.name = t.MissionName = "Key Hunt";
+                    t.name = t.MissionName = "key hunt";
                     t.MissionDescription = "Find the key and open the door";
                     t.money = 500;
                     t.Icon = Make.Sprite("key_hunt");
@@ -196,7 +196,7 @@ namespace Host
         {
             v_AIController bot = Bot("Troublemaker", position, 20f);
             MissionObject target = bot.gameObject.AddComponent<MissionObject>();
-            target.objectName = "Troublemaker";
+            target.objectName = "TROUBLEMAKER";
             target.type = TargetType.DESTROY;
             MissionTargetChecker marker = bot.gameObject.AddComponent<MissionTargetChecker>();
             marker.targetParticle = Make.Add<ParticleSystem>("TargetParticle", bot.transform);

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The game scene's chests, pickups and totems (issue 9): the chests controller with its chest
+    /// The game scene's chests, pickups and totems: the chests controller with its chest
     /// points and chest prefab (gold and potion prizes) and the open-chest button on the HUD; bonus
     /// pickups of gold, a potion and a named consumable; a bot armed with a stick that drops the
     /// stick's pickup when it dies; the totems controller with a timer on the HUD for each boost

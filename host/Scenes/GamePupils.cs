@@ -7,7 +7,7 @@ using UnityEngine.Events;
 namespace Host
 {
     /// <summary>
-    /// The game scene's pupils (issue 8), on the west of the grounds: the school entrance (where
+    /// The game scene's pupils, on the west of the grounds: the school entrance (where
     /// pupils come in, and where fleeing pupils leave by ExitFromSchool), the sorter that hands
     /// entering pupils to the places (the school, the stadium's track and stands, the swimming pool,
     /// the tennis court's line and court), the classrooms with their chairs, the schoolyard of the

@@ -17,8 +17,6 @@ namespace Host
     /// </summary>
     public static class GameScene
     {
-        /// <summary>The heroes of the balance book (heroes.csv), in its order: CURRENT_HERO indexes them.</summary>
-        static readonly string[] Heroes = { "Pupil", "Athlete" };
         /// <summary>The skins of the balance book (skins.csv), in its order: currentSkin indexes them.</summary>
         static readonly string[] Skins = { "UNIFORM", "SPORTSWEAR", "HOODIE" };
         /// <summary>The weapons of the balance book (weapons.csv), in its order: currentWeapon indexes them.</summary>
@@ -329,10 +327,10 @@ namespace Host
             change.spriteOff = Make.Sprite(icon + "_off");
         }
 
-        /// <summary>One prefab a hero (heroes.csv order), dressed in the saved skin by CustomizeMaterial.</summary>
+        /// <summary>One prefab a skin (skins.csv order): the saved skin picks it.</summary>
         static GameObject[] HeroPrefabs()
         {
-            if (heroPrefabs == null) heroPrefabs = Heroes.Select(name => EngineLoop.Prefab(() => Hero(name))).ToArray();
+            if (heroPrefabs == null) heroPrefabs = Skins.Select(skin => EngineLoop.Prefab(() => Hero(skin.Substring(0, 1) + skin.Substring(1).ToLowerInvariant()))).ToArray();
             return heroPrefabs;
         }
 
@@ -360,7 +358,7 @@ namespace Host
             body.AddComponent<SkinnedMeshRenderer>();
             CustomizeMaterial skins = hero.AddComponent<CustomizeMaterial>();
             skins.root = body.transform;
-            skins.materialsForPlayer = Skins.Select(skin => new MaterialsArray { materials = new[] { new Material((Shader)null) { name = name + "_" + skin } } }).ToArray();
+            skins.materialsForPlayer = Skins.Select(skin => new MaterialsArray { materials = new[] { new Material((Shader)null) { name = skin } } }).ToArray();
             body.GetComponent<SkinnedMeshRenderer>().sharedMaterials = skins.materialsForPlayer[0].materials;
 
             Transform hands = Make.Object("Weapons", hero.transform).transform;

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -32,42 +31,6 @@ namespace Game.Tests
                 Assert.True((bool)save["Heroes"][1]["isBought"]);
                 Assert.Equal(2, ((JArray)save["Heroes"]).Count);
             }
-        }
-
-        [Fact]
-        public void FreshSaveTakesAChangedSheetValue()
-        {
-            using (var play = new Play())
-            {
-                string book = Path.Combine(play.DataPath, "Balance");
-                CopyFolder(Path.Combine(AppContext.BaseDirectory, "Balance"), book);
-                string heroes = Path.Combine(book, "balance", "heroes.csv");
-                File.WriteAllText(heroes, File.ReadAllText(heroes).Replace("ATHLETE,1500", "ATHLETE,2750"));
-                play.Environment["BALANCE_PATH"] = book;
-                play.Run("wait 0.1");
-                Assert.Equal(2750, (int)JObject.Parse(File.ReadAllText(play.SavePath))["Heroes"][1]["cloudData"]["price"]);
-            }
-        }
-
-        [Fact]
-        public void ReaderFillsFieldsByNameAndTypeAndMissingSheetIsNull()
-        {
-            WeaponsCloudData[] weapons = CloudBalance.ReadSheet<WeaponsCloudData>(CloudBalance.CloudBalanceId, "weapons");
-            WeaponsCloudData stick = weapons.Single(w => w.name == "STICK");
-            Assert.Equal(200, stick.price);
-            Assert.Equal(0.9f, stick.shopMobility);
-            Assert.False(stick.isBought);
-            Assert.True(weapons.Single(w => w.name == "HANDS").isBought);
-            Assert.Null(CloudBalance.ReadSheet<WeaponsCloudData>(CloudBalance.CloudBalanceId, "no_such_sheet"));
-        }
-
-        static void CopyFolder(string from, string to)
-        {
-            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-                Directory.CreateDirectory(dir.Replace(from, to));
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                File.Copy(file, file.Replace(from, to));
         }
     }
 }

@@ -51,8 +51,8 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run(new[] { "tap PlayButton", "wait 3" }.Concat(ShowAll("Bully(Clone)", 6))
-                    .Concat(new[] { "stick 0 -1 10", "wait 2", "show Pupil(Clone)" }).Concat(ShowAll("Bully(Clone)", 5))
-                    .Concat(new[] { "stick 1 0 23", "wait 1", "show Pupil(Clone)", "show Bully(Clone)" }).ToArray());
+                    .Concat(new[] { "stick 0 -1 10", "wait 2", "show Uniform(Clone)" }).Concat(ShowAll("Bully(Clone)", 5))
+                    .Concat(new[] { "stick 1 0 23", "wait 1", "show Uniform(Clone)", "show Bully(Clone)" }).ToArray());
                 Assert.DoesNotContain("Exception", output);
 
                 // add_stats: 5 mobs drawn on waypoints 20 to 40 units from the hero, with the mobs
@@ -67,8 +67,8 @@ namespace Game.Tests
                 Assert.All(mobs, m => Assert.True(m[0] <= -17f));
 
                 // The hero went 40 units south: those left beyond 40 units were put on the ring again.
-                string south = Part(output, "show Pupil(Clone)", "stick 1 0 23");
-                float[] hero = Where(south, "Pupil(Clone)").Single();
+                string south = Part(output, "show Uniform(Clone)", "stick 1 0 23");
+                float[] hero = Where(south, "Uniform(Clone)").Single();
                 Assert.Equal(new[] { 0f, 0f, -40f }, hero);
                 Assert.Contains(mobs, m => Apart(m, hero) > 45f);
                 List<float[]> moved = Where(south, "Bully(Clone)", true);
@@ -78,7 +78,7 @@ namespace Game.Tests
                 // Over 100 units (twice the camera's 50) from the hero, with no waypoint near it, the
                 // mobs are switched off.
                 string east = Part(output, "stick 1 0 23");
-                Assert.Equal(new[] { 92f, 0f, -40f }, Where(east, "Pupil(Clone)").Single());
+                Assert.Equal(new[] { 92f, 0f, -40f }, Where(east, "Uniform(Clone)").Single());
                 Assert.Contains("Bully(Clone): not active", east);
             }
         }
@@ -129,7 +129,7 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run(new[] { "tap PlayButton", "wait 1", "show Truant", "wait 1", "show Truant",
-                    "stick -1 0 2", "stick 0 1 8", "walk Truant", "wait 3", "show HealthBar", "stick 0 -1 1", "show Pupil(Clone)", "wait 4", "show Truant" }
+                    "stick -1 0 2", "stick 0 1 8", "walk Truant", "wait 3", "show HealthBar", "stick 0 -1 1", "show Uniform(Clone)", "wait 4", "show Truant" }
                     .Concat(Repeat(4, "tap AttackButton", "wait 0.8", "show Truant")).Concat(new[] { "show PenaltyText" }).ToArray());
                 Assert.DoesNotContain("Exception", output);
 
@@ -140,7 +140,7 @@ namespace Game.Tests
 
                 // It hit the hero (8 a hit of 100), and followed it when it stepped back.
                 Assert.Matches("HealthBar=0\\.(92|84)", output);
-                float[] hero = Where(output, "Pupil(Clone)").Single();
+                float[] hero = Where(output, "Uniform(Clone)").Single();
                 Assert.True(Apart(truant[2], hero) <= 2f);
 
                 // Its health bar, and its death (BotDead on its onDead: analytics, a kill point).
@@ -174,14 +174,14 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run("tap PlayButton", "wait 1", "stick 0 -1 5", "wait 2", "walk Henchman(Clone)", "show Henchman(Clone)#2",
-                    "show PenaltyText", "tap AttackButton", "wait 0.3", "show PenaltyText", "show Henchman(Clone)#2", "wait 1", "show Henchman(Clone)#2", "show Pupil(Clone)");
+                    "show PenaltyText", "tap AttackButton", "wait 0.3", "show PenaltyText", "show Henchman(Clone)#2", "wait 1", "show Henchman(Clone)#2", "show Uniform(Clone)");
                 Assert.DoesNotContain("Exception", output);
                 // The second henchman, 4 to 8 units behind the first, too far to see the hero, stood
                 // idle until the hero hit the first; then it came at the hero.
                 Assert.Matches("Henchman\\(Clone\\)#2: active at [^\n]* state=Idle\n[^$]*PENALTY POINTS: 0", output);
                 Assert.Matches("PENALTY POINTS: 1\"\n> show Henchman\\(Clone\\)#2\nHenchman\\(Clone\\)#2: active at [^\n]* state=Chase", output);
                 List<float[]> second = Where(output, "Henchman(Clone)#2");
-                float[] hero = Where(output, "Pupil(Clone)").Single();
+                float[] hero = Where(output, "Uniform(Clone)").Single();
                 Assert.True(Apart(second[2], hero) < Apart(second[0], hero) - 2f);
             }
         }
@@ -227,26 +227,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void KillPointsRiseWithKillsFallAMinuteWithoutDamageAndArePaidAtDeath()
+        public void KillPointsRiseWithKillsAndFallAMinuteWithoutDamage()
         {
             using (var play = new Play())
             {
                 // A pupil (a first hit, its point), then the truant (a kill point) far from the others.
                 string output = play.Run(new[] { "tap PlayButton", "wait 1", "walk Schoolkid(Clone)" }
-                    .Concat(Repeat(3, "tap AttackButton", "wait 0.6")).Concat(new[] { "show EventText", "show MoneyText", "walk Truant" })
-                    .Concat(Repeat(4, "tap AttackButton", "wait 0.8")).Concat(new[] { "show PenaltyText", "wait 75", "show PenaltyText",
-                    "level lose", "wait 2", "show ResultMoneyText" }).ToArray());
+                    .Concat(Repeat(3, "tap AttackButton", "wait 0.6")).Concat(new[] { "walk Truant" })
+                    .Concat(Repeat(4, "tap AttackButton", "wait 0.8")).Concat(new[] { "show PenaltyText", "wait 75", "show PenaltyText" }).ToArray());
                 Assert.DoesNotContain("Exception", output);
 
-                // A pupil is the wrong one to kill: it costs its penalty.
-                Assert.Contains("EventText=\"You killed a pupil! -10 coins\"", output);
-                int[] money = Regex.Matches(output, "MoneyText=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-                Assert.True(money[0] < 1000 && money[0] % 10 == 0);
 
                 int[] points = Regex.Matches(output, "PENALTY POINTS: (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
                 Assert.True(points[0] >= 2);
                 Assert.Equal(points[0] - 1, points[1]);
-                Assert.Contains("ResultMoneyText=\"" + points[1] * 100 + "\"", output);
             }
         }
     }

@@ -33,26 +33,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSavedHeroSpawnsWithItsStatsAndTheHudShowsThem()
+        public void TheSavedHeroSpawnsInItsSkinWithItsStatsAndTheHudShowsThem()
         {
             using (var play = new Play())
             {
                 EditSave(play, save =>
                 {
                     save["CURRENT_HERO"] = 1;
+                    save["Heroes"][1]["currentSkin"] = 1;
                     foreach (JsonNode stat in save["Heroes"][1]["stats"].AsArray())
                     {
                         string name = (string)stat["name"];
                         stat["level"] = name == "HEALTH" || name == "SPEED" ? 10 : name == "ENDURANCE" ? 5 : 0;
                     }
                 });
-                string output = play.Run("tap PlayButton", "wait 3", "show Athlete(Clone)", "show Pupil(Clone)", "show GamePanel",
-                    "stick 0 -1 1", "show Athlete(Clone)", "walk TrainingBot", "wait 1", "tap AttackButton", "wait 0.6", "show GamePanel");
-                Assert.Contains("Athlete(Clone): active at (0.00, 0.00, 0.00)", output);
-                Assert.Contains("Pupil(Clone): not active", output);
+                string output = play.Run("tap PlayButton", "wait 3", "show Sportswear(Clone)", "show Uniform(Clone)", "show GamePanel",
+                    "stick 0 -1 1", "show Sportswear(Clone)", "walk TrainingBot", "wait 1", "tap AttackButton", "wait 0.6", "show GamePanel");
+                Assert.Contains("Sportswear(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Contains("Uniform(Clone): not active", output);
                 Assert.Matches("GamePanel: active [^\n]*MoneyText=\"1000\"[^\n]*HealthPotionText=\"1\"[^\n]*HealthBar=1 StaminaBar=1", output);
                 // SPEED 10 runs 1.5 times the 4 units a second once, however often the stats are applied.
-                Assert.Contains("Athlete(Clone): active at (0.00, 0.00, -6.00)", output);
+                Assert.Contains("Sportswear(Clone): active at (0.00, 0.00, -6.00)", output);
                 // HEALTH 10 gives 200, a hit of 10 leaves 0.95; ENDURANCE 5 gives 150, an attack of 10 leaves 0.933.
                 Assert.Contains("HealthBar=0.95 StaminaBar=0.933", output);
                 Assert.DoesNotContain("Exception", output);
@@ -64,9 +65,9 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap PlayButton", "wait 3", "stick 0 1 1", "show Pupil(Clone)", "wait 1", "show Main Camera",
+                string output = play.Run("tap PlayButton", "wait 3", "stick 0 1 1", "show Uniform(Clone)", "wait 1", "show Main Camera",
                     "tap ChangeCameraButton", "wait 0.1", "show Main Camera", "show TopPoint", "tap SensitivityButton", "show SensitivitySlider");
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 4.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, 4.00)", output);
                 Assert.Contains("Main Camera: active at (0.00, 3.00, -1.00)", output);
                 string top = Regex.Match(output, "TopPoint: active at (\\([^)]*\\))").Groups[1].Value;
                 Assert.Contains("Main Camera: active at " + top, output);
@@ -87,7 +88,7 @@ namespace Game.Tests
                 Assert.Contains("FocusButton: active at (0.00, 0.00, 0.00) Text=\"FOCUS\" icon=focus_off", output);
                 Assert.Contains("TargetMarker: active", output);
                 Assert.Contains("HealthSprite=30/50", output);
-                Assert.Contains("StaminaBar=0.9", output);
+                Assert.Matches("StaminaBar=0\\.9\\b", output);
                 Assert.Contains("HealthSprite=8/50", output);
                 Assert.Contains("Analytics: EscapeKill", output);
                 // The marker leaves the dead bot (the lock may pass on to another enemy in reach).
@@ -116,13 +117,13 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap PlayButton", "wait 3", "tap PauseButton", "show GamePanel", "stick 0 1 1", "show Pupil(Clone)",
-                    "tap ResumeButton", "stick 0 1 1", "show Pupil(Clone)", "tap PauseButton", "tap RestartButton", "wait 1",
+                string output = play.Run("tap PlayButton", "wait 3", "tap PauseButton", "show GamePanel", "stick 0 1 1", "show Uniform(Clone)",
+                    "tap ResumeButton", "stick 0 1 1", "show Uniform(Clone)", "tap PauseButton", "tap RestartButton", "wait 1",
                     "tap PauseButton", "tap PauseMenuButton", "wait 3");
                 Saw(output, "> tap PauseButton", "Analytics: TapPause menu=GameWindow[^\n]*", "Ad request: pause", "> show GamePanel", "GamePanel: not active");
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, 0.00)", output);
                 Assert.Contains("Analytics: TapResume menu=PauseWindow", output);
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 4.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, 4.00)", output);
                 Saw(output, "> tap RestartButton", "> wait 1", "Scene loaded: game");
                 Saw(output, "> tap PauseMenuButton", "Analytics: TapMainMenu menu=PauseWindow[^\n]*", "> wait 3", "Scene loaded: menu");
             }
@@ -162,10 +163,10 @@ namespace Game.Tests
             {
                 EditSave(play, save => save["MONEY"] = 350);
                 string output = play.Run("tap PlayButton", "wait 3", "stick 0 1 1", "level lose", "wait 1", "tap ResurrectionButton", "wait 1",
-                    "show MoneyText", "show Pupil(Clone)", "wait 5", "walk TrainingBot", "tap AttackButton", "wait 0.6", "show TrainingBot",
+                    "show MoneyText", "show Uniform(Clone)", "wait 5", "walk TrainingBot", "tap AttackButton", "wait 0.6", "show TrainingBot",
                     "wait 20", "show WinLosePanel", "tap ResurrectionButton", "show NoMoneyPanel");
                 Assert.Contains("MoneyText=\"50\"", output);
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, 0.00)", output);
                 Assert.Contains("HealthSprite=30/50", output);
                 Saw(output, "> wait 20", "Ad request: lose", "Analytics: Loselevel[^\n]*", "> show WinLosePanel", "WinLosePanel: active");
                 Assert.Contains("NoMoneyPanel: active at (0.00, 0.00, 0.00) NoMoneyText=\"NOT ENOUGH COINS\"", output);

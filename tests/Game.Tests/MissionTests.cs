@@ -9,7 +9,7 @@ namespace Game.Tests
     public class MissionTests
     {
         [Fact]
-        public void TheRoundsMissionOrTheBoughtOneIsPlayedStepByStepToTheWin()
+        public void TheRoundsMissionOrTheChosenOneIsPlayedStepByStepToTheWin()
         {
             using (var play = new Play())
             {
@@ -17,7 +17,9 @@ namespace Game.Tests
                 Assert.Matches("MissionsPanel: active [^\n]*(StepText=\"Defeat the troublemakers\" StepProgress=\"0/2\"|"
                     + "StepText=\"Defeat the troublemaker\" StepProgress=\"0/1\" StepText=\"Find the key\")", output);
 
-                output = play.Run("tap MissionsButton", "tap MissionCard(Clone)", "tap MissionCard(Clone)", "wait 2", "show MissionsPanel",
+                // Key Hunt, as if started from the missions screen.
+                File.WriteAllText(play.PrefsPath, "{\"MISSIONS_changedItem\": \"key hunt\"}");
+                output = play.Run("tap PlayButton", "wait 2", "show MissionsPanel",
                     "show MissionKey(Clone)", "show TargetParticle", "walk Troublemaker", "tap AttackButton", "wait 0.6", "show EventText",
                     "show TargetParticle", "walk MissionKey(Clone)", "wait 0.1", "show EventText", "show MissionsPanel",
                     "walk Storeroom", "wait 0.1", "show StoreroomDoorLeaf", "show WinLosePanel");
@@ -32,8 +34,8 @@ namespace Game.Tests
                 // The KEY door opened for the hero with the key on the way to the storeroom.
                 Assert.DoesNotContain("StoreroomDoorLeaf: active at (26.00, 0.00, 20.00)", output);
                 Assert.Contains("WinLosePanel: active at (0.00, 0.00, 0.00) HeaderText=\"WIN\" DescText=\"\" ResultMoneyText=\"+500\"", output);
-                // 1000 less the mission's 200 and its reward of 500.
-                Assert.Contains("\"MONEY\":1300", File.ReadAllText(play.SavePath));
+                // 1000 and its reward of 500.
+                Assert.Contains("\"MONEY\":1500", File.ReadAllText(play.SavePath));
             }
         }
 

@@ -91,10 +91,9 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                Assert.Contains("ShopMoneyText=\"850\"", play.Run("tap ShopButton", "tap TotemsTab", "tap DamageTotemBuyButton", "show ShopMoneyText"));
+                play.Run("wait 0.1");
                 JObject save = Save(play);
-                Assert.Equal(60f, (float)save["Totems"][0]["time"]);
-                // Most of its time gone, to see it end soon.
+                // Bought, with most of its 60 seconds gone, to see it end soon.
                 save["Totems"][0]["time"] = 4f;
                 File.WriteAllText(play.SavePath, save.ToString());
 

@@ -34,7 +34,7 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string near = play.Run(new[] { "tap PlayButton", "wait 1", "stick 1 0 9" }.Concat(ShowPupils(12)).Concat(new[] { "stick 1 0 19", "wait 4", "show Pupil(Clone)" }).Concat(ShowPupils(4)).ToArray());
+                string near = play.Run(new[] { "tap PlayButton", "wait 1", "stick 1 0 9" }.Concat(ShowPupils(12)).Concat(new[] { "stick 1 0 19", "wait 4", "show Uniform(Clone)" }).Concat(ShowPupils(4)).ToArray());
                 int far = near.IndexOf("> stick 1 0 19", StringComparison.Ordinal);
                 Match[] before = Pupils(near.Substring(0, far)), after = Pupils(near.Substring(far));
 
@@ -45,7 +45,7 @@ namespace Game.Tests
                 Assert.All(before, p => Assert.Equal("30/30", p.Groups["health"].Value));
 
                 // A hundred units away only the classrooms' pupils are left on.
-                Assert.Matches(@"Pupil\(Clone\): active at \(1\d\d\.", near);
+                Assert.Matches(@"Uniform\(Clone\): active at \(1\d\d\.", near);
                 Assert.Equal(3, after.Length);
                 Assert.All(after, p => Assert.True(InClassrooms(p)));
                 Assert.Contains("Schoolkid(Clone)#4: not active", near);
@@ -115,10 +115,10 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run("tap PlayButton", "wait 1", "show StudyButton", "walk ArmChair", "show StudyButton", "tap StudyButton",
-                    "show Pupil(Clone)", "wait 3", "show StudyPanel", "show MoveJoystick", "wait 5", "show StudyPanel", "wait 1.5", "show StudyPanel", "show Pupil(Clone)", "show MoveJoystick");
+                    "show Uniform(Clone)", "wait 3", "show StudyPanel", "show MoveJoystick", "wait 5", "show StudyPanel", "wait 1.5", "show StudyPanel", "show Uniform(Clone)", "show MoveJoystick");
                 Assert.Contains("StudyButton: not active", output);
                 Assert.Contains("StudyButton: active at (0.00, 0.00, 0.00) Text=\"STUDY\"", output);
-                Assert.Matches(@"Pupil\(Clone\): active at [^\n]* sitting", output);
+                Assert.Matches(@"Uniform\(Clone\): active at [^\n]* sitting", output);
                 Assert.Contains("StudyPanel: active at (0.00, 0.00, 0.00) StudyText=\"Training: 5\"", output);
                 Assert.Contains("MoveJoystick: not active", output);
                 Assert.Contains("StudyText=\"Successful training!\"", output);

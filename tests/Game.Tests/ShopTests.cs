@@ -126,14 +126,14 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run("tap MissionsButton", "show MissionsContent", "tap MissionCard(Clone)", "show MissionsContent");
-                Assert.Contains("MissionName=\"Cleanup\" MissionPrice=\"START\" MissionName=\"Key Hunt\" MissionPrice=\"200\"", output);
-                Assert.Contains("MissionName=\"Key Hunt\" MissionPrice=\"START\"", output.Substring(output.IndexOf("tap MissionCard")));
+                Assert.Contains("MissionName=\"cleanup\" MissionPrice=\"START\" MissionName=\"key hunt\" MissionPrice=\"200\"", output);
+                Assert.Contains("MissionName=\"key hunt\" MissionPrice=\"START\"", output.Substring(output.IndexOf("tap MissionCard")));
                 Assert.Equal(800, (int)Save(play)["MONEY"]);
 
                 output = play.Run("tap MissionsButton", "show MissionsContent", "tap MissionCard(Clone)", "wait 1");
-                Assert.Contains("MissionName=\"Key Hunt\" MissionPrice=\"START\"", output);
+                Assert.Contains("MissionName=\"key hunt\" MissionPrice=\"START\"", output);
                 Assert.Contains("Scene loaded: game", output);
-                Assert.Equal("Key Hunt", (string)JObject.Parse(File.ReadAllText(play.PrefsPath))["MISSIONS_changedItem"]);
+                Assert.Equal("key hunt", (string)JObject.Parse(File.ReadAllText(play.PrefsPath))["MISSIONS_changedItem"]);
                 Assert.Equal(800, (int)Save(play)["MONEY"]);
             }
         }

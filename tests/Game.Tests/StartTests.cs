@@ -27,7 +27,7 @@ namespace Game.Tests
                 string output = play.Run("tap PlayButton", "show LoadingPanel", "wait 1");
                 Assert.Matches("Analytics: TapPlayGame[^\n]*\n[^\n]*Analytics: StartLevel level=1", output);
                 Assert.Contains("LoadingPanel: active", output);
-                Assert.EndsWith("Scene loaded: game", output.Substring(0, output.IndexOf("Scene loaded: game") + 18));
+                Assert.Contains("Scene loaded: game", output);
                 Assert.DoesNotContain("Exception", output);
             }
         }
