@@ -3,7 +3,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Invector.CharacterController;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
@@ -49,6 +51,9 @@ namespace Host
                 case "tap":
                     Tap(rest);
                     break;
+                case "hold":
+                    Hold(words.Length > 1 ? words[1] : "", Number(words, 2));
+                    break;
                 case "show":
                     Show(rest);
                     break;
@@ -59,13 +64,14 @@ namespace Host
                     Walk(rest);
                     break;
                 case "drag":
-                    Drag(Number(words, 1), Number(words, 2), Number(words, 3));
+                    if (words.Length > 4) DragControl(FindActive(words[1]), words[1], Number(words, 2), Number(words, 3), Number(words, 4));
+                    else Drag(Number(words, 1), Number(words, 2), Number(words, 3));
                     break;
                 case "pinch":
                     Pinch(Number(words, 1), Number(words, 2));
                     break;
                 case "devtodev":
-                    DevToDev(rest);
+                    DevToDev(words.Length > 1 ? words[1] : "", (int)Number(words, 2));
                     break;
                 case "level":
                     Level(rest);
@@ -129,8 +135,10 @@ namespace Host
             var audio = go.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + " plays " + (a.clip != null ? a.clip.name : "a one-shot") + " at " + a.volume.ToString(CultureInfo.InvariantCulture));
             var bars = go.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled).Select(i => i.name + "=" + i.fillAmount.ToString("0.###", CultureInfo.InvariantCulture));
             var health = go.GetComponentsInChildren<Invector.v_SpriteHealth>().Select(h => h.name + "=" + h.currentHealth.ToString(CultureInfo.InvariantCulture) + "/" + h.maxHealth.ToString(CultureInfo.InvariantCulture));
-            Image icon = go.GetComponent<Button>() != null ? go.GetComponent<Image>() : null;
-            var sprite = icon != null && icon.sprite != null ? new[] { "icon=" + icon.sprite.name } : new string[0];
+            Image image = go.GetComponent<Image>();
+            Image icon = go.GetComponent<Button>() != null ? image : null;
+            var sprite = (image != null && image.sprite != null ? new[] { "icon=" + image.sprite.name } : new string[0])
+                .Concat(go.GetComponents<Renderer>().Where(r => r.sharedMaterial != null).Select(r => "material=" + r.sharedMaterial.name));
             var faded = icon != null && icon.color.a < 1f ? new[] { "alpha=" + icon.color.a.ToString("0.##", CultureInfo.InvariantCulture) } : new string[0];
             var size = go.GetComponents<Camera>().Where(c => c.orthographic).Select(c => "size=" + c.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)
                 + (c.renderCount > 0 ? " renders=" + c.renderCount + " last at " + c.lastRenderPosition + " size " + c.lastRenderSize.ToString("0.##", CultureInfo.InvariantCulture) : ""));
@@ -141,10 +149,11 @@ namespace Host
             output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(audio)));
         }
 
-        /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook.</summary>
-        void DevToDev(string what)
+        /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook, "addmoney N" its add-money hook.</summary>
+        void DevToDev(string what, int amount)
         {
             if (what == "clearprefs") _DevToDev.ClearPrefs();
+            else if (what == "addmoney") _DevToDev.AddMoney(amount);
             else output.WriteLine("unknown devtodev command: " + what);
             EngineLoop.Step();
         }
@@ -158,18 +167,54 @@ namespace Host
             EngineLoop.Step();
         }
 
-        void Stick(float x, float y, float seconds)
+        /// <summary>A finger on the control, held down the seconds, then lifted.</summary>
+        void Hold(string name, float seconds)
         {
-            SetStick(x, y);
+            GameObject go = FindActive(name);
+            if (go == null)
+            {
+                output.WriteLine(name + ": not active");
+                return;
+            }
+            Vector2 at = go.transform.position;
+            Send<IPointerDownHandler>(go, at, (h, data) => h.OnPointerDown(data));
             Wait(seconds);
-            SetStick(0f, 0f);
+            Send<IPointerUpHandler>(go, at, (h, data) => h.OnPointerUp(data));
             EngineLoop.Step();
         }
 
-        static void SetStick(float x, float y)
+        /// <summary>The pointer event at the screen point, to the enabled handlers on the control, as the event system sends it.</summary>
+        static void Send<T>(GameObject go, Vector2 at, Action<T, PointerEventData> call)
         {
-            CrossPlatformInputManager.SetAxis("Horizontal", x);
-            CrossPlatformInputManager.SetAxis("Vertical", y);
+            var data = new PointerEventData(EventSystem.current) { position = at };
+            foreach (T handler in go.GetComponents<T>())
+                if (((Behaviour)(object)handler).isActiveAndEnabled) call(handler, data);
+        }
+
+        /// <summary>The movement stick's handle dragged by X and Y times its MovementRange, held the seconds, then let go.</summary>
+        void Stick(float x, float y, float seconds)
+        {
+            GameObject go = FindActive("MoveJoystick");
+            int range = go != null ? go.GetComponent<Joystick>().MovementRange : 0;
+            DragControl(go, "MoveJoystick", x * range, y * range, seconds);
+        }
+
+        /// <summary>A finger put down on the control, dragged (dx, dy) pixels, held there the seconds, then lifted.</summary>
+        void DragControl(GameObject go, string name, float dx, float dy, float seconds)
+        {
+            if (go == null)
+            {
+                output.WriteLine(name + ": not active");
+                Wait(seconds);
+                return;
+            }
+            Vector2 start = go.transform.position;
+            Vector2 to = start + new Vector2(dx, dy);
+            Send<IPointerDownHandler>(go, start, (h, data) => h.OnPointerDown(data));
+            Send<IDragHandler>(go, to, (h, data) => h.OnDrag(data));
+            Wait(seconds);
+            Send<IPointerUpHandler>(go, to, (h, data) => h.OnPointerUp(data));
+            EngineLoop.Step();
         }
 
         /// <summary>One finger on the screen, moved by (dx, dy) pixels over the seconds, then lifted.</summary>
@@ -215,17 +260,30 @@ namespace Host
                 output.WriteLine(target == null ? name + ": not active" : "no hero to walk");
                 return;
             }
+            GameObject stick = FindActive("MoveJoystick");
+            if (stick == null)
+            {
+                output.WriteLine("MoveJoystick: not active");
+                return;
+            }
+            Vector2 start = stick.transform.position;
+            int range = stick.GetComponent<Joystick>().MovementRange;
+            Send<IPointerDownHandler>(stick, start, (h, data) => h.OnPointerDown(data));
             for (float t = 0f; t < 60f; t += Time.fixedDeltaTime)
             {
-                if (target == null || hero == null) break;
+                if (target == null || hero == null || !stick.activeInHierarchy) break;
                 Vector3 d = target.transform.position - hero.transform.position;
                 d.y = 0f;
                 if (d.magnitude <= ReachDistance) break;
+                // The stick steers as the camera faces.
+                Transform cam = vThirdPersonCamera.instance != null ? vThirdPersonCamera.instance.transform : null;
+                Vector3 heading = cam != null ? new Vector3(cam.forward.x, 0f, cam.forward.z) : Vector3.zero;
+                if (heading.sqrMagnitude > 0f) d = Quaternion.Inverse(Quaternion.LookRotation(heading)) * d;
                 d = d.normalized;
-                SetStick(d.x, d.z);
+                Send<IDragHandler>(stick, start + new Vector2(d.x, d.z) * range, (h, data) => h.OnDrag(data));
                 EngineLoop.Step();
             }
-            SetStick(0f, 0f);
+            Send<IPointerUpHandler>(stick, start, (h, data) => h.OnPointerUp(data));
             EngineLoop.Step();
             if (hero != null) output.WriteLine("hero at " + hero.transform.position);
         }

@@ -7,7 +7,7 @@ using UnityStandardAssets.CrossPlatformInput;
 namespace Invector.CharacterController
 {
     /// <summary>
-    /// Reads the virtual controls each frame: the stick moves the character, the attack button
+    /// Reads the virtual controls each frame: the stick (and the forward axis) moves the character, the attack button
     /// swings the weapons (if the stamina covers the cost), block is held, sprint is held, roll
     /// is pressed. It is the player's fighter: hits reach the character through it.
     /// </summary>
@@ -15,6 +15,8 @@ namespace Invector.CharacterController
     {
         public string horizontalInput = "Horizontal";
         public string verticalInput = "Vertical";
+        /// <summary>The forward and back buttons' axis, moving forward beside the stick's vertical.</summary>
+        public string forwardInput = "Forward";
         public string attackInput = "Attack";
         public string blockInput = "Block";
         public string sprintInput = "Sprint";
@@ -50,7 +52,8 @@ namespace Invector.CharacterController
                 isBlocking = false;
                 return;
             }
-            controller.input = new Vector2(CrossPlatformInputManager.GetAxis(horizontalInput), CrossPlatformInputManager.GetAxis(verticalInput));
+            controller.input = new Vector2(CrossPlatformInputManager.GetAxis(horizontalInput),
+                Mathf.Clamp(CrossPlatformInputManager.GetAxis(verticalInput) + CrossPlatformInputManager.GetAxis(forwardInput), -1f, 1f));
             controller.isSprinting = CrossPlatformInputManager.GetButton(sprintInput) && controller.currentStamina > 0f && !isAttacking;
             isBlocking = CrossPlatformInputManager.GetButton(blockInput) && meleeManager != null && !isAttacking;
             if (CrossPlatformInputManager.GetButtonDown(attackInput)) Attack();

@@ -76,6 +76,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSensitivityScalesTheStickAndRunHeldSprintsOnStamina()
+        {
+            using (var play = new Play())
+            {
+                string output = play.Run("tap PlayButton", "wait 3", "tap SensitivityButton", "stick 0 -0.5 1", "show Pupil(Clone)",
+                    "tap SensitivityButton", "stick 0 -0.5 1", "show Pupil(Clone)", "hold RunButton 1", "show Pupil(Clone)", "show StaminaBar", "show RunButton");
+                // Half the stick walks (2 a second) at sensitivity 0 and runs (4 a second) at 1.
+                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, -2.00)", output);
+                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, -6.00)", output);
+                // RUN held sprints forward at 6 a second, farther than the full stick's 4, spending stamina.
+                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Matches("StaminaBar=0\\.[0-8]", output);
+                Assert.Contains("icon=run_off", output);
+            }
+        }
+
+        [Fact]
+        public void BlockHeldHalvesTheHits()
+        {
+            using (var play = new Play())
+            {
+                string output = play.Run("tap PlayButton", "wait 3", "walk TrainingBot", "wait 1", "hold DefenseButton 4", "show HealthBar", "show DefenseButton");
+                // One hit of 10 before the block, then two halved by the hands' defense rate of 50.
+                Assert.Contains("HealthBar=0.8 ", output);
+                Assert.Contains("icon=block_off", output);
+            }
+        }
+
+        [Fact]
         public void TheAttackButtonHitsTheLockedEnemyWithTheWeaponsComboDamage()
         {
             using (var play = new Play())
