@@ -81,13 +81,13 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap PlayButton", "wait 3", "tap SensitivityButton", "stick 0 -0.5 1", "show Pupil(Clone)",
-                    "tap SensitivityButton", "stick 0 -0.5 1", "show Pupil(Clone)", "hold RunButton 1", "show Pupil(Clone)", "show StaminaBar", "show RunButton");
+                string output = play.Run("tap PlayButton", "wait 3", "tap SensitivityButton", "stick 0 -0.5 1", "show Uniform(Clone)",
+                    "tap SensitivityButton", "stick 0 -0.5 1", "show Uniform(Clone)", "hold RunButton 1", "show Uniform(Clone)", "show StaminaBar", "show RunButton");
                 // Half the stick walks (2 a second) at sensitivity 0 and runs (4 a second) at 1.
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, -2.00)", output);
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, -6.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, -2.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, -6.00)", output);
                 // RUN held sprints forward at 6 a second, farther than the full stick's 4, spending stamina.
-                Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Contains("Uniform(Clone): active at (0.00, 0.00, 0.00)", output);
                 Assert.Matches("StaminaBar=0\\.[0-8]", output);
                 Assert.Contains("icon=run_off", output);
             }
