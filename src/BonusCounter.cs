@@ -148,7 +148,7 @@ public class BonusCounter : MonoBehaviour
                     if (item.amount < item.max || item.max <= 0)
                     {
                         item.amount++;
-                        if (upp.Contains("HEALTH") && upp.Contains("POTION")) SetHealthPotion?.Invoke(item.amount);              
+                        if (upp.Contains("HEALTH") && upp.Contains("POTION")) SetBonus(PrizeType.HEALTH_POTION, item.amount);              
                     }
                     break;
                 }
@@ -201,7 +201,7 @@ public class BonusCounter : MonoBehaviour
                                 // Units take priority; percents are whole numbers, so 25 heals
                                 // 0.25 of health.
                                 if(item.units > 0) PlayerController.Instance.AddHealthInUnits(item.units);
-                                else if(item.percents > 0) PlayerController.Instance.AddHealthPercentage(item.percents * .01f);
+                                else if(item.percents > 0) PlayerController.Instance.AddHealthPercentage(item.percents / 100f);
                                 break;
                             }
                         }

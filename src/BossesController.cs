@@ -94,6 +94,8 @@ public class BossesController : MonoBehaviour
         if (statsLoader == null) statsLoader = BotsStatsLoader.Instance;
 
         StartWorking();
+        // A bought resurrection hands a new hero on; the bosses' loop starts again around it.
+        vGameController.instance.OnReloadGame.AddListener(StartWorking);
     }
     #endregion MONO BEHAVIOUR
 

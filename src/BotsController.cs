@@ -98,6 +98,8 @@ public class BotsController : MonoBehaviour
         if (statsLoader == null) statsLoader = BotsStatsLoader.Instance; 
 
         StartWorking();
+        // A bought resurrection hands a new hero on; the mobs' loop starts again around it.
+        vGameController.instance.OnReloadGame.AddListener(StartWorking);
     }
     #endregion MONO BEHAVIOUR METHODS
 
@@ -137,8 +139,8 @@ public class BotsController : MonoBehaviour
                         var beastNameSettings = botsPrefabs[i].GetComponent<BeastName>();
                         if (beastNameSettings)
                         {
-                            // Duplicate beast names throw on Add.
-                            botsByNameDictionary.Add(beastNameSettings.Name, botsPrefabs[i]);
+                            // Set by name, so a second StartWorking (a new hero) registers them again.
+                            botsByNameDictionary[beastNameSettings.Name] = botsPrefabs[i];
                         }
                     }
                     if (botsCoroutine != null) StopCoroutine(botsCoroutine);

@@ -26,7 +26,7 @@ public class HealthBoost : Boost
             switch(type)
             {
                 case UnitType.PERCENT:
-                    multiplier = (value * 0.01f); //calculate percentage as a float
+                    multiplier = value / 100f; //calculate percentage as a float
 
                     tpc.ChangeMaxHealth((int)(multiplier * tpc.maxHealth)); //change health by multiplier
                     tpc.ChangeHealth((int)(multiplier * tpc.currentHealth)); //change current health by multiplier

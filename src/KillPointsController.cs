@@ -59,7 +59,21 @@ public class KillPointsController : MonoBehaviour
         if (vGameController.instance)
         {
             checkCoroutine = StartCoroutine(CheckCoroutine());
+            vGameController.instance.OnReloadGame.AddListener(ReloadGame);
         }
+    }
+
+    /// <summary>
+    /// A bought resurrection hands a new hero on: the points panel shows again and the idle loop
+    /// follows the new hero.
+    /// </summary>
+    private void ReloadGame()
+    {
+        if (PenaltyUI)
+        {
+            PenaltyUI.ActivatePanel();
+        }
+        checkCoroutine = StartCoroutine(CheckCoroutine());
     }
 
     public void AddPoints(int add)
@@ -89,6 +103,8 @@ public class KillPointsController : MonoBehaviour
             // Example: 3 points at 100 plus 1 boss point at 550 gives 850.
             levelScore = points * onePointPrice + bossPoints * bossPointPrice;
             MoneyController.Instance.AddMoney(levelScore);
+            // Paid once: a resurrected hero's next death pays only the points won since.
+            ClearPoints();
         }
 
         if (PenaltyUI)
@@ -101,6 +117,7 @@ public class KillPointsController : MonoBehaviour
     {
         // Adding the negated score sets it to zero and also notifies listeners.
         AddPoints(-points);
+        bossPoints = 0;
     }
     
     private IEnumerator CheckCoroutine()

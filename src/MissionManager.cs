@@ -78,8 +78,9 @@ public class MissionManager : MonoBehaviour
         if (MissionsPrefabs.Length > 0)
         {
             // The mission started from the missions shop (Shop.SetItem keeps its name), else a
-            // random one.
+            // random one; the choice is cleared once read, so it serves only the start that made it.
             string chosenMission = PlayerPrefs.GetString(ShopType.MISSIONS + "_changedItem");
+            PlayerPrefs.SetString(ShopType.MISSIONS + "_changedItem", string.Empty);
             if (missionsDictionary.ContainsKey(chosenMission)) GenerateMission(chosenMission);
             else GenerateRandomMission();
 

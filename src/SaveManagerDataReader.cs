@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Seeds heroes, skins, skills and totems from the balance sheets into the save cell, but only for
-/// parts of the save that are still empty.
+/// Seeds heroes, skins, skills, totems and consumables from the balance sheets into the save cell,
+/// but only for parts of the save that are still empty.
 /// </summary>
 public class SaveManagerDataReader : MonoBehaviour
 {
@@ -132,6 +132,30 @@ public class SaveManagerDataReader : MonoBehaviour
                     totem.time = 0;
                     totem.value = totemsDatas[i].value;
                     SaveManager.Instance.saveCell.Totems[i] = totem;
+                }
+            }
+        }
+
+
+        // Consumables are seeded the same way when the save holds none (ClearData leaves them null).
+        if (SaveManager.Instance.saveCell.Consumables == null || SaveManager.Instance.saveCell.Consumables.Length == 0)
+        {
+            var consumablesDatas =
+                CloudBalance.ReadSheet<ConsumablesCloudData>(CloudBalance.CloudBalanceId, ConsumablesSheet);
+            if (consumablesDatas != null)
+            {
+                SaveManager.Instance.saveCell.Consumables = new ConsumableData[consumablesDatas.Length];
+                for (int i = 0; i < consumablesDatas.Length; i++)
+                {
+                    var consumable = new ConsumableData();
+                    consumable.name = consumablesDatas[i].name;
+                    consumable.ability = consumablesDatas[i].ability;
+                    consumable.units = consumablesDatas[i].units;
+                    consumable.percents = consumablesDatas[i].percents;
+                    consumable.max = consumablesDatas[i].max;
+                    consumable.price = (int)consumablesDatas[i].price;
+                    consumable.shop_name = consumablesDatas[i].shop_name;
+                    SaveManager.Instance.saveCell.Consumables[i] = consumable;
                 }
             }
         }

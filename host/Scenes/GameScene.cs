@@ -133,12 +133,26 @@ namespace Host
             hud.QuestPanelButton = Make.Button("QuestButton", panel, menu.OpenQuests, "QUESTS");
             hud.QuestButtonImage = hud.QuestPanelButton.GetComponent<Image>();
 
-            // The pause panel: resume, to the menu, restart, to the shop.
+            // The pause panel: resume, to the menu, restart, to the shop, sound and music.
             GameObject pause = Make.Ui("PausePanel", canvas.transform, false);
             Make.Button("ResumeButton", pause.transform, () => menu.PauseButton(false), "RESUME");
             Make.Button("PauseMenuButton", pause.transform, menu.OpenMenu, "MENU");
             Make.Button("RestartButton", pause.transform, menu.RestartGame, "RESTART");
             Make.Button("PauseShopButton", pause.transform, menu.OpenShopFromGame, "SHOP");
+            // Its sound and music, wired to the round's SoundManager as the menu's settings are; the
+            // SoundPanel sits on the always-active canvas so it wakes with the scene.
+            SoundPanel soundPanel = canvas.AddComponent<SoundPanel>();
+            soundPanel.SoundSlider = Make.Ui("SoundSlider", pause.transform).AddComponent<Slider>();
+            soundPanel.MusicSlider = Make.Ui("MusicSlider", pause.transform).AddComponent<Slider>();
+            soundPanel.SoundButton = Make.Button("SoundButton", pause.transform, null, "SOUND");
+            soundPanel.SoundButtonImage = soundPanel.SoundButton.GetComponent<Image>();
+            soundPanel.SoundOn = Make.Sprite("sound_on");
+            soundPanel.SoundOff = Make.Sprite("sound_off");
+            soundPanel.MusicButton = Make.Button("MusicButton", pause.transform, null, "MUSIC");
+            soundPanel.MusicButtonImage = soundPanel.MusicButton.GetComponent<Image>();
+            soundPanel.MusicOn = Make.Sprite("music_on");
+            soundPanel.MusicOff = Make.Sprite("music_off");
+            sound.soundPanel = soundPanel;
 
             // The win/lose panel: the potions lost and coins won, continue without potions, a bought
             // resurrection (its price on it), and back to the menu or the shop.

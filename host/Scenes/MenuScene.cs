@@ -11,6 +11,7 @@ namespace Host
             Make.MainCamera();
             GameObject canvas = Make.Ui("Canvas", null);
             MenuManager menu = Make.Add<MenuManager>("MenuManager");
+            menu.state = MenuState.FirstScreen;
             Make.Add<MoneyController>("MoneyController");
             SaveManagerDataReader reader = Make.Add<SaveManagerDataReader>("SaveManagerDataReader");
 

@@ -11,7 +11,7 @@ namespace Host
         static readonly string[] Heroes = { "PUPIL", "ATHLETE" };
         static readonly string[] Skins = { "UNIFORM", "SPORTSWEAR", "HOODIE" };
         static readonly string[] Skills = { "HEALTH", "ENDURANCE", "SPEED", "DAMAGE", "LUCK" };
-        static readonly string[] Totems = { "DAMAGE", "HEALTH", "STAMINA", "RESSURRECTION" };
+        static readonly string[] Totems = { "DAMAGE", "HEALTH", "STAMINA" };
 
         static GameObject heroCard;
         static GameObject[] heroModels;

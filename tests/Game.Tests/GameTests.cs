@@ -101,10 +101,14 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap PlayButton", "wait 3", "walk TrainingBot", "wait 1", "show HealthBar",
+                // A potion of 20 % (as a changed book gives) and a bought HEALTH totem of 20 % with 10 seconds left.
+                EditSave(play, save => { save["Consumables"][0]["percents"] = 20; save["Totems"][1]["time"] = 10; });
+                string output = play.Run("tap PlayButton", "wait 3", "walk TrainingBot", "wait 1", "show HealthBar", "wait 8", "show HealthBar",
                     "tap HealthPotionButton", "wait 0.6", "show HealthBar", "show HealthPotionText", "tap HealthPotionButton");
-                Assert.Contains("HealthBar=0.9", output);
-                Assert.Contains("HealthBar=1", output);
+                // The totem makes 120 of 100 (a hit of 10 leaves 0.917), and 100 again once over (five hits leave 0.7);
+                // the potion then heals 20 of 100.
+                Saw(output, "> show HealthBar", "HealthBar: [^\n]*HealthBar=0.917", "> wait 8", "> show HealthBar", "HealthBar: [^\n]*HealthBar=0.7",
+                    "> tap HealthPotionButton", "> wait 0.6", "> show HealthBar", "HealthBar: [^\n]*HealthBar=0.9\n");
                 Assert.Contains("HealthPotionText=\"0\"", output);
                 Assert.Contains("HealthPotionButton is not interactable", output);
                 Assert.Contains("\"name\":\"HEALTH POTION\",\"amount\":0", File.ReadAllText(play.SavePath));
@@ -156,20 +160,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABoughtResurrectionBringsTheHeroBackArmedAndWantsTheCoins()
+        public void ABoughtResurrectionBringsTheHeroBackArmedCarriesTheRoundOnAndWantsTheCoins()
         {
             using (var play = new Play())
             {
                 EditSave(play, save => save["MONEY"] = 350);
-                string output = play.Run("tap PlayButton", "wait 3", "stick 0 1 1", "level lose", "wait 1", "tap ResurrectionButton", "wait 1",
-                    "show MoneyText", "show Pupil(Clone)", "wait 5", "walk TrainingBot", "tap AttackButton", "wait 0.6", "show TrainingBot",
-                    "wait 20", "show WinLosePanel", "tap ResurrectionButton", "show NoMoneyPanel");
-                Assert.Contains("MoneyText=\"50\"", output);
+                // A first hit on a mob is a point, paid at the death; the round then goes on with the new hero.
+                string output = play.Run("tap PlayButton", "wait 3", "walk Bully(Clone)", "tap AttackButton", "wait 0.6", "level lose", "wait 1",
+                    "tap ResurrectionButton", "wait 1", "show MoneyText", "show Pupil(Clone)", "show PenaltyPanel", "walk TrainingBot", "tap AttackButton",
+                    "wait 0.6", "show TrainingBot", "walk Bully(Clone)", "tap AttackButton", "wait 0.6", "tap AttackButton", "wait 0.6", "tap AttackButton",
+                    "wait 1", "show Bully(Clone)#6", "show PenaltyText", "walk Boss(Clone)", "show Henchman(Clone)", "level lose", "wait 1", "show ResultMoneyText",
+                    "tap ResurrectionButton", "wait 1", "level lose", "wait 1", "show WinLosePanel", "tap ResurrectionButton", "show NoMoneyPanel");
+                Assert.Contains("MoneyText=\"150\"", output);
                 Assert.Contains("Pupil(Clone): active at (0.00, 0.00, 0.00)", output);
+                Assert.Contains("PenaltyPanel: active at (0.00, 0.00, 0.00) PenaltyText=\"PENALTY POINTS: 0\"", output);
                 Assert.Contains("HealthSprite=30/50", output);
-                Saw(output, "> wait 20", "Ad request: lose", "Analytics: Loselevel[^\n]*", "> show WinLosePanel", "WinLosePanel: active");
+                // The killed mob is replaced, the boss's loop runs again (its henchmen wake near the hero),
+                // and each death pays only the points won since the last.
+                Assert.Contains("Bully(Clone)#6: active", output);
+                Assert.Contains("Henchman(Clone): active", output);
+                string points = Regex.Match(output, "PENALTY POINTS: ([1-9])\"\n> walk Boss").Groups[1].Value;
+                Assert.Contains("ResultMoneyText=\"" + points + "00\"", output);
+                Saw(output, "> show WinLosePanel", "WinLosePanel: active[^\n]*ResultMoneyText=\"0\"");
                 Assert.Contains("NoMoneyPanel: active at (0.00, 0.00, 0.00) NoMoneyText=\"NOT ENOUGH COINS\"", output);
-                Assert.Contains("\"MONEY\":50", File.ReadAllText(play.SavePath));
+                Assert.DoesNotContain("Exception", output);
             }
         }
     }

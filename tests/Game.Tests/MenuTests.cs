@@ -41,9 +41,13 @@ namespace Game.Tests
                 Assert.Contains("\"musicVolume\": 0.0", prefs);
                 Assert.Contains("\"soundVolume\": 0.0", prefs);
 
-                output = play.Run("tap SettingsButton", "show SettingsWindow", "tap PlayButton", "show SoundManager");
+                output = play.Run("tap SettingsButton", "show SettingsWindow", "tap PlayButton", "show SoundManager",
+                    "wait 3", "show SoundManager", "tap PauseButton", "show PausePanel");
                 Assert.Contains("SoundSlider=0 MusicSlider=0", output);
                 Assert.Contains("Music plays loading_music at 0", output);
+                // The game's own SoundManager takes them too, through its pause panel's sliders.
+                Assert.Contains("Music plays game_music at 0", output);
+                Assert.Contains("Text=\"MUSIC\" SoundSlider=0 MusicSlider=0", output);
             }
         }
 
@@ -101,14 +105,18 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run("tap SettingsButton", "tap MusicButton", "devtodev clearprefs", "wait 1", "show MoneyText",
-                    "devtodev clearprefs", "wait 1");
+                    "devtodev clearprefs", "wait 1", "tap ShopButton", "tap ConsumablesTab", "show ConsumablesShopPanel");
                 Assert.Contains("MoneyText=\"0\"", output);
+                // The consumables are seeded again from the sheet, so the shops are set up.
+                Assert.Contains("ConsumableName=\"HEALTH POTION\" ConsumableAmount=\"0/5\"", output);
+                Assert.DoesNotContain("Exception", output);
                 // The handler of the menu destroyed by the first reset must not run again.
                 Assert.Equal(3, Regex.Matches(output, "Scene loaded: loading").Count);
                 Assert.Contains("\"musicVolume\": 0.5", File.ReadAllText(play.PrefsPath));
                 string save = File.ReadAllText(play.SavePath);
                 Assert.Contains("\"MONEY\":0", save);
                 Assert.Contains("\"heroName\":\"PUPIL\"", save);
+                Assert.Contains("\"Consumables\":[{\"name\":\"HEALTH POTION\",\"amount\":0,", save);
             }
         }
 

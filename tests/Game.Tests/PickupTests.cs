@@ -48,7 +48,8 @@ namespace Game.Tests
             {
                 string output = play.Run("tap PlayButton", "wait 1", "walk GoldBonus", "show EventText", "show MoneyText", "show GoldPickEffect",
                     "walk PotionBonus", "show EventText", "show HealthPotionText", "show PotionPickEffect",
-                    "walk ConsumableBonus", "show EventText", "show HealthPotionText", "show GoldPickEffect");
+                    "walk ConsumableBonus", "show EventText", "show HealthPotionText", "show GoldPickEffect",
+                    "walk TrainingBot", "wait 1", "tap HealthPotionButton", "wait 0.6", "show HealthPotionText");
                 Assert.Contains("EventText=\"+5 ingots\"", output);
                 Assert.Contains("MoneyText=\"1005\"", output);
                 Assert.Contains("GoldPickEffect: active at (0.00, 0.00, -5.00)", output);
@@ -58,9 +59,11 @@ namespace Game.Tests
                 Assert.Contains("EventText=\"+1 Health Potion\"", output);
                 Assert.Contains("HealthPotionText=\"3\"", output);
                 Assert.Contains("GoldPickEffect: active at (0.00, 0.00, -11.00)", output);
+                // The round counts the named one too: one drunk of the three leaves two.
+                Assert.EndsWith("HealthPotionText=\"2\"", output.TrimEnd());
                 JObject save = Save(play);
                 Assert.Equal(1005, (int)save["MONEY"]);
-                Assert.Equal(3, Potions(save));
+                Assert.Equal(2, Potions(save));
             }
         }
 

@@ -111,8 +111,10 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap ShopButton", "tap TotemsTab", "tap DamageTotemBuyButton", "show DamageTotem", "show ShopMoneyText");
+                string output = play.Run("tap ShopButton", "tap TotemsTab", "tap DamageTotemBuyButton", "show DamageTotem", "show ShopMoneyText", "show TotemShopPanel");
                 Assert.Contains("DamageTotemBought=\"BOUGHT\" DamageTotemTime=1", output);
+                // The resurrection row is the lose panel's price, not a totem to buy here.
+                Assert.DoesNotContain("RESSURRECTION", output);
                 Assert.Contains("ShopMoneyText=\"850\"", output);
                 Assert.Equal(60f, (float)Save(play)["Totems"][0]["time"]);
 
@@ -130,10 +132,12 @@ namespace Game.Tests
                 Assert.Contains("MissionName=\"Key Hunt\" MissionPrice=\"START\"", output.Substring(output.IndexOf("tap MissionCard")));
                 Assert.Equal(800, (int)Save(play)["MONEY"]);
 
-                output = play.Run("tap MissionsButton", "show MissionsContent", "tap MissionCard(Clone)", "wait 1");
+                output = play.Run("tap MissionsButton", "show MissionsContent", "tap MissionCard(Clone)", "wait 1", "show MissionsPanel");
                 Assert.Contains("MissionName=\"Key Hunt\" MissionPrice=\"START\"", output);
                 Assert.Contains("Scene loaded: game", output);
-                Assert.Equal("Key Hunt", (string)JObject.Parse(File.ReadAllText(play.PrefsPath))["MISSIONS_changedItem"]);
+                // The choice is for that start only: once read it is cleared, so a plain PLAY draws at random.
+                Assert.Contains("StepText=\"Find the key\"", output);
+                Assert.Equal("", (string)JObject.Parse(File.ReadAllText(play.PrefsPath))["MISSIONS_changedItem"]);
                 Assert.Equal(800, (int)Save(play)["MONEY"]);
             }
         }
@@ -164,12 +168,16 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 File.WriteAllText(play.PrefsPath, "{\"openShop\": 1}");
-                string output = play.Run("show FirstScreen", "show WeaponShopPanel", "show HeroesShopPanel", "show ShopPlayButton", "tap ShopMenuButton", "show FirstScreen");
+                string output = play.Run("show FirstScreen", "show WeaponShopPanel", "show HeroesShopPanel", "show ShopBackButton", "show ShopPlayButton",
+                    "show ShopContinueButton", "tap ShopPlayButton", "wait 1");
                 Assert.Contains("FirstScreen: not active", output);
                 Assert.Contains("WeaponShopPanel: active at (0.00, 0.00, 0.00) HandsName=\"HANDS\" HandsState=\"SELECTED\" StickName=\"STICK\" StickPrice=\"200\"", output);
                 Assert.Contains("HeroesShopPanel: not active", output);
-                Assert.Contains("ShopPlayButton: not active", output);
-                Assert.Contains("FirstScreen: active", output);
+                // The menu's shop buttons: back and play, which starts the game.
+                Assert.Contains("ShopBackButton: active", output);
+                Assert.Contains("ShopPlayButton: active", output);
+                Assert.Contains("ShopContinueButton: not active", output);
+                Assert.EndsWith("> wait 1\nScene loaded: game\n", output);
             }
         }
     }
