@@ -137,8 +137,10 @@ namespace Host
             var ai = go.GetComponents<Invector.v_AIMotor>().Select(a => "state=" + a.currentState + (a is Pupil pupil ? " place=" + pupil.pupilState : ""));
             var sitting = go.GetComponents<Invector.CharacterController.vCharacter>().Where(c => c.isSitting).Select(c => "sitting");
             var place = go.GetComponents<ObjectPlace>().Select(o => "pupils=" + (o.pupils != null ? o.pupils.Count : 0) + "/" + o.pupilsMax);
+            var off = go.GetComponentsInChildren<Renderer>().Where(r => !r.enabled).Select(r => r.name + " off");
+            var scroll = go.GetComponents<ScrollRect>().Select(s => "scroll=" + s.horizontalNormalizedPosition.ToString("0.##", CultureInfo.InvariantCulture));
             Vector3 p = go.transform.position;
-            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(audio)));
+            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(off).Concat(scroll).Concat(audio)));
         }
 
         /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook.</summary>

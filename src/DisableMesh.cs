@@ -21,9 +21,15 @@ public class DisableMesh : MonoBehaviour
         renderers = GetComponents<Renderer>();
         aiController = GetComponentInParent<v_AIController>();
         tform = transform;
+    }
+
+    // Each enable starts the check: deactivating the AI, as its controller does far from the
+    // player, stops it.
+    void OnEnable()
+    {
         if (aiController)
         {
-            // The far clip plane is read once here, so later changes to it are not picked up.
+            // The far clip plane is read here, so later changes to it wait for the next enable.
             StartCoroutine(CheckPlayerPosition(Camera.main.farClipPlane));
         }
     }

@@ -127,7 +127,8 @@ namespace Host
         /// A melee bot: tagged "Enemy", it notices the hero within detect units, loses it beyond 15,
         /// and hits for damage every attackInterval seconds (BotStatManager puts the balance book's
         /// health and damage on it); it has a health bar, a map mark that goes at its death
-        /// (MapMarkDestroyer), hit and death sounds (BotSoundEffects) and is worth points (BotDead).
+        /// (MapMarkDestroyer), hit and death sounds (BotSoundEffects), a body hidden far from the hero
+        /// (DisableMesh) and is worth points (BotDead).
         /// </summary>
         static v_AIController Fighter(string name, float detect, int damage, float attackInterval, int points)
         {
@@ -141,6 +142,10 @@ namespace Host
             bot.AddComponent<AudioSource>();
             bot.AddComponent<BotSoundEffects>();
             Mark(bot).AddComponent<MapMarkDestroyer>();
+            // The body's renderer, switched off while the hero is beyond the camera's far plane.
+            GameObject body = Make.Object("Body", bot.transform);
+            body.AddComponent<SkinnedMeshRenderer>();
+            body.AddComponent<DisableMesh>();
             return ai;
         }
 
