@@ -154,6 +154,8 @@ namespace Host
                     t.MissionDescription = "Find the key and open the door";
                     t.money = 500;
                     t.Icon = Make.Sprite("key_hunt");
+                    // Its steps one after another: the step sound after each, the mission's sound after the last.
+                    t.inOrder = true;
                     t.steps = new List<Step>
                     {
                         Step("Defeat the troublemaker", TargetType.DESTROY, 1, troublemaker),
@@ -216,7 +218,7 @@ namespace Host
         /// middle); it swings a quarter turn about the vertical in 2 seconds for whoever enters the
         /// 3-unit-deep zone on both sides of it.
         /// </summary>
-        static void Door(string name, DoorType type, Vector3 hinge, Vector3 alongWall)
+        public static void Door(string name, DoorType type, Vector3 hinge, Vector3 alongWall)
         {
             DoorController door = Make.Add<DoorController>(name);
             door.transform.position = hinge;

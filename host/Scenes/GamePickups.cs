@@ -8,10 +8,10 @@ namespace Host
 {
     /// <summary>
     /// The game scene's chests, pickups and totems (issue 9): the chests controller with its chest
-    /// points and chest prefab (gold and potion prizes) and the open-chest button on the HUD; bonus
-    /// pickups of gold, a potion and a named consumable; a bot armed with a stick that drops the
-    /// stick's pickup when it dies; the totems controller with a timer on the HUD for each boost
-    /// totem, and the boost assets.
+    /// points and chest prefab (gold and potion prizes or none), an EXTRA chest, and the open-chest
+    /// button on the HUD; bonus pickups of gold, a potion and a named consumable; a bot armed with
+    /// a stick that drops the stick's pickup when it dies; the totems controller with a timer on
+    /// the HUD for each boost totem, and the boost assets.
     /// </summary>
     public static class GamePickups
     {
@@ -45,8 +45,9 @@ namespace Host
 
         /// <summary>
         /// The chests: a point 12 units west of the spawn (far enough to get a chest) and one beside
-        /// the spawn (too near, left empty), a chest prefab that rises from under the ground, and
-        /// the open-chest button on the HUD, hidden until a chest is in reach.
+        /// the spawn (too near, left empty), a chest prefab that rises from under the ground, an
+        /// EXTRA chest standing south-east of the spawn, and the open-chest button on the HUD,
+        /// hidden until a chest is in reach.
         /// </summary>
         static void Chests(GameSceneParts scene, Transform hud)
         {
@@ -54,12 +55,13 @@ namespace Host
             {
                 goldPrize = EngineLoop.Prefab(() => Prize("Gold", PrizeType.GOLD).gameObject.AddComponent<Gold>().gameObject);
                 potionPrize = EngineLoop.Prefab(() => Prize("HealthPotion", PrizeType.HEALTH_POTION).gameObject.AddComponent<HealthPotion>().gameObject);
-                chestPrefab = EngineLoop.Prefab(Chest);
+                chestPrefab = EngineLoop.Prefab(() => Chest("Chest").gameObject);
             }
 
             ChestsController chests = Make.Add<ChestsController>("ChestsController");
             chests.minRange = 10f;
-            // Gold or a potion, no empty chance: every opening shows a prize.
+            // A simple chest holds gold or a potion, or is empty (NONE), less often for a luckier hero;
+            // the EXTRA chest always holds a prize.
             chests.Prizes = new[]
             {
                 new ChestPrizes
@@ -67,8 +69,18 @@ namespace Host
                     chestType = ChestType.SIMPLE,
                     chestPrizes = new List<PrizesPrefabs>
                     {
-                        new PrizesPrefabs { type = PrizeType.GOLD, prizeObject = goldPrize, chance = 60f },
-                        new PrizesPrefabs { type = PrizeType.HEALTH_POTION, prizeObject = potionPrize, chance = 40f },
+                        new PrizesPrefabs { type = PrizeType.GOLD, prizeObject = goldPrize, chance = 50f },
+                        new PrizesPrefabs { type = PrizeType.HEALTH_POTION, prizeObject = potionPrize, chance = 30f },
+                        new PrizesPrefabs { type = PrizeType.NONE, chance = 10f },
+                    },
+                },
+                new ChestPrizes
+                {
+                    chestType = ChestType.EXTRA,
+                    chestPrizes = new List<PrizesPrefabs>
+                    {
+                        new PrizesPrefabs { type = PrizeType.GOLD, prizeObject = goldPrize, chance = 50f },
+                        new PrizesPrefabs { type = PrizeType.HEALTH_POTION, prizeObject = potionPrize, chance = 50f },
                     },
                 },
             };
@@ -80,6 +92,10 @@ namespace Host
             far.rotation = Quaternion.LookRotation(Vector3.left);
             Make.Object("ChestPoint2", points).transform.position = scene.SpawnPoint.position + new Vector3(2f, -1f, 2f);
             scene.Heroes.ChestsCtrl = chests;
+            Chest extra = Chest("ExtraChest");
+            extra.type = ChestType.EXTRA;
+            extra.canMoved = false;
+            extra.transform.position = scene.SpawnPoint.position + new Vector3(6f, 0f, -6f);
             chests.OpenChestButton = Make.Button("OpenChestButton", hud, chests.OpenCurrentChest, "OPEN").gameObject;
             chests.OpenChestButton.SetActive(false);
         }
@@ -89,9 +105,9 @@ namespace Host
         /// that opens 60 degrees, the sparkle of a full chest, its map mark; it rises one unit from
         /// under the ground when made or closed and sinks back a while after it is opened.
         /// </summary>
-        static GameObject Chest()
+        static Chest Chest(string name)
         {
-            Chest chest = Make.Add<Chest>("Chest");
+            Chest chest = Make.Add<Chest>(name);
             BoxCollider zone = chest.gameObject.AddComponent<BoxCollider>();
             zone.isTrigger = true;
             zone.center = new Vector3(0f, 0.5f, 0f);
@@ -105,7 +121,7 @@ namespace Host
             chest.canMoved = true;
             chest.distance = 1f;
             chest.moveSpeed = 1f;
-            return chest.gameObject;
+            return chest;
         }
 
         /// <summary>A pickup: a Bonus of its type with a trigger the hero walks into.</summary>

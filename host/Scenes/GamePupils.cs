@@ -8,10 +8,11 @@ namespace Host
 {
     /// <summary>
     /// The game scene's pupils (issue 8), on the west of the grounds: the school entrance (where
-    /// pupils come in, and where fleeing pupils leave by ExitFromSchool), the sorter that hands
-    /// entering pupils to the places (the school, the stadium's track and stands, the swimming pool,
-    /// the tennis court's line and court), the classrooms with their chairs, the schoolyard of the
-    /// free pupils, and the armchair where the hero trains (StudyController and its buttons).
+    /// pupils come in, and where fleeing pupils leave by ExitFromSchool), a door on their way in, the
+    /// sorter that hands entering pupils to the places (the school, the stadium's track and stands,
+    /// the swimming pool, the tennis court's line and court), the classrooms with their chairs, the
+    /// schoolyard of the free pupils, and the armchair where the hero trains (StudyController and
+    /// its buttons).
     /// SimpleBotsController runs them all, with the pupils' stats from the balance book.
     /// </summary>
     public static class GamePupils
@@ -35,6 +36,8 @@ namespace Host
             // The sorter: entering pupils patrol to its point and are handed to a place in its trigger.
             vWaypointArea sorter = Area("PupilSorter", school, new Vector3(-10f, 0f, 4f));
             Trigger(sorter.gameObject, new Vector3(2f, 2f, 2f)).gameObject.AddComponent<PupilSorter>();
+            // The door on the pupils' way in, between the entrance and the sorter; it opens for them.
+            GameMissions.Door("EntranceDoor", DoorType.SIMPLE, new Vector3(-11f, 0f, 2f), Vector3.right);
 
             // The places, each with the waypoint area new pupils are put in.
             School building = Place<School>("School", school, 1, new Vector3(-17f, 0f, 2f), new Vector3(-17f, 0f, 6f));

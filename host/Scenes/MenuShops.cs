@@ -254,13 +254,29 @@ namespace Host
             return shop;
         }
 
-        // MISSIONS: the scene's own mission card, copied for further rows of the missions sheet.
+        // MISSIONS: the scene's own mission card, copied for further rows of the missions sheet, in a
+        // scroll view that its left and right arrows page a card at a time; the screen shows the
+        // arrows while the cards are shown (ShowHide).
         static MissionsShop MissionsShop(Transform shops, Transform missionsScreen)
         {
             MissionsShop shop = Make.Add<MissionsShop>("MissionsShop", shops);
             shop.shopType = ShopType.MISSIONS;
-            shop.shopPanel = Make.Ui("MissionsContent", missionsScreen);
+            ScrollRect scroll = Make.Ui("MissionsScroll", missionsScreen).AddComponent<ScrollRect>();
+            scroll.vertical = false;
+            shop.shopPanel = Make.Ui("MissionsContent", scroll.transform);
             shop.rootWindowTransform = shop.shopPanel.transform;
+            scroll.content = (RectTransform)shop.rootWindowTransform;
+            GridLayoutGroup grid = shop.shopPanel.AddComponent<GridLayoutGroup>();
+            grid.cellSize = new Vector2(400f, 300f);
+            grid.spacing = new Vector2(20f, 0f);
+            ScrollViewHelper pager = scroll.gameObject.AddComponent<ScrollViewHelper>();
+            pager.scrollRect = scroll;
+            pager.itemsPerScroll = 1;
+            pager.contentIsChild = false;
+            MenuUtility.ShowHide arrows = missionsScreen.gameObject.AddComponent<MenuUtility.ShowHide>();
+            arrows.menu = new[] { shop.shopPanel };
+            arrows.btn1 = Make.Button("MissionsLeftButton", scroll.transform, pager.ScrollLeft, "<").gameObject;
+            arrows.btn2 = Make.Button("MissionsRightButton", scroll.transform, pager.ScrollRight, ">").gameObject;
 
             GameObject card = Make.Ui("MissionCard", shop.rootWindowTransform, false);
             MissionShopItem item = card.AddComponent<MissionShopItem>();

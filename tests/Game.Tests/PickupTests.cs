@@ -41,6 +41,29 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The coins and potions the hero takes from the chest opened twice, with the LUCK skill at the level.</summary>
+        static int ChestPrizes(int luck)
+        {
+            using (var play = new Play())
+            {
+                play.Run();
+                JObject save = Save(play);
+                save["Heroes"][0]["stats"].First(s => (string)s["name"] == "LUCK")["level"] = luck;
+                File.WriteAllText(play.SavePath, save.ToString());
+                play.Run("tap PlayButton", "wait 1", "walk Chest(Clone)", "tap OpenChestButton", "wait 2", "walk Gold(Clone)", "walk HealthPotion(Clone)",
+                    "stick 1 0 7", "wait 9", "walk Chest(Clone)", "tap OpenChestButton", "wait 2", "walk Gold(Clone)", "walk HealthPotion(Clone)");
+                save = Save(play);
+                return (int)save["MONEY"] - 1000 + Potions(save) - 1;
+            }
+        }
+
+        [Fact]
+        public void SomeChestsAreEmptyAndFewerForALuckierHero()
+        {
+            // Runs repeat exactly, so the same openings roll the same: an empty one holds a prize for luck.
+            Assert.True(ChestPrizes(0) < ChestPrizes(2));
+        }
+
         [Fact]
         public void PickupsGiveCoinsAPotionAndANamedConsumableWithTheirTextsAndEffects()
         {
