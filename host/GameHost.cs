@@ -137,7 +137,7 @@ namespace Host
             var health = go.GetComponentsInChildren<Invector.v_SpriteHealth>().Select(h => h.name + "=" + h.currentHealth.ToString(CultureInfo.InvariantCulture) + "/" + h.maxHealth.ToString(CultureInfo.InvariantCulture));
             Image image = go.GetComponent<Image>();
             Image icon = go.GetComponent<Button>() != null ? image : null;
-            var sprite = (image != null && image.sprite != null ? new[] { "icon=" + image.sprite.name } : new string[0])
+            var sprite = (image != null && image.sprite != null && image.type != Image.Type.Filled ? new[] { "icon=" + image.sprite.name } : new string[0])
                 .Concat(go.GetComponents<Renderer>().Where(r => r.sharedMaterial != null).Select(r => "material=" + r.sharedMaterial.name));
             var faded = icon != null && icon.color.a < 1f ? new[] { "alpha=" + icon.color.a.ToString("0.##", CultureInfo.InvariantCulture) } : new string[0];
             var size = go.GetComponents<Camera>().Where(c => c.orthographic).Select(c => "size=" + c.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)
@@ -145,8 +145,10 @@ namespace Host
             var ai = go.GetComponents<Invector.v_AIMotor>().Select(a => "state=" + a.currentState + (a is Pupil pupil ? " place=" + pupil.pupilState : ""));
             var sitting = go.GetComponents<Invector.CharacterController.vCharacter>().Where(c => c.isSitting).Select(c => "sitting");
             var place = go.GetComponents<ObjectPlace>().Select(o => "pupils=" + (o.pupils != null ? o.pupils.Count : 0) + "/" + o.pupilsMax);
+            var off = go.GetComponentsInChildren<Renderer>().Where(r => !r.enabled).Select(r => r.name + " off");
+            var scroll = go.GetComponents<ScrollRect>().Select(s => "scroll=" + s.horizontalNormalizedPosition.ToString("0.##", CultureInfo.InvariantCulture));
             Vector3 p = go.transform.position;
-            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(audio)));
+            output.WriteLine(name + ": active at " + p + " " + string.Join(" ", texts.Concat(sliders).Concat(bars).Concat(health).Concat(sprite).Concat(faded).Concat(size).Concat(ai).Concat(sitting).Concat(place).Concat(off).Concat(scroll).Concat(audio)));
         }
 
         /// <summary>The analytics SDK's debug panel: "clearprefs" raises its clear-prefs hook, "addmoney N" its add-money hook.</summary>

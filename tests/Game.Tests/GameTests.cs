@@ -100,7 +100,7 @@ namespace Game.Tests
             {
                 string output = play.Run("tap PlayButton", "wait 3", "walk TrainingBot", "wait 1", "hold DefenseButton 4", "show HealthBar", "show DefenseButton");
                 // One hit of 10 before the block, then two halved by the hands' defense rate of 50.
-                Assert.Contains("HealthBar=0.8 ", output);
+                Assert.Matches("HealthBar=0\\.8\\b", output);
                 Assert.Contains("icon=block_off", output);
             }
         }
