@@ -11,16 +11,9 @@ namespace Invector.EventSystems
 
     public interface vIMeleeFighter : vIAttackReceiver
     {
-        bool isBlocking { get; }
-        bool isAttacking { get; }
-        bool isArmed { get; }
         vCharacter character { get; }
         Transform transform { get; }
         GameObject gameObject { get; }
-        void OnEnableAttack();
-        void OnDisableAttack();
-        void ResetAttackTriggers();
-        void BreakAttack(int breakAtkID);
         void OnRecoil(int recoilID);
     }
 }

@@ -30,7 +30,6 @@ namespace Invector.CharacterController
 
         public bool isBlocking { get; private set; }
         public bool isAttacking { get; private set; }
-        public bool isArmed { get { return meleeManager != null && (meleeManager.rightWeapon != null || meleeManager.leftWeapon != null); } }
         public vCharacter character { get { return controller; } }
 
         void Awake()
@@ -87,10 +86,6 @@ namespace Invector.CharacterController
         {
             isAttacking = false;
             if (meleeManager != null) meleeManager.SetActiveAttack(false);
-        }
-
-        public void ResetAttackTriggers()
-        {
         }
 
         public void BreakAttack(int breakAtkID)

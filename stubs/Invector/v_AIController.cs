@@ -97,14 +97,6 @@ namespace Invector
             currentState = AIStates.Chase;
         }
 
-        /// <summary>Sets the point to run to; the caller sets the state (RunToPoint).</summary>
-        public void SetPoint(Transform t)
-        {
-            target = t;
-            canSeeTarget = t != null;
-            if (t != null) destination = t.position;
-        }
-
         void DropTarget()
         {
             target = null;
@@ -211,15 +203,6 @@ namespace Invector
         {
             isAttacking = false;
             if (meleeManager != null) meleeManager.SetActiveAttack(false);
-        }
-
-        public void ResetAttackTriggers()
-        {
-        }
-
-        public void BreakAttack(int breakAtkID)
-        {
-            OnDisableAttack();
         }
 
         public void OnRecoil(int recoilID)

@@ -60,7 +60,6 @@ namespace Invector
 
         public bool isBlocking { get; protected set; }
         public bool isAttacking { get; protected set; }
-        public bool isArmed { get { return meleeManager != null && (meleeManager.rightWeapon != null || meleeManager.leftWeapon != null); } }
 
         protected Transform selfTransform { get { return transform; } }
 

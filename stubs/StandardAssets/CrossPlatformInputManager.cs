@@ -5,8 +5,8 @@ using UnityEngine;
 namespace UnityStandardAssets.CrossPlatformInput
 {
     /// <summary>
-    /// Holds the virtual axes and buttons by name. A button press or release is seen by
-    /// GetButtonDown/GetButtonUp during the one frame that follows the one it was made in: a
+    /// Holds the virtual axes and buttons by name. A button press is seen by
+    /// GetButtonDown during the one frame that follows the one it was made in: a
     /// press from a trigger check (frame N) and one made by the host between frames N and N+1
     /// are both seen once, in frame N+1's Update, as every reader sees it.
     /// </summary>
@@ -36,11 +36,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes.Remove(name);
         }
 
-        public static void UnRegisterVirtualButton(string name)
-        {
-            buttons.Remove(name);
-        }
-
         /// <summary>An axis nobody registered reads 0.</summary>
         public static float GetAxis(string name)
         {
@@ -55,11 +50,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButtonDown(string name)
         {
             return buttons.TryGetValue(name, out VirtualButton button) && button.GetButtonDown;
-        }
-
-        public static bool GetButtonUp(string name)
-        {
-            return buttons.TryGetValue(name, out VirtualButton button) && button.GetButtonUp;
         }
 
         /// <summary>Sets the axis of that name, registering it first if nobody has.</summary>
@@ -100,11 +90,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             return axes.TryGetValue(axis.name, out VirtualAxis found) && found == axis;
         }
 
-        static bool IsRegistered(VirtualButton button)
-        {
-            return buttons.TryGetValue(button.name, out VirtualButton found) && found == button;
-        }
-
         public class VirtualAxis
         {
             float value;
@@ -138,7 +123,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             bool pressed;
             int pressedFrame = -5;
-            int releasedFrame = -5;
 
             public string name { get; private set; }
 
@@ -158,14 +142,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             public void Released()
             {
                 pressed = false;
-                releasedFrame = Time.frameCount;
-            }
-
-            /// <summary>Unregisters this button; a button registered since under the same name stays.</summary>
-            public void Remove()
-            {
-                if (IsRegistered(this))
-                    UnRegisterVirtualButton(name);
             }
 
             public bool GetButton
@@ -176,11 +152,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             public bool GetButtonDown
             {
                 get { return Time.frameCount == pressedFrame + 1; }
-            }
-
-            public bool GetButtonUp
-            {
-                get { return Time.frameCount == releasedFrame + 1; }
             }
         }
     }

@@ -1,5 +1,4 @@
-// Part of the stand-in for the Unity engine: the animator holds its parameters and the state last played;
-// it animates nothing. A played state counts a nominal length of one second for normalizedTime.
+// Part of the stand-in for the Unity engine: the animator holds its parameters; it animates nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,10 +8,6 @@ namespace UnityEngine
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        string state;
-        float stateTime;
-
-        public float speed { get; set; } = 1f;
 
         public static int StringToHash(string name)
         {
@@ -40,25 +35,8 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }
 
-        /// <summary>A trigger stays set until ResetTrigger: no state machine here consumes it.</summary>
+        /// <summary>A trigger stays set: no state machine here consumes it.</summary>
         public void SetTrigger(string name) { SetBool(name, true); }
         public void SetTrigger(int id) { SetBool(id, true); }
-        public void ResetTrigger(string name) { SetBool(name, false); }
-        public void ResetTrigger(int id) { SetBool(id, false); }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, normalizedTime); }
-
-        void Enter(string stateName, float time)
-        {
-            state = stateName;
-            stateTime = float.IsInfinity(time) ? 0f : time;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, stateTime); }
-
-        internal override void EngineUpdate(float dt)
-        {
-            if (state != null) stateTime += dt * speed;
-        }
     }
 }

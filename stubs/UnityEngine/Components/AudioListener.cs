@@ -3,14 +3,5 @@ namespace UnityEngine
 {
     public class AudioListener : Behaviour
     {
-        static float masterVolume = 1f;
-
-        public static float volume
-        {
-            get { return masterVolume; }
-            set { masterVolume = Mathf.Clamp01(value); }
-        }
-
-        public static bool pause { get; set; }
     }
 }

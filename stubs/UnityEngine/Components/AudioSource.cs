@@ -16,7 +16,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
 
         public float volume
         {
@@ -41,8 +40,6 @@ namespace UnityEngine
             time = 0f;
             oneShotsLeft.Clear();
         }
-
-        public void Pause() { if (playing) paused = true; }
 
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }

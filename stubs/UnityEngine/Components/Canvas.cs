@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: the canvas, its renderer and groups; they hold values and draw nothing.
+// Part of the stand-in for the Unity engine: the canvas and its groups; they hold values and draw nothing.
 namespace UnityEngine
 {
     public class Canvas : Behaviour
@@ -7,19 +7,7 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        float alphaValue = 1f;
-
-        public float alpha
-        {
-            get { return alphaValue; }
-            set { alphaValue = Mathf.Clamp01(value); }
-        }
-
         public bool interactable { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
-    }
-
-    public class CanvasRenderer : Component
-    {
     }
 }

@@ -26,18 +26,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         object Get(string property)
         {
             foreach (Property p in properties)
@@ -53,8 +41,6 @@ namespace UnityEngine
 
         public void SetColor(string property, Color value) { Set(property, value); }
         public Color GetColor(string property) { return Get(property) is Color c ? c : Color.white; }
-        public void SetFloat(string property, float value) { Set(property, value); }
-        public float GetFloat(string property) { return Get(property) is float f ? f : 0f; }
         public void SetTexture(string property, Texture value) { Set(property, value); }
         public Texture GetTexture(string property) { return Get(property) as Texture; }
     }

@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: renderers hold their materials and draw nothing. As in Unity,
-// reading material (or materials) gives the renderer its own copy of a shared material the first time.
+// reading material gives the renderer its own copy of a shared material the first time.
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -39,16 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] materials
-        {
-            get
-            {
-                for (int i = 0; i < shared.Length; i++) Own(i);
-                return (Material[])shared.Clone();
-            }
-            set { sharedMaterials = value; }
-        }
-
         Material Own(int i)
         {
             if (!owned[i] && shared[i] != null)
@@ -60,10 +50,6 @@ namespace UnityEngine
             }
             return shared[i];
         }
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     public class SkinnedMeshRenderer : Renderer

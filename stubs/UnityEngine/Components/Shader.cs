@@ -1,8 +1,7 @@
-// Part of the stand-in for the Unity engine: a shader is a name; Find gives one for any name.
+// Part of the stand-in for the Unity engine: a shader is a name.
 namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 }

@@ -27,15 +27,9 @@ namespace UnityEngine
         }
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
-
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Debug
     {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: components, behaviours and the script base class with coroutines and Invoke.
+// Stand-in for the Unity engine: components, behaviours and the script base class with coroutines.
 using System;
 using System.Collections;
 
@@ -30,8 +30,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
 
         internal virtual void EngineFixedStep(float dt) { }
         internal virtual void EngineUpdate(float dt) { }
@@ -70,13 +68,5 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine, null); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, null, routine); }
-        public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
-
-        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

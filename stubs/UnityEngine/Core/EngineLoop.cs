@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player loop. The host calls Step() once a fixed step; it runs the
-// scripts' messages, coroutines, Invoke, trigger checks, delayed destruction and scene swaps.
+// scripts' messages, coroutines, trigger checks, delayed destruction and scene swaps.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,17 +21,8 @@ namespace UnityEngine
             public Coroutine handle;
         }
 
-        class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time;
-            public float repeat;
-        }
-
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> destroyTimers = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -41,9 +32,6 @@ namespace UnityEngine
         static float fixedAccumulator;
 
         public static int ActiveSceneHandle { get; internal set; }
-
-        /// <summary>Every exception a script throws in a message is logged here, as Unity's console would.</summary>
-        public static event Action<Exception> ExceptionThrown;
 
         internal static void Register(GameObject go)
         {
@@ -151,7 +139,6 @@ namespace UnityEngine
         public static void LogException(Exception ex)
         {
             Debug.LogException(ex);
-            ExceptionThrown?.Invoke(ex);
         }
 
         static IEnumerable<MonoBehaviour> Running()
@@ -209,7 +196,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy)
                     foreach (Component c in go.components.ToList())
                         if (!(c is Behaviour be) || be.enabled) c.EngineUpdate(Time.deltaTime);
-            RunInvokes();
             ResumeRoutines(Ready);
             foreach (MonoBehaviour b in Running()) Call(b, "LateUpdate");
             ResumeRoutines(r => r.wait is WaitForEndOfFrame);
@@ -279,7 +265,6 @@ namespace UnityEngine
                 }
                 if (b.awoken) Call(b, "OnDestroy");
                 StopAllCoroutines(b);
-                CancelInvoke(b, null);
             }
             c.destroyed = true;
         }
@@ -363,32 +348,6 @@ namespace UnityEngine
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Routine r in routines.Where(r => ReferenceEquals(r.owner, owner)).ToList()) Finish(r);
-        }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invocations.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invocations.Where(i => Time.time >= i.time - 1e-5f).ToList())
-            {
-                if (!invocations.Contains(i)) continue;
-                if (i.repeat > 0f) i.time += i.repeat;
-                else invocations.Remove(i);
-                if (!i.owner.destroyed) Call(i.owner, i.method);
-            }
         }
 
         internal static void UnloadScenes()

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keptOnLoad;
         internal bool isAsset;
-        internal int sceneHandle;
         bool active = true;
 
         public GameObject() : this("New Game Object") { }
@@ -18,7 +17,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            sceneHandle = EngineLoop.ActiveSceneHandle;
             Type transformType = Array.Find(types, t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
             Attach((Transform)Activator.CreateInstance(transformType, true));
             EngineLoop.Register(this);
@@ -41,8 +39,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(sceneHandle); } }
 
         public bool CompareTag(string t) { return tag == t; }
 
@@ -131,11 +127,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour) EngineLoop.Call(c, methodName);
             if (children)
                 foreach (Transform child in transform.children.ToList()) child.gameObject.Send(methodName, true);
-        }
-
-        public static GameObject Find(string name)
-        {
-            return EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

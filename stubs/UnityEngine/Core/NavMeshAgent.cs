@@ -12,7 +12,6 @@ namespace UnityEngine.AI
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
         public bool isStopped { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
@@ -52,8 +51,6 @@ namespace UnityEngine.AI
         }
 
         public void ResetPath() { hasPath = false; }
-
-        public void Move(Vector3 offset) { transform.position += offset; }
 
         internal override void EngineUpdate(float dt)
         {

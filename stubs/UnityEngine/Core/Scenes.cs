@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return SceneManager.Loaded(handle)?.name; } }
         public int buildIndex { get { return SceneManager.Loaded(handle)?.index ?? -1; } }
         public bool isLoaded { get { return SceneManager.Loaded(handle) != null; } }
-        public bool IsValid() { return isLoaded; }
 
     }
 

@@ -24,13 +24,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -44,7 +37,6 @@ namespace UnityEngine
             if (p != null)
             {
                 p.children.Add(this);
-                gameObject.sceneHandle = p.gameObject.sceneHandle;
                 gameObject.isAsset = p.gameObject.isAsset;
             }
             if (worldPositionStays)
@@ -179,6 +171,5 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; }
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }

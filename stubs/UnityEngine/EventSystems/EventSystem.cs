@@ -17,8 +17,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
 
         protected virtual void OnEnable() { if (!enabledSystems.Contains(this)) enabledSystems.Add(this); }
 

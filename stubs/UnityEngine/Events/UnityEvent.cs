@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         UnityAction listeners;
 
         public void AddListener(UnityAction call) { listeners += call; }
-        public void RemoveListener(UnityAction call) { listeners -= call; }
         public void RemoveAllListeners() { listeners = null; }
 
         public void Invoke()
@@ -45,23 +44,6 @@ namespace UnityEngine.Events
             if (listeners == null) return;
             foreach (UnityAction<T0> call in listeners.GetInvocationList())
                 if (AllowInvoke(call)) call(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        UnityAction<T0, T1> listeners;
-
-        public void AddListener(UnityAction<T0, T1> call) { listeners += call; }
-        public void RemoveListener(UnityAction<T0, T1> call) { listeners -= call; }
-        public void RemoveAllListeners() { listeners = null; }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            if (listeners == null) return;
-            foreach (UnityAction<T0, T1> call in listeners.GetInvocationList())
-                if (AllowInvoke(call)) call(arg0, arg1);
         }
     }
 }

@@ -6,15 +6,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
 
         float fill = 1f;
-        Sprite overriding;
 
         public Sprite sprite { get; set; }
-
-        public Sprite overrideSprite
-        {
-            get { return overriding != null ? overriding : sprite; }
-            set { overriding = value; }
-        }
 
         public Type type { get; set; }
 

@@ -1,5 +1,5 @@
-// Part of the stand-in for the Unity engine: a scroll view; it holds its normalized position and velocity
-// and raises onValueChanged when the position is set to a new value.
+// Part of the stand-in for the Unity engine: a scroll view; it holds its normalized position and raises
+// onValueChanged when the position is set to a new value.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -14,9 +14,7 @@ namespace UnityEngine.UI
         Vector2 position;
 
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
         public Vector2 normalizedPosition
@@ -34,12 +32,6 @@ namespace UnityEngine.UI
         {
             get { return position.x; }
             set { normalizedPosition = new Vector2(value, position.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return position.y; }
-            set { normalizedPosition = new Vector2(position.x, value); }
         }
     }
 }

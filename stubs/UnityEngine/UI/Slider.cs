@@ -1,5 +1,5 @@
-// Part of the stand-in for the Unity engine: a UI slider; its value is kept within minValue..maxValue (whole
-// when wholeNumbers) and a change raises onValueChanged.
+// Part of the stand-in for the Unity engine: a UI slider; its value is kept within 0..1 and a change raises
+// onValueChanged.
 using System;
 using UnityEngine.Events;
 
@@ -11,56 +11,19 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
 
         float current;
-        float min;
-        float max = 1f;
-        bool whole;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue
-        {
-            get { return min; }
-            set
-            {
-                if (min == value) return;
-                min = value;
-                Set(current, true);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return max; }
-            set
-            {
-                if (max == value) return;
-                max = value;
-                Set(current, true);
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return whole; }
-            set
-            {
-                if (whole == value) return;
-                whole = value;
-                Set(current, true);
-            }
-        }
-
         public virtual float value
         {
-            get { return whole ? (float)Math.Round(current) : current; }
+            get { return current; }
             set { Set(value, true); }
         }
 
 
         protected virtual void Set(float input, bool sendCallback)
         {
-            float newValue = Mathf.Clamp(input, min, max);
-            if (whole) newValue = (float)Math.Round(newValue);
+            float newValue = Mathf.Clamp01(input);
             if (current == newValue) return;
             current = newValue;
             if (sendCallback) onValueChanged.Invoke(newValue);

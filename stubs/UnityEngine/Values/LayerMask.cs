@@ -11,12 +11,6 @@ namespace UnityEngine
         [SerializeField]
         int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
         static string[] CreateLayerNames()
         {
             string[] names = new string[32];

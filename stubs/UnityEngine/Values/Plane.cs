@@ -33,28 +33,8 @@ namespace UnityEngine
             set => m_Normal = value;
         }
 
-        public float distance
-        {
-            get => m_Distance;
-            set => m_Distance = value;
-        }
-
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
 
-
-
-        public bool Raycast(Ray ray, out float enter)
-        {
-            float along = Vector3.Dot(ray.direction, m_Normal);
-            float toPlane = -GetDistanceToPoint(ray.origin);
-            if (MathF.Abs(along) < 1e-6f)
-            {
-                enter = 0f;
-                return false;
-            }
-            enter = toPlane / along;
-            return enter > 0f;
-        }
 
         public override string ToString()
         {
