@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public void Stop(bool withChildren) { }
 
-        public void Clear() { Clear(true); }
-
         public void Clear(bool withChildren) { }
     }
 }

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine: textures hold their size and no pixels.
 namespace UnityEngine
 {
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+    public enum RenderTextureFormat { Default = 7 }
 
     public class Texture : Object
     {

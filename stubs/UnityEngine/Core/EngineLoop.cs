@@ -339,9 +339,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator routine)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle)
         {
-            foreach (Routine r in routines.Where(r => r.owner == (object)owner && (r.handle == handle && handle != null || routine != null && r.stack.Contains(routine))).ToList())
+            foreach (Routine r in routines.Where(r => r.owner == (object)owner && r.handle == handle && handle != null).ToList())
                 Finish(r);
         }
 

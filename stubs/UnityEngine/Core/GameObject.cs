@@ -77,11 +77,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -117,16 +112,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { Send(methodName, false); }
-
-        public void BroadcastMessage(string methodName) { Send(methodName, true); }
-
-        void Send(string methodName, bool children)
+        public void BroadcastMessage(string methodName)
         {
             foreach (Component c in components.ToList())
                 if (c is MonoBehaviour) EngineLoop.Call(c, methodName);
-            if (children)
-                foreach (Transform child in transform.children.ToList()) child.gameObject.Send(methodName, true);
+            foreach (Transform child in transform.children.ToList()) child.gameObject.BroadcastMessage(methodName);
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

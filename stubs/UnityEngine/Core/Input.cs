@@ -2,7 +2,7 @@
 // sets for the frame (its drag and pinch commands); none otherwise.
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
 
     public struct Touch
     {

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         public string name { get { return SceneManager.Loaded(handle)?.name; } }
         public int buildIndex { get { return SceneManager.Loaded(handle)?.index ?? -1; } }
-        public bool isLoaded { get { return SceneManager.Loaded(handle) != null; } }
 
     }
 
@@ -58,7 +57,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return new Scene(EngineLoop.ActiveSceneHandle); }
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Find(sceneBuildIndex), mode, 0); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Find(sceneName), mode, 0); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }

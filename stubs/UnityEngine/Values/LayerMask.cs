@@ -39,7 +39,5 @@ namespace UnityEngine
         }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
     }
 }

@@ -24,11 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public float xMin => MathF.Min(x, x + width);
-        public float xMax => MathF.Max(x, x + width);
-        public float yMin => MathF.Min(y, y + height);
-        public float yMax => MathF.Max(y, y + height);
-
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
 
