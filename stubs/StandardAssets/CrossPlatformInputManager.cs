@@ -79,7 +79,7 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             if (!buttons.TryGetValue(name, out VirtualButton button))
             {
-                button = new VirtualButton(name);
+                button = new VirtualButton();
                 buttons.Add(name, button);
             }
             return button;
@@ -123,13 +123,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             bool pressed;
             int pressedFrame = -5;
-
-            public string name { get; private set; }
-
-            public VirtualButton(string name)
-            {
-                this.name = name;
-            }
 
             public void Pressed()
             {

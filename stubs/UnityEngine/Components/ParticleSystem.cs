@@ -10,7 +10,5 @@ namespace UnityEngine
         public void Stop() { Stop(true); }
 
         public void Stop(bool withChildren) { }
-
-        public void Clear(bool withChildren) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain physics. Colliders have axis-aligned bounds; each fixed step
-// sends OnTriggerEnter/OnTriggerExit for overlapping pairs; ray, sphere and overlap queries test bounds.
+// sends OnTriggerEnter/OnTriggerExit for overlapping pairs; sphere casts and overlap queries test bounds.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -152,11 +152,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             return Live().Where(c => InMask(c, layerMask) && Hits(c, q) && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(new Ray(origin, direction), 0f, out hit, maxDistance, layerMask, q);
         }
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)

@@ -60,8 +60,6 @@ namespace UnityEngine
                 && lo.z <= otherHi.z && hi.z >= otherLo.z;
         }
 
-        public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-
         public void Expand(float amount) => m_Extents += new Vector3(amount, amount, amount) * 0.5f;
 
         public Vector3 ClosestPoint(Vector3 point) => Vector3.Max(min, Vector3.Min(max, point));
