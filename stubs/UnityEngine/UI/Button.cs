@@ -1,11 +1,10 @@
-// Part of the stand-in for the Unity engine: a UI button; a click runs onClick when it is active and interactable.
+// Part of the stand-in for the Unity engine: a UI button with its onClick event.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -16,13 +15,6 @@ namespace UnityEngine.UI
         {
             get { return clicked; }
             set { clicked = value; }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (!IsActive() || !IsInteractable()) return;
-            onClick.Invoke();
         }
     }
 }
