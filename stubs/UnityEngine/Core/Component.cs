@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: components, behaviours and the script base class with coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine

@@ -25,7 +25,6 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return target; }
-            set { SetDestination(value); }
         }
 
         public float remainingDistance { get { return hasPath ? Vector3.Distance(Flat(transform.position), Flat(target)) : 0f; } }

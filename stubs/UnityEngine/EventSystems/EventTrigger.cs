@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return delegates ?? (delegates = new List<Entry>()); }
-            set { delegates = value; }
         }
 
         void Execute(EventTriggerType id, BaseEventData eventData)

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
         }
     }
 }

@@ -17,31 +17,21 @@ namespace UnityEngine
         public Vector3 center
         {
             get => m_Center;
-            set => m_Center = value;
         }
 
         public Vector3 extents
         {
             get => m_Extents;
-            set => m_Extents = value;
         }
 
         public Vector3 min
         {
             get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
         }
 
         public Vector3 max
         {
             get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
         }
 
         public bool Contains(Vector3 point)

@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
@@ -18,11 +17,9 @@ namespace UnityEngine
         public Vector3 normal
         {
             get => m_Normal;
-            set => m_Normal = value;
         }
 
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
-
 
         public override string ToString()
         {

@@ -25,7 +25,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get => ToEuler(normalized);
-            set => this = Euler(value);
         }
 
         public Quaternion normalized
