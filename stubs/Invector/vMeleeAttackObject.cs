@@ -66,7 +66,7 @@ public class vMeleeAttackObject : MonoBehaviour
 
             var hit = new vDamage(template) { sender = self, receiver = target.transform, hitPosition = point };
             if (source != null) hit.damageValue += source.damageModifier;
-            var info = new vHitInfo(source, c, point);
+            var info = new vHitInfo();
             if (source != null) source.onDamageHit.Invoke(info);
             manager.onDamageHit.Invoke(info);
             if (receiver != null) receiver.OnReceiveAttack(hit, fighter);

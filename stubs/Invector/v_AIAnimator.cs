@@ -3,13 +3,11 @@ namespace Invector
 {
     public class v_AIAnimator : v_AIMotor
     {
-        protected float speed;
         protected float direction;
 
-        /// <summary>Keeps the forward speed and the sideways direction the AI moves with.</summary>
+        /// <summary>Keeps the sideways direction the AI moves with.</summary>
         protected void UpdateAnimator(float newSpeed, float newDirection)
         {
-            speed = newSpeed;
             direction = newDirection;
         }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         readonly List<float> oneShotsLeft = new List<float>();
         float volumeLevel = 1f;
         bool playing;
-        bool paused;
         float time;
 
         public AudioClip clip { get; set; }
@@ -23,20 +22,18 @@ namespace UnityEngine
             set { volumeLevel = Mathf.Clamp01(value); }
         }
 
-        public bool isPlaying { get { return playing && !paused || oneShotsLeft.Count > 0; } }
+        public bool isPlaying { get { return playing || oneShotsLeft.Count > 0; } }
 
         public void Play()
         {
             if (clip == null) return;
             playing = true;
-            paused = false;
             time = 0f;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
             time = 0f;
             oneShotsLeft.Clear();
         }
@@ -57,7 +54,7 @@ namespace UnityEngine
                 oneShotsLeft[i] -= step;
                 if (oneShotsLeft[i] <= 0f) oneShotsLeft.RemoveAt(i);
             }
-            if (!playing || paused || clip == null) return;
+            if (!playing || clip == null) return;
             time += step;
             if (clip.length <= 0f || time < clip.length) return;
             if (loop) time %= clip.length;
