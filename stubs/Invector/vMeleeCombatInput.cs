@@ -40,7 +40,7 @@ namespace Invector.CharacterController
 
         void OnDisable()
         {
-            if (isAttacking) OnDisableAttack();
+            if (isAttacking) SetAttack(false);
         }
 
         void Update()
@@ -71,33 +71,22 @@ namespace Invector.CharacterController
 
         IEnumerator AttackRoutine()
         {
-            OnEnableAttack();
+            SetAttack(true);
             yield return new WaitForSeconds(attackDuration);
-            OnDisableAttack();
+            SetAttack(false);
         }
 
-        public void OnEnableAttack()
+        void SetAttack(bool on)
         {
-            isAttacking = true;
-            if (meleeManager != null) meleeManager.SetActiveAttack(true);
-        }
-
-        public void OnDisableAttack()
-        {
-            isAttacking = false;
-            if (meleeManager != null) meleeManager.SetActiveAttack(false);
-        }
-
-        public void BreakAttack(int breakAtkID)
-        {
-            if (attackRoutine != null) StopCoroutine(attackRoutine);
-            attackRoutine = null;
-            OnDisableAttack();
+            isAttacking = on;
+            if (meleeManager != null) meleeManager.SetActiveAttack(on);
         }
 
         public void OnRecoil(int recoilID)
         {
-            BreakAttack(recoilID);
+            if (attackRoutine != null) StopCoroutine(attackRoutine);
+            attackRoutine = null;
+            SetAttack(false);
         }
 
         /// <summary>A block against an attacker in front takes the weapon's defense rate off the damage.</summary>

@@ -37,13 +37,13 @@ namespace Invector
 
         protected virtual void OnDisable()
         {
-            if (isAttacking) OnDisableAttack();
+            if (isAttacking) SetAttack(false);
         }
 
         protected virtual void FixedUpdate()
         {
             if (!isInit) return;
-            if (isAttacking && Time.time >= attackEndTime) OnDisableAttack();
+            if (isAttacking && Time.time >= attackEndTime) SetAttack(false);
             if (isDead) return;
             HealthRecovery();
             if (lockMovement)
@@ -165,7 +165,7 @@ namespace Invector
             if (face.sqrMagnitude > 0.0001f) transform.rotation = Quaternion.LookRotation(face);
             if (meleeManager != null && !isAttacking && Time.time >= nextAttackTime)
             {
-                OnEnableAttack();
+                SetAttack(true);
                 attackEndTime = Time.time + attackDuration;
                 nextAttackTime = Time.time + attackInterval;
             }
@@ -193,21 +193,15 @@ namespace Invector
             TakeDamage(damage);
         }
 
-        public void OnEnableAttack()
+        void SetAttack(bool on)
         {
-            isAttacking = true;
-            if (meleeManager != null) meleeManager.SetActiveAttack(true);
-        }
-
-        public void OnDisableAttack()
-        {
-            isAttacking = false;
-            if (meleeManager != null) meleeManager.SetActiveAttack(false);
+            isAttacking = on;
+            if (meleeManager != null) meleeManager.SetActiveAttack(on);
         }
 
         public void OnRecoil(int recoilID)
         {
-            OnDisableAttack();
+            SetAttack(false);
             nextAttackTime = Time.time + attackInterval;
         }
     }
