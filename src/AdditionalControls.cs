@@ -30,9 +30,10 @@ public class AdditionalControls : MonoBehaviour
 
     void OnEnable()
     {
-        var buttons = GetComponentsInChildren<ControlsButton>();
-        // First throws unless an active child ControlsButton with forward set exists, and likewise
-        // one without it.
+        // Inactive children too: an unused direction's button was hidden by the last enable.
+        var buttons = GetComponentsInChildren<ControlsButton>(true);
+        // First throws unless a child ControlsButton with forward set exists, and likewise one
+        // without it.
         forwardButton = buttons.First(o => o.forward);
         backwardButton = buttons.First(o => !o.forward);
 
@@ -115,12 +116,12 @@ public class AdditionalControls : MonoBehaviour
 
     void UncheckButton(PointerEventData data, ControlsButton button)
     {
-        // Releasing forward while the backward button is active gives -1, and every other release
-        // gives 0.
+        // Releasing one button while the other is still held gives the held one's direction, and
+        // every other release gives 0.
         bool b1 = button.forward && backwardButton.active;
         bool b2 = !button.forward && forwardButton.active;
         if (b1 || b2)
-            UpdateVirtualAxis(button.forward ? -1 : 0);
+            UpdateVirtualAxis(button.forward ? -1 : 1);
         else
             UpdateVirtualAxis(0);
     }

@@ -93,6 +93,8 @@ public class ChangeHeroController : MonoBehaviour
         
         if (currentHeroController)
         {
+            // Removed first: Awake comes here twice (through SetHeroSkin and directly).
+            currentHeroController.onDead.RemoveListener(GameController.OnCharacterDead);
             currentHeroController.onDead.AddListener(GameController.OnCharacterDead);
             
             currentHeroController.gameObject.SetActive(true);

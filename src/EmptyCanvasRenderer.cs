@@ -6,4 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class EmptyCanvasRenderer : Graphic
 {
+    protected override void OnPopulateMesh(VertexHelper vh)
+    {
+        vh.Clear();
+    }
 }

@@ -109,6 +109,7 @@ public class FocusChecker : MonoBehaviour
         {
             // If bot extinct but player's around.
             enemiesList.Remove(aiController);
+            aiController.onDead.RemoveListener(CheckAI);
         }
 
         botController = other.GetComponent<Pupil>();
@@ -117,6 +118,7 @@ public class FocusChecker : MonoBehaviour
         {
             // If bot extinct but player's around.
             pupilsList.Remove(botController);
+            botController.onDead.RemoveListener(CheckAI);
         }
 
         CheckEnemies();

@@ -110,8 +110,8 @@ public class PlayerController : MonoBehaviour {
             }
 		}
 
-		// vGameController.instance is read here without a null check, unlike CheckGameController.
-		if (personController == null && vGameController.instance.currentController != null) {
+		// vGameController.instance may not exist yet; CheckGameController waits for it.
+		if (personController == null && vGameController.instance != null && vGameController.instance.currentController != null) {
 			personController = vGameController.instance.currentController;
 		}
 
@@ -360,9 +360,9 @@ public class PlayerController : MonoBehaviour {
 
 	public void SetWeaponAndStats(int newWeaponID) {
 
-		// Nothing is applied when the shop has no stats for this weapon ID. Damage falls back to 0
-		// when there is no DAMAGE characteristic.
-		if (weaponShop.GetWeaponStats(newWeaponID,ref tempDamages,ref tempEndurance)) {
+		// Nothing is applied without a weapon shop or when it has no stats for this weapon ID.
+		// Damage falls back to 0 when there is no DAMAGE characteristic.
+		if (weaponShop && weaponShop.GetWeaponStats(newWeaponID,ref tempDamages,ref tempEndurance)) {
 
 			float baseDamage = 0;
 

@@ -28,7 +28,7 @@ public class SettingsManager : MonoBehaviour
         get
         {
             // Creates a bare instance if none is in the scene; that instance has no sliders
-            // assigned, so Awake would throw on it.
+            // assigned, so its Awake loads nothing.
             if (instance == null)
             {
                 instance = FindObjectOfType<SettingsManager>();
@@ -45,6 +45,7 @@ public class SettingsManager : MonoBehaviour
 
     private void Awake()
     {
+        if (!soundSlider || !musicSlider) return;
         // Loading before the listeners are added stops the initial value assignment from firing
         // them.
         LoadPlayerPrefs();

@@ -81,8 +81,8 @@ public class SmoothFollow : MonoBehaviour
 		if (Physics.SphereCast(ray, sphereCastRadius, out hit, direction.magnitude + sphereCastRadius, wallClipMask, QueryTriggerInteraction.Ignore))
 		{
 			// Stops six radii before the hit, e.g. radius 0.3 with a hit at 5 puts the camera at
-			// 3.2 from the start.
-			return wallClipStartPos.position + direction.normalized * (hit.distance - sphereCastRadius * 6f);
+			// 3.2 from the start; a nearer hit keeps it at the start.
+			return wallClipStartPos.position + direction.normalized * Mathf.Max(0f, hit.distance - sphereCastRadius * 6f);
 		}
 		else
 		{

@@ -52,9 +52,10 @@ public class SoundManager : MonoBehaviour {
 		//MUSIC
 		if (musicForPanel.Count > 0) {
 			foreach (var item in musicForPanel) {
-				// Dictionary.Add throws on a duplicate state; sound types below skip duplicates
-				// instead.
-				musicDictionary.Add(item.state, item.clip);
+				// A duplicate state keeps its first clip, as sound types below do.
+				if (!musicDictionary.ContainsKey(item.state)) {
+					musicDictionary.Add(item.state, item.clip);
+				}
 			}
 		}
 		//SOUNDS
@@ -106,10 +107,12 @@ public class SoundManager : MonoBehaviour {
 		soundVolume = volume;
 		PlayerPrefs.SetFloat("soundVolume", soundVolume);
 		if (soundSources.Length > 0) {
-			// Only soundSources get the volume; playerOneShotSoundSource is left unchanged.
 			foreach (var item in soundSources) {
 				item.volume = soundVolume;
 			}
+		}
+		if (playerOneShotSoundSource) {
+			playerOneShotSoundSource.volume = soundVolume;
 		}
 	}
 

@@ -33,10 +33,10 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 string output = play.Run("show SoundManager", "tap ShopButton", "show SoundManager", "tap ShopBackButton",
-                    "tap SettingsButton", "tap SettingsSoundButton", "tap MusicButton", "show SoundManager");
+                    "tap SettingsButton", "tap SettingsSoundButton", "tap SoundButton", "tap MusicButton", "show SoundManager");
                 Assert.Contains("SoundManager: active at (0.00, 0.00, 0.00) Music plays menu_music at 0.5", output);
-                Assert.Contains("Music plays shop_music at 0.5 OneShot plays click at 1", output);
-                Assert.Contains("Music plays menu_music at 0 OneShot plays click at 1", output);
+                Assert.Contains("Music plays shop_music at 0.5 OneShot plays click at 0.5", output);
+                Assert.Contains("Music plays menu_music at 0 OneShot plays click at 0", output);
                 string prefs = File.ReadAllText(play.PrefsPath);
                 Assert.Contains("\"musicVolume\": 0.0", prefs);
                 Assert.Contains("\"soundVolume\": 0.0", prefs);
