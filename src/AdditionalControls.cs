@@ -109,6 +109,15 @@ public class AdditionalControls : MonoBehaviour
         m_ForwardVirtualAxis.Remove();
         CrossPlatformInputManager.UnRegisterVirtualAxis(axisName);
         m_ForwardVirtualAxis = null;
+        // The button handlers go too; the next enable adds them again.
+        foreach (var button in new[] { forwardButton, backwardButton, sprintButton })
+        {
+            if (!button) continue;
+            button.PointerDown -= CheckButton;
+            button.PointerEnter -= CheckButton;
+            button.PointerExit -= UncheckButton;
+            button.PointerUp -= UncheckButton;
+        }
     }
     #endregion
 
