@@ -46,8 +46,8 @@ public class BonusCounter : MonoBehaviour
         {
             if(prizeType == PrizeType.HEALTH_POTION)
             {
-                // With a save present but no consumable whose ability contains "HEALTH", no entry
-                // is added and Start reports 0 instead.
+                // With a save present but no consumable whose ability contains "HEALTH", the entry
+                // starts at 0 below and Start reports it.
                 if (SaveManager.Instance && SaveManager.Instance.saveCell != null)
                 {
                     foreach (var item in SaveManager.Instance.saveCell.Consumables)
@@ -64,7 +64,7 @@ public class BonusCounter : MonoBehaviour
                         }                        
                     }
                 }
-                else bonusesDictionary.Add(prizeType, 0);               
+                if (!bonusesDictionary.ContainsKey(prizeType)) bonusesDictionary.Add(prizeType, 0);               
             }
         }
 
@@ -90,8 +90,8 @@ public class BonusCounter : MonoBehaviour
 
     private void Start()
     {
-        // Reports 0 only when the save gave no potion entry.
-        if (!bonusesDictionary.ContainsKey(PrizeType.HEALTH_POTION) && SetHealthPotion!=null)
+        // Reports 0 when the save gave no potions.
+        if (bonusesDictionary[PrizeType.HEALTH_POTION] == 0 && SetHealthPotion!=null)
             SetHealthPotion(0);
     }
 

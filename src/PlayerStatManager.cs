@@ -232,7 +232,7 @@ public class PlayerStatManager : MonoBehaviour
         if (damagesArray.Length > 0)
         {
             int oldDamagesArrayLenth = botDamages.Count;
-            int loop = (oldDamagesArrayLenth <= damagesArray.Length) ? damagesArray.Length : oldDamagesArrayLenth;
+            int loop = damagesArray.Length;
             for (int i = 0; i < loop; i++)
             {
                 if (i < oldDamagesArrayLenth)
@@ -256,7 +256,7 @@ public class PlayerStatManager : MonoBehaviour
         if (staminaArray.Length > 0)
         {
             int oldStaminaArrayLenth = staminaPunches.Count;
-            int loop = (oldStaminaArrayLenth <= staminaArray.Length) ? staminaArray.Length : oldStaminaArrayLenth;
+            int loop = staminaArray.Length;
             for (int i = 0; i < loop; i++)
             {
                 if (i < oldStaminaArrayLenth)

@@ -63,8 +63,7 @@ public class SaveManagerDataReader : MonoBehaviour
         if (SaveManager.Instance.saveCell.Heroes.Length == 0 && heroesDatas != null)
         {
             SaveManager.Instance.saveCell.Heroes = new HeroesData[heroesDatas.Length];
-            // Null sheet rows leave null slots in Heroes, and the loop further down then throws on
-            // them.
+            // Null sheet rows leave null slots here; they are dropped after this loop.
             for (int i = 0; i < heroesDatas.Length; i++)
                 if (heroesDatas[i] != null)
                 {
@@ -76,6 +75,7 @@ public class SaveManagerDataReader : MonoBehaviour
                     heroData.isBought = heroesDatas[i].price == 0;
                     SaveManager.Instance.saveCell.Heroes[i] = heroData;
                 }
+            SaveManager.Instance.saveCell.Heroes = System.Array.FindAll(SaveManager.Instance.saveCell.Heroes, hero => hero != null);
 
 
             SkinCloudData[] skinsDatas =
@@ -99,17 +99,17 @@ public class SaveManagerDataReader : MonoBehaviour
             {
                 SaveManager.Instance.saveCell.Heroes[i].currentSkin = 0;
                 SaveManager.Instance.saveCell.Heroes[i].currentWeapon = 0;
-                // Each hero gets a new list, but the SkinCloudData items in it are shared, so
-                // marking a skin bought for hero 0 marks it for every hero.
-                SaveManager.Instance.saveCell.Heroes[i].skins = new List<SkinCloudData>(skinsDatas);
+                // Each hero gets a new list of its own SkinCloudData copies, so marking a skin
+                // bought for one hero leaves the others alone.
+                SaveManager.Instance.saveCell.Heroes[i].skins = new List<SkinCloudData>(skinsDatas).ConvertAll(skin => new SkinCloudData { name = skin.name, price = skin.price, isBought = skin.isBought });
                 if (SaveManager.Instance.saveCell.Heroes[i].skins.Count > 0 && i == 0)
                 {
                     SaveManager.Instance.saveCell.Heroes[i].skins[0].isBought = true;
                 }
 
-                // The CharacteristicData objects are shared across heroes the same way, so
-                // levelling a stat on one hero changes it on all of them.
-                SaveManager.Instance.saveCell.Heroes[i].stats = new List<CharacteristicData>(stats);
+                // The CharacteristicData objects are copied the same way, so levelling a stat on
+                // one hero leaves the other heroes' levels alone.
+                SaveManager.Instance.saveCell.Heroes[i].stats = stats.ConvertAll(stat => new CharacteristicData { name = stat.name, skin = stat.skin, level = stat.level });
             }
 
             SaveManager.Instance.SaveData();

@@ -58,16 +58,18 @@ public class TotemsController : MonoBehaviour {
 		if (TotemShopController) {
 			for (int i = 0; i < totemsNums.Length; i++) {
 				// totemsNums maps each UI item to its slot in saveCell.Totems. Items missing from
-				// the shop dictionary keep slot 0.
+				// the shop dictionary get int.MaxValue, past every slot, so they stay hidden.
 				if (TotemShopController.totemsSaveCellDict.ContainsKey(Items[i].TotemName)) {
 					totemsNums[i] = TotemShopController.totemsSaveCellDict[Items[i].TotemName];
+				} else {
+					totemsNums[i] = int.MaxValue;
 				}
 			}
 		}
 		if (length > 0) {
 			bool isEnable = SaveManager.Instance && SaveManager.Instance.saveCell != null;
 			for (int i = 0; i < length; i++) {
-				Items[i].SetActive(isEnable);
+				Items[i].SetActive(isEnable && totemsNums[i] != int.MaxValue);
 			}
 			if (PlayerController && PlayerController.personController) {
 				int saveLength = !isEnable ? 0 : SaveManager.Instance.saveCell.Totems.Length;

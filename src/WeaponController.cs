@@ -37,9 +37,8 @@ public class WeaponController : MonoBehaviour {
 				if (state == 2) {
 					currentWeapon = i;
 					weaponName = SaveManager.Instance.saveCell.Weapons[i].name;
-					// Here weaponName keeps the save's casing, so a name that isn't already
-					// upper-case adds a new key.
-					usedWeaponDictionary[weaponName] = true;
+					// weaponName keeps the save's casing for the panel; the key is upper-cased.
+					usedWeaponDictionary[weaponName.ToUpper()] = true;
 				}
 			}
 		} else {
@@ -61,8 +60,8 @@ public class WeaponController : MonoBehaviour {
 
 	private void NextWeapon() {
 		if (SaveManager.Instance && SaveManager.Instance.saveCell != null) {
-			// The previous weapon is downgraded to owned. The new one is never set to 2 here, only
-			// recorded on the current hero.
+			// The previous weapon is downgraded to owned; SetWeapon marks the new one 2 and records
+			// it on the current hero.
 			SaveManager.Instance.saveCell.Weapons[currentWeapon].state = 1;
 			do {
 				currentWeapon = currentWeapon != weaponsLength - 1 ? currentWeapon + 1 : 0;
@@ -83,9 +82,10 @@ public class WeaponController : MonoBehaviour {
 
 	private void SetWeapon() {
 		weaponName = SaveManager.Instance.saveCell.Weapons[currentWeapon].name;
+		SaveManager.Instance.saveCell.Weapons[currentWeapon].state = 2;
 		SaveManager.Instance.saveCell.Heroes[SaveManager.Instance.saveCell.CURRENT_HERO].currentWeapon = currentWeapon;
-		if (usedWeaponDictionary.ContainsKey(weaponName)) {
-			usedWeaponDictionary[weaponName] = true;
+		if (usedWeaponDictionary.ContainsKey(weaponName.ToUpper())) {
+			usedWeaponDictionary[weaponName.ToUpper()] = true;
 		}
 		if (PlayerController.Instance && PlayerController.Instance.playerStatManager) {
 			PlayerController.Instance.SetWeaponAndStats(currentWeapon);

@@ -190,6 +190,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WeaponsNamedInMixedCaseInTheBookWearWhenEquippedAndTheMenuOpens()
+        {
+            using (var play = new Play())
+            {
+                string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
+                Directory.CreateDirectory(Path.Combine(book, "balance"));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("\nSTICK,", "\nStick,").Replace("\nBAT,", "\nBat,"));
+                play.Environment["BALANCE_PATH"] = book;
+                // The stick equipped, the bat owned; the round changes to the bat and goes back to the menu.
+                EditSave(play, save =>
+                {
+                    save["Weapons"][0]["state"] = 1;
+                    save["Weapons"][1]["state"] = 2;
+                    save["Weapons"][1]["durability"] = 100;
+                    save["Weapons"][2]["state"] = 1;
+                    save["Weapons"][2]["durability"] = 100;
+                });
+                string output = play.Run("tap PlayButton", "wait 3", "tap NextWeaponButton", "tap PauseButton", "tap PauseMenuButton", "wait 3");
+                Saw(output, "> tap PauseMenuButton", "Analytics: TapMainMenu menu=PauseWindow[^\n]*", "> wait 3", "Scene loaded: menu");
+                string save = File.ReadAllText(play.SavePath);
+                Assert.Contains("\"name\":\"Stick\",\"durability\":99", save);
+                Assert.Contains("\"state\":2,\"name\":\"Bat\",\"durability\":99", save);
+            }
+        }
+
+        [Fact]
         public void ABoughtResurrectionBringsTheHeroBackArmedCarriesTheRoundOnAndWantsTheCoins()
         {
             using (var play = new Play())

@@ -113,6 +113,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveWithoutTheStaminaTotemOrAHealthConsumableCountsTheDamageTotemAndAPotionRight()
+        {
+            using (var play = new Play())
+            {
+                play.Run("wait 0.1");
+                JObject save = Save(play);
+                save["Totems"][0]["time"] = 10f;
+                save["Totems"][2].Remove();
+                save["Consumables"][0]["ability"] = "HEAL";
+                File.WriteAllText(play.SavePath, save.ToString());
+
+                string output = play.Run("tap PlayButton", "wait 1", "wait 3", "show DamageTotemItem", "show StaminaTotemItem",
+                    "walk PotionBonus", "show HealthPotionText");
+                Assert.Contains("DamageTotemText=\"7\"", output);
+                Assert.Contains("StaminaTotemItem: not active", output);
+                Assert.Contains("HealthPotionText=\"1\"", output);
+                Assert.DoesNotContain("Exception", output);
+            }
+        }
+
+        [Fact]
         public void BoughtDamageTotemHitsHarderForItsTimeOnTheHudAndThenTheDamageGoesBack()
         {
             using (var play = new Play())

@@ -71,6 +71,8 @@ namespace Game.Tests
                 JToken hero = Save(play)["Heroes"][0];
                 Assert.Equal(1, (int)hero["currentSkin"]);
                 Assert.True((bool)hero["skins"][1]["isBought"]);
+                // Bought for this hero only, even in the run that seeded the save.
+                Assert.False((bool)Save(play)["Heroes"][1]["skins"][1]["isBought"]);
 
                 output = play.Run("tap ShopButton", "tap SkinsTab", "tap NextSkinButton", "show SkinsShopPanel");
                 Assert.Contains("SkinStateText=\"CHANGED\"", output);
@@ -87,6 +89,7 @@ namespace Game.Tests
                 Assert.Contains("HealthPrice=\"150\"", output);
                 Assert.Contains("ShopMoneyText=\"900\"", output);
                 Assert.Equal(1, (int)Save(play)["Heroes"][0]["stats"][0]["level"]);
+                Assert.Equal(0, (int)Save(play)["Heroes"][1]["stats"][0]["level"]);
 
                 Assert.Contains("HealthPrice=\"150\"", play.Run("tap ShopButton", "tap CharacteristicsTab", "show HealthAbility"));
             }
