@@ -121,7 +121,7 @@ public class CharacteristicsShop : Shop
                 // Items whose name has no sheet row get no prices and no upgrade handler.
                 if ( charaDict.ContainsKey(item) )
             {
-                    AbilityShopItems[i].SetAbility(charaDict[AbilityShopItems[i].abilityTypeName].prices, charaDict[AbilityShopItems[i].abilityTypeName].level);
+                    AbilityShopItems[i].SetAbility(charaDict[item].prices, charaDict[item].level);
                     AbilityShopItems[i].UpgradeEvent += CheckUpgrade;
             }
         }
@@ -150,12 +150,14 @@ public class CharacteristicsShop : Shop
             {
                 foreach (string heroName in charaDict.Keys) 
                 {
-                    // Exact, case-sensitive match against the normalized key.
-                    int statsIndex = SaveManager.Instance.saveCell.Heroes[currentHero].stats.FindIndex(x => x.name.Equals(heroName));
+                    // Case-sensitive match of the saved name, normalized alike, against the key.
+                    int statsIndex = SaveManager.Instance.saveCell.Heroes[currentHero].stats.FindIndex(x => x.name.Replace(" ", "_").Replace("-", "_").Trim().Equals(heroName));
                     if (statsIndex >= 0) 
                     {
                         charaStatsDict.Add(heroName, statsIndex); 
                     }
+                    // The shown level follows the hero whose indices these are.
+                    charaDict[heroName].level = statsIndex >= 0 ? SaveManager.Instance.saveCell.Heroes[currentHero].stats[statsIndex].level : 0;
                 }
             }
         }
@@ -175,12 +177,19 @@ public class CharacteristicsShop : Shop
 
         if (SaveManager.Instance)
         {
-            // Stat indices are rebuilt only when the selected hero has changed since the last
-            // open.
+            // Stat indices and levels are rebuilt only when the selected hero has changed since the
+            // last open.
             if (currentHero != SaveManager.Instance.saveCell.CURRENT_HERO)
             {
                 currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
                 SetHeroStatsDictionary();
+                // The rows then show the new hero's levels and next prices.
+                for (int i = 0; i < AbilityShopItems.Length; i++)
+                {
+                    string item = AbilityShopItems[i] ? AbilityShopItems[i].abilityTypeName.Replace(" ", "_").Replace("-", "_").Trim() : string.Empty;
+                    if (charaDict.ContainsKey(item))
+                        AbilityShopItems[i].SetAbility(charaDict[item].prices, charaDict[item].level);
+                }
             }
         }
         else
@@ -205,18 +214,19 @@ public class CharacteristicsShop : Shop
 
     public void CheckUpgrade(UpgradableAbility ability)
     {
-        if (MoneyController.Instance != null && charaDict.ContainsKey(ability.abilityTypeName) )
+        string name = ability.abilityTypeName.Replace(" ", "_").Replace("-", "_").Trim();
+        if (MoneyController.Instance != null && charaDict.ContainsKey(name) )
         {
             // Price is looked up by the current level. At level 3 the buyer pays prices[3], which
             // is price4 from the sheet.
-            int price = charaDict[ability.abilityTypeName].prices [charaDict[ability.abilityTypeName].level];
+            int price = charaDict[name].prices [charaDict[name].level];
 
             if (MoneyController.Instance.BuyItem(price))
             {
                 ability.UpgradeAbility();
                 // The in-memory level and the saved stat are each raised by one, and they must
                 // stay in step.
-                charaDict[ability.abilityTypeName].level++;
+                charaDict[name].level++;
                 AdsManager.Instance.Show("upgrade");
                 if(SoundManager.Instance)
                       SoundManager.Instance.PlayOneShotSound(SoundType.BUY_ITEM);
@@ -226,7 +236,7 @@ public class CharacteristicsShop : Shop
                     int statsCount = SaveManager.Instance.saveCell.Heroes[currentHero].stats.Count;
                     for (int i = 0; i < statsCount; i++)
                     {
-                        if (SaveManager.Instance.saveCell.Heroes[currentHero].stats[i].name.Equals(ability.abilityTypeName))
+                        if (SaveManager.Instance.saveCell.Heroes[currentHero].stats[i].name.Replace(" ", "_").Replace("-", "_").Trim().Equals(name))
                         {
                             SaveManager.Instance.saveCell.Heroes[currentHero].stats[i].level += 1;
                             break;
@@ -236,9 +246,9 @@ public class CharacteristicsShop : Shop
                     SaveManager.Instance.SaveData();
                 }
 
-                // The second argument is the 1-based stat index. 1f forces float division, so
-                // level 4 of 10 reports 0.4.
-                AnalyticsPack.Analytics.Instance.events.BuyUpgrade(1, charaStatsDict[ability.abilityTypeName] + 1, 1f * charaDict[ability.abilityTypeName].level / charaDict[ability.abilityTypeName].maxLevel);
+                // The second argument is the 1-based stat index, 0 for a skill with no saved stat.
+                // 1f forces float division, so level 4 of 10 reports 0.4.
+                AnalyticsPack.Analytics.Instance.events.BuyUpgrade(1, charaStatsDict.ContainsKey(name) ? charaStatsDict[name] + 1 : 0, 1f * charaDict[name].level / charaDict[name].maxLevel);
 
                 if (ChangeItemNameAction != null)
                     ChangeItemNameAction(ability.abilityTypeName);

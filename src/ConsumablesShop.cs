@@ -53,7 +53,7 @@ public class ConsumablesShop : Shop
 
             if (hasSaveCell) {
                 for (int j = 0; j < sizeData; j++) {
-                    if (SaveManager.Instance.saveCell.Consumables[j].name.Equals(itemName)) {
+                    if (SaveManager.Instance.saveCell.Consumables[j].name.ToUpper().Equals(itemName)) {
                         // Add throws on a duplicate key, so two icons with the same name that are
                         // both found in the save cell stop Init.
                         positionDictionary.Add(itemName, j);
@@ -71,16 +71,17 @@ public class ConsumablesShop : Shop
 
         cloudData = CloudBalance.ReadSheet<ConsumablesCloudData>(CloudBalance.CloudBalanceId, sheetName);
         ConsumableShopItem shopItem;
-        // Declared outside the loop, so a row with no matching icon keeps the sprite of the
-        // previous row.
+        // Declared outside the loop and cleared for each row, so a row with no matching icon
+        // shows none.
         Sprite icon = null;
 
         if (cloudData != null) {
             for (int i = 0; i < cloudData.Length; i++) {
                 string itemName = cloudData[i].name.ToUpper();
-                // Keyed by the raw sheet name, while positionDictionary uses upper case; lookups
-                // by one key in the other only match when the sheet name is already upper case.
-                cloudDataDictionary.Add(cloudData[i].name, cloudData[i]);
+                icon = null;
+                // Keyed by the upper-cased name, as positionDictionary is, so lookups upper-case
+                // the name first.
+                cloudDataDictionary.Add(itemName, cloudData[i]);
                 if (iconsDictionary.ContainsKey(itemName)) {
                     ConsumablesIcons iconData = iconsDictionary[itemName];
                     if (iconData.sprite) {
@@ -109,8 +110,8 @@ public class ConsumablesShop : Shop
                     if (hasSaveCell) {
                         // Throws KeyNotFoundException if the save cell has no entry for this item
                         // or it had no icon, since positionDictionary only holds names with icons.
-                        ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[shopItem.itemName]];
-                        shopItem.SetAmount(data.amount, cloudDataDictionary [shopItem.itemName].max);
+                        ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[itemName]];
+                        shopItem.SetAmount(data.amount, cloudDataDictionary [itemName].max);
                     } else {
                         shopItem.SetAmount(0, 0);
                     }
@@ -121,8 +122,7 @@ public class ConsumablesShop : Shop
             }
         }
 
-        // Refreshes and saves straight away, so Init requires SaveManager.Instance and its
-        // saveCell to exist.
+        // Refreshes and saves straight away when there is a save cell.
         ViewStats();
         // Guards OpenShop from running Init a second time, which would add listeners and
         // dictionary keys again.
@@ -156,7 +156,7 @@ public class ConsumablesShop : Shop
                 ConsumableData data = SaveManager.Instance.saveCell.Consumables[itemPosition];
                 // A saved max of zero or below bypasses the cloud cap; otherwise the cloud max
                 // limits the amount.
-                if (data.max <= 0 || data.amount < cloudDataDictionary [data.name].max) {
+                if (data.max <= 0 || data.amount < cloudDataDictionary [data.name.ToUpper()].max) {
                     // Uses the fixed healthPotionPrice, not the price from the cloud sheet.
                     if (MoneyController.Instance.BuyItem(healthPotionPrice)) {
                         data.amount++;
@@ -179,7 +179,7 @@ public class ConsumablesShop : Shop
         if (MoneyController.Instance != null && hasSaveCell) {
             // The upper-cased name must have been mapped in Init, otherwise the lookup throws.
             ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[item.itemName.ToUpper()]];
-            if (data.max <= 0 || data.amount < cloudDataDictionary [data.name].max) {
+            if (data.max <= 0 || data.amount < cloudDataDictionary [data.name.ToUpper()].max) {
                 if (MoneyController.Instance.BuyItem(item.price)) {
                     if (AdsManager.Instance)
                         AdsManager.Instance.Show("upgrade");
@@ -187,7 +187,7 @@ public class ConsumablesShop : Shop
 
                     // Any item whose name contains both words also updates the health potion bonus
                     // count.
-                    if (data.name.Contains("POTION") && data.name.Contains("HEALTH") && BonusCounter.Instance) {
+                    if (data.name.ToUpper().Contains("POTION") && data.name.ToUpper().Contains("HEALTH") && BonusCounter.Instance) {
                         BonusCounter.Instance.SetBonus(PrizeType.HEALTH_POTION, data.amount);
                     }
                     ViewStats();
@@ -202,17 +202,22 @@ public class ConsumablesShop : Shop
     /// </summary>
     void ViewStats()
     {
+        // Without a save cell the cards keep the zero amounts Init gave them.
+        if (!hasSaveCell) {
+            return;
+        }
+
         foreach (ConsumableShopItem item in shopItemsDictionary.Values) {
-            ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[item.itemName]];
+            ConsumableData data = SaveManager.Instance.saveCell.Consumables[positionDictionary[item.itemName.ToUpper()]];
 
             item.SetAmount(
                 data.amount,
-                cloudDataDictionary [item.itemName].max
+                cloudDataDictionary [item.itemName.ToUpper()].max
             );
 
             // Only the health potion entry drives the HUD counter and the separate potion price
             // label.
-            if (data.name.Contains("HEALTH POTION")) {
+            if (data.name.ToUpper().Contains("HEALTH POTION")) {
                 if (GameIntreface.Instance) {
                     GameIntreface.Instance.SetHealthPotion(data.amount);
                 }

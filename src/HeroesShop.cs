@@ -89,8 +89,8 @@ public class HeroesShop : Shop
                             if (item.itemImage && ExampleTexture && modelsDictionary.Count > 0) {
                                 string skinName = data.name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
                                 // The camera lives on the prefab asset, so the texture assignment
-                                // affects every use of that prefab.
-                                Camera texCam = modelsDictionary [skinName].prefab.GetComponentInChildren<Camera>(true);
+                                // affects every use of that prefab. A row with no model has none.
+                                Camera texCam = modelsDictionary.ContainsKey(skinName) ? modelsDictionary [skinName].prefab.GetComponentInChildren<Camera>(true) : null;
 
                                 // A camera that already has a target texture is left alone and its
                                 // card gets no preview.

@@ -289,12 +289,12 @@ public class MenuManager : MonoBehaviour {
 		}
 		if(SaveManager.Instance) {
 			ConsumableData cd;
-			// Zeroes every consumable whose name contains both "POTION" and "HEALTH", saves, then
-			// reloads the current scene by build index.
+			// Zeroes every consumable whose name contains both "POTION" and "HEALTH" in any case,
+			// saves, then reloads the current scene by build index.
 			for (int i = 0; i < SaveManager.Instance.saveCell.Consumables.Length; i++) {
 				cd = SaveManager.Instance.saveCell.Consumables[i];
-				if(cd.name.Contains("POTION")
-				   && cd.name.Contains("HEALTH")) {
+				if(cd.name.ToUpper().Contains("POTION")
+				   && cd.name.ToUpper().Contains("HEALTH")) {
 					cd.amount = 0;
 					if(GameIntreface.Instance) {
 						GameIntreface.Instance.SetHealthPotion(cd.amount);

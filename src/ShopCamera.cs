@@ -42,9 +42,7 @@ public class ShopCamera : MonoBehaviour
 			anObjCollider = ShopItemObject.GetComponentInChildren<Collider>();
 			if ((bool)cam && (bool)anObjCollider)
 			{
-				// Planes are taken once at the start position; Translate moves the camera but
-				// these planes are not recalculated, so the loop relies on the item bounds moving
-				// relative to them.
+				// Planes are taken at the start position and again after each step.
 				planes = GeometryUtility.CalculateFrustumPlanes(cam);
 				StartCoroutine(SetCamera());
 			}
@@ -57,6 +55,7 @@ public class ShopCamera : MonoBehaviour
 		{
 			yield return yi;
 			camTransform.Translate(itemTransform.forward * step);
+			planes = GeometryUtility.CalculateFrustumPlanes(cam);
 			if (!GeometryUtility.TestPlanesAABB(planes, anObjCollider.bounds))
 			{
 				break;

@@ -52,7 +52,8 @@ public class ShopController : MonoBehaviour {
                     shopsDictionary.Add(shops[i].shopType, shops[i]);
                 }
             }
-            if (shopButtons) { shopButtons.setShopAction += SetCurrentShop; }
+            // Awake subscribes too; removed first so each tap opens the shop once.
+            if (shopButtons) { shopButtons.setShopAction -= SetCurrentShop; shopButtons.setShopAction += SetCurrentShop; }
             isInited = true;
         }
     }

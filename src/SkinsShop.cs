@@ -106,7 +106,7 @@ public class SkinsShop : Shop
 
                 // Free skins count as bought; otherwise the flag comes from the saved skin at the
                 // same position, so cloud rows and saved skins must share order and length.
-                skin.isBought = skin.price == 0 || SaveManager.Instance.saveCell.Heroes[savedHero].skins[counter].isBought;
+                skin.isBought = skin.price == 0 || (SaveManager.Instance && SaveManager.Instance.saveCell.Heroes[savedHero].skins[counter].isBought);
 
                 if (counter == savedSkin)
                 {
@@ -224,10 +224,11 @@ public class SkinsShop : Shop
                 if (MoneyController.Instance != null && MoneyController.Instance.BuyItem(skinsDictionary[skinName].price))
                 {
                     skinsDictionary[skinName].isBought = true;
-                    int currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
+                    int currentHero = !SaveManager.Instance ? 0 : SaveManager.Instance.saveCell.CURRENT_HERO;
                     // Marked bought in the save by currentIndex, which assumes the carousel
                     // position equals the saved skin index.
-                    SaveManager.Instance.saveCell.Heroes[currentHero].skins[currentIndex].isBought = true;
+                    if (SaveManager.Instance)
+                        SaveManager.Instance.saveCell.Heroes[currentHero].skins[currentIndex].isBought = true;
 
                     SetNewSkin(skinName);
 
@@ -281,26 +282,26 @@ public class SkinsShop : Shop
     //-------------------------
     private void SetCurrentSkin(int number)
     {
-        // number indexes the saved skins list, and is bounded by the model count, so both lists
-        // must be at least that long.
+        // number indexes the saved skins list (the cloud rows without a SaveManager), and is
+        // bounded by the model count, so both lists must be at least that long.
         if (number >= 0 && number < modelsDictionary.Count)
         {
-            int heroID = SaveManager.Instance.saveCell.CURRENT_HERO;
-            int skinID = SaveManager.Instance.saveCell.Heroes[heroID].currentSkin;
-            // Only ToUpper is applied here, so a saved name with spaces or hyphens will not match
-            // a model key and the view is left unchanged.
-            string skinNameUpper = SaveManager.Instance.saveCell.Heroes[heroID].skins[number].name.ToUpper();
+            int heroID = !SaveManager.Instance ? 0 : SaveManager.Instance.saveCell.CURRENT_HERO;
+            int skinID = !SaveManager.Instance ? 0 : SaveManager.Instance.saveCell.Heroes[heroID].currentSkin;
+            SkinCloudData skin = SaveManager.Instance ? SaveManager.Instance.saveCell.Heroes[heroID].skins[number] : skinsDictionary.Values.ElementAt(number);
+            // Normalised as the model keys are, so "Red Knight" finds RED_KNIGHT.
+            string skinNameUpper = skin.name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
 
             if (modelsDictionary.Count > 0 && modelsDictionary.ContainsKey(skinNameUpper))
             {
-                bool isBought = SaveManager.Instance.saveCell.Heroes[heroID].skins[number].isBought;
+                bool isBought = skin.isBought;
 
                 if (buyButtonText)
                 {
                     buyButtonText.gameObject.SetActive(!isBought);
 
                     if (!isBought)
-                        buyButtonText.text = SaveManager.Instance.saveCell.Heroes[heroID].skins[number].price.ToString("#0");
+                        buyButtonText.text = skin.price.ToString("#0");
                 }
 
                 if (changedText)

@@ -93,6 +93,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkillsFollowTheChosenHeroAndOneWithNoSavedStatIsStillBought()
+        {
+            using (var play = new Play())
+            {
+                SetMoney(play, 1000);
+                JObject save = Save(play);
+                save["Heroes"][1]["isBought"] = true;
+                save["Heroes"][0]["stats"][0]["level"] = 3;
+                save["Heroes"][1]["stats"][4].Remove();
+                File.WriteAllText(play.SavePath, save.ToString());
+                string output = play.Run("tap ShopButton", "tap CharacteristicsTab", "show HealthAbility", "tap HeroesTab", "tap HeroCard(Clone)#2",
+                    "tap CharacteristicsTab", "show HealthAbility", "tap HealthUpgradeButton", "tap LuckUpgradeButton", "show ShopMoneyText");
+                Assert.Contains("HealthPrice=\"250\"", output);
+                Assert.Contains("HealthPrice=\"100\"", output.Substring(output.IndexOf("tap HeroCard")));
+                Assert.Contains("Analytics: BuyUpgrade upgrade_type=1 item_id=0 progress=0.1", output);
+                Assert.Contains("ShopMoneyText=\"800\"", output);
+                save = Save(play);
+                Assert.Equal(3, (int)save["Heroes"][0]["stats"][0]["level"]);
+                Assert.Equal(1, (int)save["Heroes"][1]["stats"][0]["level"]);
+            }
+        }
+
+        [Fact]
+        public void SheetRowsWithNoModelOrInMixedCaseStillMakeWorkingCards()
+        {
+            using (var play = new Play())
+            {
+                string from = Path.Combine(System.AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
+                Directory.CreateDirectory(Path.Combine(book, "balance"));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("HEALTH POTION,100", "Health Potion,100"));
+                File.AppendAllText(Path.Combine(book, "balance", "heroes.csv"), "TEACHER,500,A teacher\n");
+                play.Environment["BALANCE_PATH"] = book;
+                string output = play.Run("tap ShopButton", "tap HeroesTab", "tap HeroCard(Clone)#3", "show HeroesContent",
+                    "tap ConsumablesTab", "tap BuyConsumableButton", "show ConsumablesShopPanel", "show ShopMoneyText");
+                Assert.Contains("HeroName=\"TEACHER\" HeroPrice=\"SELECTED\"", output);
+                Assert.Contains("ConsumableName=\"HEALTH POTION\" ConsumableAmount=\"2/5\"", output);
+                Assert.Contains("ShopMoneyText=\"400\"", output);
+                Assert.Equal(2, (int)Save(play)["Consumables"][0]["amount"]);
+            }
+        }
+
+        [Fact]
         public void PotionsAreBoughtByCardAndQuickButtonUpToTheMax()
         {
             using (var play = new Play())
