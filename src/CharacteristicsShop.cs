@@ -132,8 +132,8 @@ public class CharacteristicsShop : Shop
             skinsShopCtrl.changeCameraAction += SetCamera;
 
             //Get skin model
-            string hName = SaveManager.Instance.saveCell.Heroes[currentHero].skins[SaveManager.Instance.saveCell.Heroes[currentHero].currentSkin].name.ToUpper();
-            // Skin names are uppercased to match the modelsDictionary keys.
+            string hName = SaveManager.Instance.saveCell.Heroes[currentHero].skins[SaveManager.Instance.saveCell.Heroes[currentHero].currentSkin].name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
+            // Skin names are normalised as the modelsDictionary keys are.
             if (skinsShopCtrl.modelsDictionary.Count > 0 && skinsShopCtrl.modelsDictionary.ContainsKey(hName))
                 SetCamera(skinsShopCtrl.modelsDictionary[hName].prefab.GetComponentInChildren<Camera>(true));
         }

@@ -39,7 +39,7 @@ public class ShopController : MonoBehaviour {
 #region Initialization
 
     void Awake() {
-        if (shopButtons) { shopButtons.setShopAction += SetCurrentShop; }
+        if (shopButtons) { shopButtons.setShopAction -= SetCurrentShop; shopButtons.setShopAction += SetCurrentShop; }
     }
     //! Инициализация класса.
     public void Initialize() {
@@ -52,7 +52,7 @@ public class ShopController : MonoBehaviour {
                     shopsDictionary.Add(shops[i].shopType, shops[i]);
                 }
             }
-            // Awake subscribes too; removed first so each tap opens the shop once.
+            // Awake subscribes too (either may run first), so each removes before it adds.
             if (shopButtons) { shopButtons.setShopAction -= SetCurrentShop; shopButtons.setShopAction += SetCurrentShop; }
             isInited = true;
         }

@@ -132,8 +132,8 @@ public class SkinsShop : Shop
                     if (skin != null)
                     {
                         string skinNameUpper = skin.name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
-                        // Throws KeyNotFound if a cloud skin has no matching scene model.
-                        SkinsPrefabs skinObj = modelsDictionary[skinNameUpper];
+                        // A cloud skin with no matching scene model gets no preview camera.
+                        SkinsPrefabs skinObj = modelsDictionary.ContainsKey(skinNameUpper) ? modelsDictionary[skinNameUpper] : new SkinsPrefabs();
 
                         if (skinObj.prefab != null && ExampleTexture)
                         {
