@@ -290,7 +290,7 @@ public class ChestsController : MonoBehaviour
             Bonus tempBonus = Instantiate(prizesDict[PrizeType.GOLD], point, prizesDict[PrizeType.GOLD].transform.rotation).GetComponent<Bonus>();
             if (tempBonus != null)
             {
-                tempBonus.transform.position = Vector3.zero;
+                tempBonus.transform.position = point;
                 tempBonus.SetValue(Random.Range(goldMin, goldMax));
                 return tempBonus.transform;
             }

@@ -149,13 +149,13 @@ public class MissionManager : MonoBehaviour
     {
         if (currentMission!=null)
         {
-            // Ordered missions only accept progress for the current step; the object's name is not
-            // checked here.
+            // Ordered missions only accept progress for the current step, and none past the last
+            // one; the object's name is not checked here.
             if(currentMission.template.inOrder)
             {
                 int step = currentMission.currentStep;
 
-                if (currentMission.template.steps[step].StepType == type)
+                if (step < currentMission.template.steps.Count && currentMission.template.steps[step].StepType == type)
                 {
                     currentMission.stepsProgress[step]++;
                     currentMission.stepCount++;
@@ -172,6 +172,8 @@ public class MissionManager : MonoBehaviour
                         step++;
                         if (step >= currentMission.template.steps.Count)
                         {
+                            currentMission.currentStep = step;
+
                             if (MissionCompleteAction != null)
                             {
                                 MissionCompleteAction();
@@ -371,7 +373,7 @@ public class MissionManager : MonoBehaviour
         string lowName = name.ToLower();
 
         // Lookup is by lowercase name, so only templates whose MissionName is lowercase can be
-        // found. An unknown name leaves template null with zero steps.
+        // found. An unknown name leaves no current mission.
         if (missionsDictionary.ContainsKey(lowName))
         {
             currentMission.template = missionsDictionary[lowName];
@@ -379,7 +381,11 @@ public class MissionManager : MonoBehaviour
             missionStepsCount = currentMission.stepsProgress.Length;
             StartMission();
         }
-        else currentMission.stepsProgress = new int[0];
+        else
+        {
+            currentMission = null;
+            missionStepsCount = 0;
+        }
     }
 
     public void CompleteMission()

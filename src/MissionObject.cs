@@ -51,9 +51,10 @@ public class MissionObject : MonoBehaviour
 
     public void SwitchOnTrigger()
     {
-        if(!triggerCollider)
+        if(!triggerCollider || !triggerCollider.isTrigger)
         {
-            // Adds a sphere trigger when none exists so the object can still be entered.
+            // Adds a sphere trigger when there is none, or when the collider is solid (which keeps
+            // its collision), so the object can still be entered.
             triggerCollider = gameObject.AddComponent<SphereCollider>();
         }
 

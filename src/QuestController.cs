@@ -117,7 +117,8 @@ public class QuestController : MonoBehaviour
             {
                 extraQuestsNumber = QuestInterface.ExtraQuestElements.Length;
 
-                if (MonsterNames.Length >= extraQuestsNumber)
+                // Each half must hold a monster for each of its slots, or its draw below never ends.
+                if (MonsterNames.Length / 2 * 2 >= extraQuestsNumber)
                 {
                     int rndInt = 0;
                     // Even slots draw from the first half of MonsterNames and odd slots from the
@@ -127,8 +128,6 @@ public class QuestController : MonoBehaviour
                     {
                         if (i % 2 == 0)
                         {
-                            // Loops forever if a half has fewer free monsters than slots need, or
-                            // if the half is 0.
                             do
                             {
                                 rndInt = UnityEngine.Random.Range(0, 100) % MonstersLength;
@@ -253,11 +252,14 @@ public class QuestController : MonoBehaviour
         int rndLimit = MonsterLength / 2;
         int oldValue = extraQuestsMonsters[num];
 
+        // With every monster of its half in some slot, the slot may draw its own monster again.
+        bool halfFull = extraQuestsMonsters.FindAll(m => (m < rndLimit) == (oldValue < rndLimit)).Count >= rndLimit;
+
         QuestsList[MonsterNames[oldValue]].isActive = false;
+        QuestsList[MonsterNames[oldValue]].kills = 0;
         if (QuestsList[MonsterNames[oldValue]].N < maxN)
         {
             QuestsList[MonsterNames[oldValue]].startN++;
-            QuestsList[MonsterNames[oldValue]].kills = 0;
         }
 
         // With 3 names or fewer halves are too small, so up to 10 random draws are tried and then
@@ -277,9 +279,10 @@ public class QuestController : MonoBehaviour
             }
             while (extraQuestsMonsters.Contains(rnd));
 
-            // If every index is taken, rnd stays -1 and the MonsterNames lookup below throws.
+            // If every index is taken, the slot keeps its own monster.
             if (rnd < 0 || rnd >= MonsterLength)
             {
+                rnd = oldValue;
                 for (int i = 0; i < MonsterLength; i++)
                 {
                     if (!extraQuestsMonsters.Contains(i))
@@ -296,7 +299,7 @@ public class QuestController : MonoBehaviour
             {
                 rnd = UnityEngine.Random.Range(0, 100) % rndLimit;
             }
-            while (extraQuestsMonsters.Contains(rnd));
+            while (extraQuestsMonsters.Contains(rnd) && !(halfFull && rnd == oldValue));
         }
         else
         {
@@ -304,7 +307,7 @@ public class QuestController : MonoBehaviour
             {
                 rnd = rndLimit + UnityEngine.Random.Range(0, 100) % rndLimit;
             }
-            while (extraQuestsMonsters.Contains(rnd));
+            while (extraQuestsMonsters.Contains(rnd) && !(halfFull && rnd == oldValue));
         }
         extraQuestsMonsters[num] = rnd;
 
@@ -358,9 +361,10 @@ public class QuestController : MonoBehaviour
                 changeBossKills(bossKills);
             }
 
-            // Throws when QuestInterface was missing in Awake, since this action is called without
-            // a null check.
-            setBossQuestTextAction(string.Empty);
+            if (setBossQuestTextAction != null)
+            {
+                setBossQuestTextAction(string.Empty);
+            }
         }
     }
 

@@ -85,12 +85,16 @@ public class QuestUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each call starts a new blink coroutine, and only the last one can be stopped.
+    /// Each call stops the running blink coroutine and starts a new one.
     /// </summary>
     public void ButtonAnimation(bool isStart)
     {
         if (isStart)
         {
+            if (animationCoroutine != null)
+            {
+                StopCoroutine(animationCoroutine);
+            }
             animationCoroutine = StartCoroutine(Animation());
         }
     }

@@ -28,7 +28,7 @@ public class WorldInit : MonoBehaviour {
 		}
 
 		for (int i = 0; i < dontDestroyOnLoadPrefabs.Length; i++){
-			if (instantiatedObjects.Contains(dontDestroyOnLoadPrefabs[i]) == false){
+			if (dontDestroyOnLoadPrefabs[i] != null && instantiatedObjects.Contains(dontDestroyOnLoadPrefabs[i]) == false){
 				GameObject instObject = GameObject.Instantiate(dontDestroyOnLoadPrefabs[i]);
 				DontDestroyOnLoad(instObject);
 				// Holds the prefab, not the instance, because the check above compares prefabs.

@@ -53,6 +53,10 @@ namespace Game.Tests
                 Assert.Matches("BackDoorLeaf: active at \\(34\\.00, 0\\.00, (29|31)\\.00\\)", output);
                 Assert.Contains("EventText=\"Need a key\"", output);
                 Assert.Contains("StoreroomDoorLeaf: active at (26.00, 0.00, 20.00)", output);
+
+                // The entrance door, along x, swings away from the hero coming from its north.
+                output = play.Run("tap PlayButton", "wait 2", "walk PupilSorter", "wait 2", "show EntranceDoorLeaf");
+                Assert.Contains("EntranceDoorLeaf: active at (-11.00, 0.00, 1.00)", output);
             }
         }
 
@@ -80,6 +84,15 @@ namespace Game.Tests
                 Assert.Contains("QuestText=\"Defeat Vandal " + kills + "/" + kills + "\"", output);
                 Assert.Matches("QuestText=\"Defeat Bully 0/\\d\"", output);
                 Assert.Contains("MoneyText=\"" + (1000 + kills) + "\"", output);
+
+                // Quests done by the debug panel's win and claimed, until one past the top target
+                // comes back with a lower one: its kills start again from 0.
+                commands = new List<string> { "tap PlayButton", "wait 2" };
+                for (int i = 0; i < 17; i++) commands.AddRange(new[] { "level win", "tap QuestButton", "show QuestPanel", "tap PrizeButton1", "tap PrizeButton2", "tap CloseQuestButton" });
+                output = play.Run(commands.ToArray());
+                Assert.Contains("QuestText=\"Defeat Vandal 0/5\"", output);
+                foreach (Match m in Regex.Matches(output, "Defeat \\w+ (\\d+)/(\\d+)"))
+                    Assert.True(int.Parse(m.Groups[1].Value) <= int.Parse(m.Groups[2].Value), m.Value);
             }
         }
     }
