@@ -177,13 +177,11 @@ public class BossesController : MonoBehaviour
                                             bossController.onDead.AddListener(killsCounter.AddBossKill);
                                         }
 
-                                        if (gameInterface)
+                                        if (questController)
                                         {
 
                                             if (bossNameUI)
                                             {
-                                                // Checks gameInterface but calls questController,
-                                                // which can be null.
                                                 questController.SetTaskBossText(true, bossNameUI.BossNameText.text);
                                             }
                                             else
@@ -199,7 +197,7 @@ public class BossesController : MonoBehaviour
                                                 bossController.onDead.AddListener(questController.AddBossKill);
                                             }
 
-                                            if(statsLoader != null)
+                                            if(statsLoader != null && statsLoader.bossesStats.Count > 0)
                                             {
                                                 // Boss kills choose the stats row and are held at
                                                 // the last row, e.g. 5 kills with 3 rows gives row
@@ -231,11 +229,11 @@ public class BossesController : MonoBehaviour
 
                                         // Waypoint 0 is the boss point, so helpers start at 1;
                                         // after the list runs out a random index from 1 upward is
-                                        // used.
+                                        // used, and an area with the boss point alone gets none.
                                         var wpNumber = 1; // 0 - boss
                                         // Only tops helpers up to maxBotsNumber, counting ones
                                         // still alive from earlier bosses.
-                                        for (int i = aliveMobs; i < maxBotsNumber; i++)
+                                        for (int i = aliveMobs; i < maxBotsNumber && bossWaypointArea.waypoints.Count > 1; i++)
                                         {
                                             if (wpNumber >= bossWaypointArea.waypoints.Count)
                                             {
@@ -247,13 +245,12 @@ public class BossesController : MonoBehaviour
                                                 bossWaypointArea.waypoints[wpNumber].position.RandomizeXZ(1f),
                                                 Quaternion.identity).GetComponent<v_AIController>();
 
-                                            if (statsLoader != null)
+                                            if (statsLoader != null && questController && statsLoader.mobsStats.Count > 0)
                                             {
-                                                // The index is capped by bossesStats.Count but used
-                                                // on mobsStats, which must have at least as many
-                                                // rows.
-                                                var bossModuleNumber = questController.BossKills < statsLoader.bossesStats.Count ?
-                                                    questController.BossKills : statsLoader.bossesStats.Count - 1;
+                                                // Boss kills choose the mobs row, held at its last
+                                                // row.
+                                                var bossModuleNumber = questController.BossKills < statsLoader.mobsStats.Count ?
+                                                    questController.BossKills : statsLoader.mobsStats.Count - 1;
                                                 var stat = statsLoader.mobsStats[bossModuleNumber];
                                                 var bs = bot.GetComponent<BotStatManager>();
                                                 if (bs != null)

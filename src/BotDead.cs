@@ -72,13 +72,12 @@ public class BotDead : MonoBehaviour
         yield return new WaitForSeconds(10);
         if (agent) Destroy(agent);
         float timer = 0f;
-        // Uses fixedDeltaTime on per-frame yields, so it counts fixed steps, not real time: about
-        // 2 / fixedDeltaTime frames with a 0.5-unit drop per second of fixed time.
+        // Per-frame yields step by the frame's time: two seconds with a 0.5-unit drop a second.
         while (timer < 2f)
         {
             yield return 0;
-            timer += Time.fixedDeltaTime;
-            botTransform.Translate(0, -0.5f * Time.fixedDeltaTime, 0);
+            timer += Time.deltaTime;
+            botTransform.Translate(0, -0.5f * Time.deltaTime, 0);
         }
 
         Destroy(gameObject, 1f);

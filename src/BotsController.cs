@@ -237,12 +237,12 @@ public class BotsController : MonoBehaviour
                             botController.randomWaypoints = true;
                         }
 
-                        if (statsLoader != null)
+                        if (statsLoader != null && questController && statsLoader.mobsStats.Count > 0)
                         {
                             // Strength scales with boss kills, and the index is held at the last
                             // row.
-                            var bossModuleNumber = questController.BossKills < statsLoader.bossesStats.Count ?
-                                questController.BossKills : statsLoader.bossesStats.Count - 1;
+                            var bossModuleNumber = questController.BossKills < statsLoader.mobsStats.Count ?
+                                questController.BossKills : statsLoader.mobsStats.Count - 1;
                             var stat = statsLoader.mobsStats[bossModuleNumber];
                             var bs = botController.GetComponent<BotStatManager>();
                             if (bs != null)

@@ -36,7 +36,7 @@ public class BossNamesCloudData
 
 /// <summary>
 /// Singleton that loads balance tables once per run and survives scene loads; stats are keyed by
-/// the level column.
+/// their row in the sheet, as the controllers pick them by boss kills held at the last row.
 /// </summary>
 public class BotsStatsLoader : MonoBehaviour
 {
@@ -82,14 +82,11 @@ public class BotsStatsLoader : MonoBehaviour
     
     private void Awake()
     {
-        // The first instance owns the tables, and any later copy destroys its own GameObject in
-        // the else branch.
-        if (_instance == null)
+        // The first instance owns the tables (also when Instance found it before this Awake ran),
+        // and any later copy destroys its own GameObject in the else branch.
+        if (_instance == null || _instance == this)
         {
             _instance = this;
-            // Init runs before the sheet names are overridden below, so this first load reads the
-            // default names set in the field initialisers.
-            Init();
             DontDestroyOnLoad(this);
 
             if (SheetsManager.Instance && SheetsManager.Instance.sheetsList)
@@ -99,6 +96,8 @@ public class BotsStatsLoader : MonoBehaviour
                 spawnStatsSheetName = SheetsManager.Instance.sheetsList.AddStatsSheet;
                 bossNamesSheetName = SheetsManager.Instance.sheetsList.BossNamesSheet;
             }
+            // Init runs after the sheet names are overridden, so it reads the configured sheets.
+            Init();
         }
         else
         {
@@ -119,9 +118,7 @@ public class BotsStatsLoader : MonoBehaviour
             {
                 for (int i = 0; i < mobsArr.Length; i++)
                 {
-                    // Dictionary.Add throws on a repeated level, so each sheet must hold unique
-                    // level values or loading stops at the duplicate.
-                    mobsStats.Add(mobsArr[i].level, mobsArr[i]);
+                    mobsStats.Add(i, mobsArr[i]);
                 }
             }
         }
@@ -133,7 +130,7 @@ public class BotsStatsLoader : MonoBehaviour
             {
                 for (int i = 0; i < mobsArr.Length; i++)
                 {
-                    pupilsStats.Add(mobsArr[i].level, mobsArr[i]);
+                    pupilsStats.Add(i, mobsArr[i]);
                 }
             }
         }
@@ -145,7 +142,7 @@ public class BotsStatsLoader : MonoBehaviour
             {
                 for (int i = 0; i < bossArr.Length; i++)
                 {
-                    bossesStats.Add(bossArr[i].level, bossArr[i]);
+                    bossesStats.Add(i, bossArr[i]);
                 }
             }
         }

@@ -56,8 +56,8 @@ public class DamageController : MonoBehaviour
 
     private void ReceiveDamage(vDamage damage)
     {
-        // Only hits sent by the player count; damage.sender is read without a null check.
-        if (damage != null && damage.receiver && damage.sender.GetComponent<vThirdPersonController>())
+        // Only hits sent by the player count; damage with no sender is not the player's.
+        if (damage != null && damage.receiver && damage.sender && damage.sender.GetComponent<vThirdPersonController>())
         {
             // The first player hit of a run gives one point when the score is zero.
             if (KillPointsController.Instance && KillPointsController.Instance.Points == 0)

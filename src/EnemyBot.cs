@@ -217,14 +217,14 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                 // If player didn't come in or player lost.
                 if (playerTransform == null)
                 {
-                    // The player is looked up every tick until found; the death listener is added
-                    // together with the transform so it is added once per lookup.
-                    if (vThirdPersonController.instance)
+                    // A living player is looked up every tick until found; the death listener is
+                    // added together with the transform so it is added once per lookup.
+                    if (vThirdPersonController.instance && !vThirdPersonController.instance.isDead)
                     {
                         playerTransform = vThirdPersonController.instance.transform;
                         vThirdPersonController.instance.onDead.AddListener(PlayerDeath);
                     }
-                    else if (vGameController.instance && vGameController.instance.currentController)
+                    else if (vGameController.instance && vGameController.instance.currentController && !vGameController.instance.currentController.isDead)
                     {
                         playerTransform = vGameController.instance.currentController.transform;
                         vGameController.instance.currentController.onDead.AddListener(PlayerDeath);
@@ -407,7 +407,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
     }
 
     /// <summary>
-    /// Clears the target so the next tick returns to patrol even if the transform still exists.
+    /// Drops the dead player as the target, so the next tick returns to patrol.
     /// </summary>
     private void PlayerDeath(GameObject obj)
     {
@@ -418,8 +418,16 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
         }
 
         // Player lost.
+        playerTransform = null;
         isPlayerTarget = false;
         attackRange = -1;
+
+        // Stop rotating to player.
+        if (rotateCoroutine != null)
+        {
+            StopCoroutine(rotateCoroutine);
+            rotateCoroutine = null;
+        }
     }
 
     /// <summary>
@@ -505,13 +513,18 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                 onReceiveDamage(damage);
             }
 
-            // Death stops both coroutines and removes the map mark before notifying onDead
-            // listeners.
+            // Death stops both coroutines and the navigation and removes the map mark before
+            // notifying onDead listeners.
             if (currentHealth <= 0)
             {
                 isDead = true;
                 animator.SetTrigger("death");
                 SetWeapons(false);
+
+                if (agent)
+                {
+                    agent.enabled = false;
+                }
 
                 if (MapMark)
                 {

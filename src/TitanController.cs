@@ -66,15 +66,14 @@ public class TitanController : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Steps by fixedDeltaTime but yields every frame, so speed depends on frame rate rather than
-	/// time.
+	/// Yields every frame and steps by the frame's time, so speed and rests follow the game's time.
 	/// </summary>
 	IEnumerator Walking()	{
 		float dt = 0;
 		while(true)	{
-			dt = Time.fixedDeltaTime;
+			dt = Time.deltaTime;
 			if(isMoving)	{
-				// Moves 5 units per fixed step along local forward, then faces the target.
+				// Moves 5 units a second along local forward, then faces the target.
 				selfTransform.Translate(0.0f, 0.0f, 5 * dt);
 				selfTransform.LookAt(targetPoint);
 				// Squared distance, so arrival means within about 2.24 units (sqrt 5).
@@ -112,7 +111,7 @@ public class TitanController : MonoBehaviour {
 		float dt = 0;
 		float koef = 5;
 		while(true)	{
-			dt = Time.fixedDeltaTime;
+			dt = Time.deltaTime;
 			if(isMoving)	{
 				// koef flips sign after each rest, so the same step moves up and then down.
 				selfTransform.Translate(0.0f, koef * dt, 0.0f);

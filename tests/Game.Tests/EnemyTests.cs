@@ -80,6 +80,16 @@ namespace Game.Tests
                 string east = Part(output, "stick 1 0 23");
                 Assert.Equal(new[] { 92f, 0f, -40f }, Where(east, "Uniform(Clone)").Single());
                 Assert.Contains("Bully(Clone): not active", east);
+
+                // A mobs sheet whose levels start at 1 is read by its rows: its first row's health.
+                string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
+                Directory.CreateDirectory(Path.Combine(book, "balance"));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("\n0,60,5\n1,90,8\n2,120,12", "\n1,60,5\n2,90,8\n3,120,12"));
+                play.Environment["BALANCE_PATH"] = book;
+                output = play.Run("tap PlayButton", "wait 3", "show Bully(Clone)");
+                Assert.DoesNotContain("Exception", output);
+                Assert.Matches("Bully\\(Clone\\): active at [^\n]* HealthSprite=60/60", output);
             }
         }
 
@@ -99,7 +109,8 @@ namespace Game.Tests
                 string output = play.Run(new[] { "tap PlayButton", "wait 3", "show Boss(Clone)", "show TaskBossText", "show BossCursor",
                     "show Henchman(Clone)", "walk Boss(Clone)", "show Henchman(Clone)" }
                     .Concat(Repeat(12, "tap AttackButton", "wait 1", "show EventText"))
-                    .Concat(new[] { "show Boss(Clone)", "tap QuestButton", "show BossKillsText", "tap CloseQuestButton", "wait 2", "show TaskBossText" })
+                    .Concat(new[] { "show Boss(Clone)", "tap QuestButton", "show BossKillsText", "tap CloseQuestButton", "wait 2", "show TaskBossText",
+                        "show PenaltyText", "level lose", "wait 1", "show ResultMoneyText" })
                     .ToArray());
                 Assert.DoesNotContain("Exception", output);
 
@@ -118,8 +129,12 @@ namespace Game.Tests
                 Assert.Contains("HealthSprite=0/300", output);
                 Assert.Contains("EventText=\"You've defeated " + name + "\"", output);
                 Assert.Contains("BossKillsText=\"1\"", output);
-                Assert.EndsWith("TaskBossText=\"\"", output.TrimEnd());
+                Assert.EndsWith("TaskBossText=\"\"", Part(output, "show TaskBossText", "show PenaltyText").TrimEnd());
                 Assert.Equal(1, (int)JsonNode.Parse(File.ReadAllText(play.PrefsPath))["BossKills"]);
+
+                // The death pays the kill points at 100 and the boss at 550.
+                int points = int.Parse(Regex.Match(output, "PENALTY POINTS: (\\d+)\"\n> level lose").Groups[1].Value);
+                Assert.Contains("ResultMoneyText=\"" + (points * 100 + 550) + "\"", output);
             }
         }
 
@@ -153,15 +168,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTruantLeavesADeadHeroAndFallsWhereItDies()
+        {
+            using (var play = new Play())
+            {
+                // The hero dies beside it while it hits: it goes back to its patrol.
+                string output = play.Run("tap PlayButton", "wait 1", "stick -1 0 2", "stick 0 1 8", "walk Truant", "wait 3", "level lose", "wait 7", "show Truant", "show Uniform(Clone)");
+                Assert.DoesNotContain("Exception", output);
+                Assert.True(Apart(Where(output, "Truant").Single(), Where(output, "Uniform(Clone)").Single()) > 3f);
+
+                // Struck down as it comes at the hero, it stays where it fell.
+                output = play.Run(new[] { "tap PlayButton", "wait 1", "stick -1 0 2", "stick 0 1 10", "wait 7" }
+                    .Concat(Repeat(4, "tap AttackButton", "wait 0.3", "show Truant")).Concat(new[] { "wait 1", "show Truant" }).ToArray());
+                List<float[]> dead = Regex.Matches(output, "Truant: active at [^\n]* HealthSprite=0/40").Select(m => Where(m.Value, "Truant").Single()).ToList();
+                Assert.True(dead.Count >= 2, output);
+                Assert.All(dead, p => Assert.Equal(dead[0], p));
+            }
+        }
+
+        [Fact]
         public void TitansWalkTheirPathAndRiseAtTheirPit()
         {
             using (var play = new Play())
             {
-                string output = play.Run("tap PlayButton", "wait 1", "show Titan(Clone)", "show Titan(Clone)#2", "wait 2", "show Titan(Clone)", "wait 19", "show Titan(Clone)#2");
+                string output = play.Run("tap PlayButton", "wait 1", "show Titan(Clone)", "show Titan(Clone)#2", "wait 2", "show Titan(Clone)",
+                    "tap PauseButton", "wait 2", "show Titan(Clone)", "tap ResumeButton", "wait 19", "show Titan(Clone)#2");
                 Assert.DoesNotContain("Exception", output);
-                List<float[]> walking = Where(output, "Titan(Clone)").Take(2).ToList();
+                List<float[]> walking = Where(output, "Titan(Clone)");
                 Assert.All(walking, p => Assert.Equal(60f, p[0]));
                 Assert.True(walking[1][2] - walking[0][2] >= 9f);
+                // A pause stops them.
+                Assert.Equal(walking[1], walking[2]);
                 List<float[]> standing = Where(output, "Titan(Clone)#2");
                 Assert.Equal(new[] { 80f, 0f, 0f }, standing[0]);
                 Assert.InRange(standing[1][1], 8f, 30f);
