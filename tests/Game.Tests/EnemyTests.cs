@@ -82,11 +82,7 @@ namespace Game.Tests
                 Assert.Contains("Bully(Clone): not active", east);
 
                 // A mobs sheet whose levels start at 1 is read by its rows: its first row's health.
-                string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
-                Directory.CreateDirectory(Path.Combine(book, "balance"));
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("\n0,60,5\n1,90,8\n2,120,12", "\n1,60,5\n2,90,8\n3,120,12"));
-                play.Environment["BALANCE_PATH"] = book;
+                play.UseBook(text => text.Replace("\n0,60,5\n1,90,8\n2,120,12", "\n1,60,5\n2,90,8\n3,120,12"));
                 output = play.Run("tap PlayButton", "wait 3", "show Bully(Clone)");
                 Assert.DoesNotContain("Exception", output);
                 Assert.Matches("Bully\\(Clone\\): active at [^\n]* HealthSprite=60/60", output);

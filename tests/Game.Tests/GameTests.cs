@@ -194,11 +194,7 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
-                Directory.CreateDirectory(Path.Combine(book, "balance"));
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("\nSTICK,", "\nStick,").Replace("\nBAT,", "\nBat,"));
-                play.Environment["BALANCE_PATH"] = book;
+                play.UseBook(text => text.Replace("\nSTICK,", "\nStick,").Replace("\nBAT,", "\nBat,"));
                 // The stick equipped, the bat owned; the round changes to the bat and goes back to the menu.
                 EditSave(play, save =>
                 {

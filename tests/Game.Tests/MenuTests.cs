@@ -90,11 +90,7 @@ namespace Game.Tests
                 string output = play.Run("tap YouTubeButton");
                 Assert.Matches("Analytics: TapYouTube menu=MainMenu[^\n]*\nOpenURL https://example.invalid/channel", output);
 
-                string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
-                Directory.CreateDirectory(Path.Combine(book, "balance"));
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("\"youtubeEnabled\": true", "\"youtubeEnabled\": false"));
-                play.Environment["BALANCE_PATH"] = book;
+                play.UseBook(text => text.Replace("\"youtubeEnabled\": true", "\"youtubeEnabled\": false"));
                 Assert.Contains("YouTubeButton: not active", play.Run("show YouTubeButton"));
             }
         }

@@ -18,6 +18,17 @@ namespace Game.Tests
         /// <summary>More environment for the game, e.g. BALANCE_PATH for another balance book.</summary>
         public Dictionary<string, string> Environment { get; } = new Dictionary<string, string>();
 
+        /// <summary>Copies the shipped balance book with each file edited, points the game at it and returns its folder.</summary>
+        public string UseBook(Func<string, string> edit)
+        {
+            string from = Path.Combine(AppContext.BaseDirectory, "Balance"), book = Path.Combine(DataPath, "Balance");
+            Directory.CreateDirectory(Path.Combine(book, "balance"));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.WriteAllText(file.Replace(from, book), edit(File.ReadAllText(file)));
+            Environment["BALANCE_PATH"] = book;
+            return book;
+        }
+
         public string SavePath { get { return Path.Combine(DataPath, "data.json"); } }
         public string PrefsPath { get { return Path.Combine(DataPath, "playerprefs.json"); } }
 

@@ -123,13 +123,9 @@ namespace Game.Tests
         {
             using (var play = new Play())
             {
-                string from = Path.Combine(System.AppContext.BaseDirectory, "Balance"), book = Path.Combine(play.DataPath, "Balance");
-                Directory.CreateDirectory(Path.Combine(book, "balance"));
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                    File.WriteAllText(file.Replace(from, book), File.ReadAllText(file).Replace("HEALTH POTION,100", "Health Potion,100"));
+                string book = play.UseBook(text => text.Replace("HEALTH POTION,100", "Health Potion,100"));
                 File.AppendAllText(Path.Combine(book, "balance", "heroes.csv"), "TEACHER,500,A teacher\n");
                 File.AppendAllText(Path.Combine(book, "balance", "skins.csv"), "CAPE,900,false\n");
-                play.Environment["BALANCE_PATH"] = book;
                 string output = play.Run("tap ShopButton", "tap SkinsTab", "show SkinsShopPanel", "tap HeroesTab", "tap HeroCard(Clone)#3", "show HeroesContent",
                     "tap ConsumablesTab", "tap BuyConsumableButton", "show ConsumablesShopPanel", "show ShopMoneyText");
                 Assert.Contains("SkinStateText=\"CHANGED\"", output);
