@@ -33,8 +33,9 @@ public class ArmChairChecker : MonoBehaviour
         while (!aiController.isDead)
         {
             yield return yi;
-            // Scans only while patrolling its waypoints and while armChair is unset.
-            if(aiController.currentState == v_AIMotor.AIStates.PatrolWaypoints && !armChair)
+            // Scans only while patrolling its waypoints and while armChair is unset or captured
+            // (by another bot: one sitting in its own chair does not patrol).
+            if(aiController.currentState == v_AIMotor.AIStates.PatrolWaypoints && (!armChair || armChair.isCaptured))
             {
                 // Radius 7.5 around the bot; the first uncaptured chair in collider order becomes
                 // the target point.

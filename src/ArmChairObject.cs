@@ -38,7 +38,8 @@ public class ArmChairObject : MonoBehaviour
     IEnumerator SitRoutine()
     {
         yield return new WaitForSeconds(2.5f);
-        SetCaptured(botCtrl.transform);
+        // A bot that stood up meanwhile has freed the chair and is not snapped back.
+        if (botCtrl) SetCaptured(botCtrl.transform);
     }
 
     public void SetCaptured(Transform botTransform)

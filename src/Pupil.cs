@@ -115,7 +115,9 @@ public class Pupil : v_AIAnimator, vIMeleeFighter, vIAttackReceiver
 
     /// <summary>
     /// Init has to run before the loops start. Clearing isFirstStart lets later re-enables init on
-    /// their own. Any damage now triggers the flee in RunToPoint(vDamage).
+    /// their own. A pupil disabled and enabled again before Start has its loops from OnEnable
+    /// already, so they are not started twice. Any damage now triggers the flee in
+    /// RunToPoint(vDamage).
     /// </summary>
     protected virtual void Start()
     {
@@ -123,8 +125,8 @@ public class Pupil : v_AIAnimator, vIMeleeFighter, vIAttackReceiver
 
         isFirstStart = false;
 
-        stateCoroutine = StartCoroutine(StateRoutine());
-        destinationCoroutine = StartCoroutine(DestinationBehaviour());
+        if (stateCoroutine == null) stateCoroutine = StartCoroutine(StateRoutine());
+        if (destinationCoroutine == null) destinationCoroutine = StartCoroutine(DestinationBehaviour());
 
         onReceiveDamage.AddListener(RunToPoint);
     }
@@ -262,6 +264,7 @@ public class Pupil : v_AIAnimator, vIMeleeFighter, vIAttackReceiver
             if (waypoint)
             {
                 SetPoint(waypoint);
+                this.currentState = AIStates.PatrolWaypoints;
             }
             else
             {
@@ -461,7 +464,8 @@ public class Pupil : v_AIAnimator, vIMeleeFighter, vIAttackReceiver
         }
         agent.speed = Mathf.Lerp(agent.speed, chaseSpeed, smoothSpeed * Time.deltaTime);
         agent.stoppingDistance = patrollingStopDistance;
-        // The arrival check uses destination, not target.
+        // The pupil heads for its target while it has one; the arrival check uses destination.
+        if (target) destination = target.position;
         if (Vector3.Distance(selfTransform.position, destination) < patrollingStopDistance)
         {
             this.currentState = AIStates.Idle;

@@ -126,6 +126,10 @@ public class SimpleBotsController : MonoBehaviour
         {
             pupilsInClassesList.Remove(pupil);
         }
+        else if (freePupilsList.Contains(pupil))
+        {
+            freePupilsList.Remove(pupil);
+        }
         foreach (ObjectPlace place in places)
         {
             place.RemovePupil(pupil);
@@ -322,10 +326,18 @@ public class SimpleBotsController : MonoBehaviour
     {
         yield return yiCheck;
 
-        if (!tpc && vGameController.instance && vGameController.instance.currentController)
+        // Waits until the player controller exists, as CheckPupilNumbers does.
+        while (!tpc)
         {
-            tpc = vGameController.instance.currentController;
-            playerTransform = tpc.transform;
+            if (vGameController.instance && vGameController.instance.currentController)
+            {
+                tpc = vGameController.instance.currentController;
+                playerTransform = tpc.transform;
+            }
+            else
+            {
+                yield return yi;
+            }
         }
 
         int count = 0;

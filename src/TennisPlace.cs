@@ -26,18 +26,16 @@ public class TennisPlace : ObjectPlace
 
     public override void AddPupil(Pupil pupil)
     {
-        if (pupil)
+        // A pupil already placed here is skipped, so it keeps its slot.
+        if (pupil && !pupils.Contains(pupil))
         {
             pupil.pupilState = PupilState.TennisCourt;
             // Fills the formation line in waypoint order until it is full, then sends further
-            // pupils to random court waypoints. The line slot is chosen from the current count, so
-            // after a removal a new pupil can take an already used waypoint.
+            // pupils to random court waypoints. A new pupil takes the first line slot left free.
             if (formationLineArea && lineMax > 0 && formationDictionary.Count < lineMax)
             {
                 pupil.pathArea = formationLineArea;
-                // The duplicate check is only done for the court, so a pupil added twice here
-                // causes Add to throw.
-                vWaypoint wp = formationLineArea.waypoints[formationDictionary.Count];
+                vWaypoint wp = formationLineArea.waypoints.Find(w => !formationDictionary.ContainsValue(w));
                 pupil.SetPoint(wp);
                 formationDictionary.Add(pupil, wp);
                 pupils.Add(pupil);

@@ -96,15 +96,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AClassroomPupilSitsOnAFreeChair()
+        public void ClassroomPupilsSitOnTheFreeChairs()
         {
             using (var play = new Play())
             {
                 Match[] pupils = Pupils(play.Run(new[] { "tap PlayButton", "wait 12" }.Concat(ShowPupils(11)).ToArray()));
-                Match sitting = pupils.Single(p => p.Groups["sitting"].Success);
-                // On the first classroom chair's seat (at z -12.9), 0.2 ahead of it.
-                Assert.Equal(-18f, X(sitting));
-                Assert.Equal(-12.7f, Z(sitting));
+                // One on each classroom chair's seat (at z -12.9), 0.2 ahead of it: a pupil that
+                // first found a taken chair looks again.
+                Match[] sitting = pupils.Where(p => p.Groups["sitting"].Success).OrderBy(X).ToArray();
+                Assert.Equal(new[] { -18f, -16f }, sitting.Select(X));
+                Assert.All(sitting, p => Assert.Equal(-12.7f, Z(p)));
                 Assert.Equal(3, pupils.Count(InClassrooms));
             }
         }
@@ -152,6 +153,19 @@ namespace Game.Tests
                     "show MoneyText", "show EventText");
                 Assert.Contains("MoneyText=\"990\"", output);
                 Assert.Contains("EventText=\"You killed a pupil! -10 coins\"", output);
+            }
+        }
+
+        [Fact]
+        public void AKilledYardPupilIsReplaced()
+        {
+            using (var play = new Play())
+            {
+                // The schoolyard's one free pupil is killed, and then the one that comes in its place.
+                string[] kill = { "tap AttackButton", "wait 0.5", "tap AttackButton", "wait 0.5", "tap AttackButton", "wait 0.5" };
+                string output = play.Run(new[] { "tap PlayButton", "wait 8", "walk SchoolYardPoint#2" }.Concat(kill)
+                    .Concat(new[] { "wait 8", "walk SchoolYardPoint" }).Concat(kill).Concat(new[] { "show MoneyText" }).ToArray());
+                Assert.Contains("MoneyText=\"980\"", output);
             }
         }
     }
