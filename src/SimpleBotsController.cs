@@ -83,6 +83,29 @@ public class SimpleBotsController : MonoBehaviour
         {
             classesPupilsCoroutine = StartCoroutine(CheckPupilsInClasses());
         }
+        if (vGameController.instance)
+        {
+            vGameController.instance.OnReloadGame.AddListener(ReloadGame);
+        }
+    }
+
+    /// <summary>
+    /// A bought resurrection hands a new hero on: the loops, which end at the old hero's death,
+    /// start again and wait for the new one.
+    /// </summary>
+    void ReloadGame()
+    {
+        tpc = null;
+        if (checkCoroutine != null)
+        {
+            StopCoroutine(checkCoroutine);
+            checkCoroutine = StartCoroutine(CheckPupilNumbers());
+        }
+        if (classesPupilsCoroutine != null)
+        {
+            StopCoroutine(classesPupilsCoroutine);
+            classesPupilsCoroutine = StartCoroutine(CheckPupilsInClasses());
+        }
     }
 
     //Used on game begin

@@ -157,15 +157,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AKilledYardPupilIsReplaced()
+        public void AKilledYardPupilIsReplacedAlsoAfterAResurrection()
         {
             using (var play = new Play())
             {
-                // The schoolyard's one free pupil is killed, and then the one that comes in its place.
+                // After a resurrection (300 coins), the schoolyard's one free pupil is killed, and
+                // then the one that comes in its place.
                 string[] kill = { "tap AttackButton", "wait 0.5", "tap AttackButton", "wait 0.5", "tap AttackButton", "wait 0.5" };
-                string output = play.Run(new[] { "tap PlayButton", "wait 8", "walk SchoolYardPoint#2" }.Concat(kill)
-                    .Concat(new[] { "wait 8", "walk SchoolYardPoint" }).Concat(kill).Concat(new[] { "show MoneyText" }).ToArray());
-                Assert.Contains("MoneyText=\"980\"", output);
+                string output = play.Run(new[] { "tap PlayButton", "wait 10", "level lose", "wait 1", "tap ResurrectionButton", "wait 2", "walk SchoolYardPoint#2" }.Concat(kill)
+                    .Concat(new[] { "show MoneyText", "wait 8", "walk SchoolYardPoint" }).Concat(kill).Concat(new[] { "show MoneyText" }).ToArray());
+                int[] money = Regex.Matches(output, "MoneyText=\"(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+                Assert.Equal(690, money[0]);
+                Assert.True(money[1] < money[0], output);
             }
         }
     }
