@@ -22,11 +22,12 @@ public class RunningPlace : ObjectPlace
     }
     /// <summary>
     /// Running waypoints are filled first, one runner per entry. Once runners equal the waypoint
-    /// count, new pupils watch from a random watcher waypoint.
+    /// count, new pupils watch from a random watcher waypoint. A pupil already placed here is
+    /// skipped, so it keeps its place.
     /// </summary>
     public override void AddPupil(Pupil pupil)
     {
-        if (pupil)
+        if (pupil && !pupils.Contains(pupil))
         {
             pupil.pupilState = PupilState.Stadium;
             if (runnersDictionary.Count >= runningArea.waypoints.Count)
