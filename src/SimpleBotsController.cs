@@ -83,6 +83,29 @@ public class SimpleBotsController : MonoBehaviour
         {
             classesPupilsCoroutine = StartCoroutine(CheckPupilsInClasses());
         }
+        if (vGameController.instance)
+        {
+            vGameController.instance.OnReloadGame.AddListener(ReloadGame);
+        }
+    }
+
+    /// <summary>
+    /// A bought resurrection hands a new hero on: the loops, which end at the old hero's death,
+    /// start again and wait for the new one.
+    /// </summary>
+    void ReloadGame()
+    {
+        tpc = null;
+        if (checkCoroutine != null)
+        {
+            StopCoroutine(checkCoroutine);
+            checkCoroutine = StartCoroutine(CheckPupilNumbers());
+        }
+        if (classesPupilsCoroutine != null)
+        {
+            StopCoroutine(classesPupilsCoroutine);
+            classesPupilsCoroutine = StartCoroutine(CheckPupilsInClasses());
+        }
     }
 
     //Used on game begin
@@ -125,6 +148,10 @@ public class SimpleBotsController : MonoBehaviour
         else if (pupilsInClassesList.Contains(pupil))
         {
             pupilsInClassesList.Remove(pupil);
+        }
+        else if (freePupilsList.Contains(pupil))
+        {
+            freePupilsList.Remove(pupil);
         }
         foreach (ObjectPlace place in places)
         {
@@ -322,10 +349,18 @@ public class SimpleBotsController : MonoBehaviour
     {
         yield return yiCheck;
 
-        if (!tpc && vGameController.instance && vGameController.instance.currentController)
+        // Waits until the player controller exists, as CheckPupilNumbers does.
+        while (!tpc)
         {
-            tpc = vGameController.instance.currentController;
-            playerTransform = tpc.transform;
+            if (vGameController.instance && vGameController.instance.currentController)
+            {
+                tpc = vGameController.instance.currentController;
+                playerTransform = tpc.transform;
+            }
+            else
+            {
+                yield return yi;
+            }
         }
 
         int count = 0;
