@@ -323,12 +323,10 @@ public class SimpleBotsController : MonoBehaviour
 
     void SetPupil(Pupil pupilCtrl)
     {
-        // The number of boss kills picks the stat tier, clamped to the last index of bossesStats.
-        // pupilsStats is indexed with that value, so it must have at least as many entries as
-        // bossesStats.
-        if (statsLoader != null)
+        // The number of boss kills picks the stat tier, clamped to the last index of pupilsStats.
+        if (statsLoader != null && questController && statsLoader.pupilsStats.Count > 0)
         {
-            int index = questController.BossKills < statsLoader.bossesStats.Count ? questController.BossKills : statsLoader.bossesStats.Count - 1;
+            int index = questController.BossKills < statsLoader.pupilsStats.Count ? questController.BossKills : statsLoader.pupilsStats.Count - 1;
             MobCloudData newStats = statsLoader.pupilsStats[index];
 
             BotStatManager statsController = pupilCtrl.GetComponent<BotStatManager>();
