@@ -38,9 +38,9 @@ public class ChangeButtonSprite : MonoBehaviour
     {
 		currentbuttonImage = GetComponent<Image>();
 		button = GetComponent<Button>();
-		if ((bool)buttonImage)
+		if (buttonImage)
         {
-			if ((bool)spriteOn)
+			if (spriteOn)
             {
 				buttonImage.sprite = spriteOn;
             }
@@ -52,7 +52,7 @@ public class ChangeButtonSprite : MonoBehaviour
 
 	private void OnDisable()
     {
-		if ((bool)buttonImage)
+		if (buttonImage)
         {
 			StopCoroutine(coroutine);
 			coroutine = null;
@@ -72,13 +72,13 @@ public class ChangeButtonSprite : MonoBehaviour
 			switch (buttonType)
             {
 				case ButtonType.SPRINT:
-					if ((bool)vThirdPersonController.instance)
+					if (vThirdPersonController.instance)
                     {
 						isActive = !vThirdPersonController.instance.isSprinting;
 					}
 					break;
 				case ButtonType.DEFENSE:
-					if ((bool)vThirdPersonController.instance)
+					if (vThirdPersonController.instance)
                     {
 						// Components are looked up once and cached; a missing component is looked
 						// up again on the next tick.
@@ -93,7 +93,7 @@ public class ChangeButtonSprite : MonoBehaviour
 					}
 					break;
 				case ButtonType.TARGET:
-					if ((bool)vThirdPersonController.instance)
+					if (vThirdPersonController.instance)
                     {
 						if (lockOn == null)
                         {
@@ -109,9 +109,9 @@ public class ChangeButtonSprite : MonoBehaviour
 				// Falls back to the game controller's current character when the singleton
 				// instance is absent.
 				case ButtonType.REBOUND:
-					if ((bool)vThirdPersonController.instance || (bool)vGameController.instance.currentController)
+					if (vThirdPersonController.instance || vGameController.instance.currentController)
                     {
-						if ((bool)vThirdPersonController.instance)
+						if (vThirdPersonController.instance)
                         {
 							// Rolling is offered only while current stamina covers the roll cost,
 							// e.g. cost 25 with 30 stamina is active and with 20 it is not.
@@ -121,22 +121,22 @@ public class ChangeButtonSprite : MonoBehaviour
                         {
 							isActive = (vGameController.instance.currentController.rollStamina <= vGameController.instance.currentController.currentStamina);
 						}
-						if ((bool)currentbuttonImage)
+						if (currentbuttonImage)
                         {
 							// Besides the icon, this type also blocks clicks by turning off
 							// raycasts and interactability.
 							currentbuttonImage.raycastTarget = isActive;
 						}
-						if ((bool)button)
+						if (button)
                         {
 							button.interactable = isActive;
 						}
 					}
 					break;
 			}
-			if ((bool)buttonImage)
+			if (buttonImage)
             {
-				if ((bool)spriteOn && (bool)spriteOff && spriteOn != spriteOff)
+				if (spriteOn && spriteOff && spriteOn != spriteOff)
                 {
 					buttonImage.sprite = ((!isActive) ? spriteOff : spriteOn);
 				}
