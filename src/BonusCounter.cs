@@ -41,8 +41,7 @@ public class BonusCounter : MonoBehaviour
 
         // Only HEALTH_POTION gets a starting count here; AddBonus, UseBonus and SetBonusToZero on
         // any other type throw KeyNotFoundException until SetBonus adds it.
-        var pT = Enum.GetValues(typeof(PrizeType));
-        foreach (PrizeType prizeType in pT)
+        foreach (PrizeType prizeType in Enum.GetValues(typeof(PrizeType)))
         {
             if(prizeType == PrizeType.HEALTH_POTION)
             {
@@ -107,7 +106,7 @@ public class BonusCounter : MonoBehaviour
         {
             SetHealthPotion?.Invoke(bonusesDictionary[type]);
 
-            if (SaveManager.Instance && (bool)SaveManager.Instance.saveCell)
+            if (SaveManager.Instance && SaveManager.Instance.saveCell)
             {
                 foreach (var item in SaveManager.Instance.saveCell.Consumables)
                 {
@@ -137,18 +136,18 @@ public class BonusCounter : MonoBehaviour
     public void AddBonus(string bonusName)
     {
         // Consumables are matched by their upper-case name, so bonusName is case-insensitive.
-        var upp = bonusName.ToUpper();
+        var upperName = bonusName.ToUpper();
 
-        if (SaveManager.Instance && (bool)SaveManager.Instance.saveCell)
+        if (SaveManager.Instance && SaveManager.Instance.saveCell)
         {
             foreach (var item in SaveManager.Instance.saveCell.Consumables)
             {
-                if (item.name.Equals(upp))
+                if (item.name.Equals(upperName))
                 {
                     if (item.amount < item.max || item.max <= 0)
                     {
                         item.amount++;
-                        if (upp.Contains("HEALTH") && upp.Contains("POTION")) SetBonus(PrizeType.HEALTH_POTION, item.amount);              
+                        if (upperName.Contains("HEALTH") && upperName.Contains("POTION")) SetBonus(PrizeType.HEALTH_POTION, item.amount);              
                     }
                     break;
                 }
