@@ -63,7 +63,7 @@ public class Bonus : MonoBehaviour
 			if (chest != null) chest.TakeFromChest ();
 
 			// NONE has no effect of its own, so named items play the GOLD effect.
-			if (BonusCounter.Instance) BonusCounter.Instance.UseAddBonusEffect((PrizeType)((prizeType != PrizeType.NONE) ? (int)prizeType : (int)PrizeType.GOLD), transform.position);
+			if (BonusCounter.Instance) BonusCounter.Instance.UseAddBonusEffect(prizeType != PrizeType.NONE ? prizeType : PrizeType.GOLD, transform.position);
 			Destroy(gameObject);
 		}
 	}
