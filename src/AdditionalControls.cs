@@ -127,9 +127,9 @@ public class AdditionalControls : MonoBehaviour
     {
         // Releasing one button while the other is still held gives the held one's direction, and
         // every other release gives 0.
-        bool b1 = button.forward && backwardButton.active;
-        bool b2 = !button.forward && forwardButton.active;
-        if (b1 || b2)
+        bool backwardHeld = button.forward && backwardButton.active;
+        bool forwardHeld = !button.forward && forwardButton.active;
+        if (backwardHeld || forwardHeld)
             UpdateVirtualAxis(button.forward ? -1 : 1);
         else
             UpdateVirtualAxis(0);
