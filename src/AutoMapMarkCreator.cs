@@ -16,9 +16,9 @@ public class AutoMapMarkCreator : MonoBehaviour {
 	void Awake()
 	{
 		if(mapMarkPrefab) {
-			MapMark tmp = Instantiate(mapMarkPrefab, transform);
-			if(tmp) {
-				SpriteRenderer renderer = tmp.GetComponentInChildren<SpriteRenderer>();
+			MapMark mapMark = Instantiate(mapMarkPrefab, transform);
+			if(mapMark) {
+				SpriteRenderer renderer = mapMark.GetComponentInChildren<SpriteRenderer>();
 				if(renderer && icon) {
 					renderer.sprite = icon;
 					renderer.transform.localScale = iconScale;
