@@ -203,8 +203,7 @@ public class BotsController : MonoBehaviour
 
             for (int i = 0; i < aliveMobs; i++)
             {
-                var delta = botsList[i].transform.position;
-                Vector3 distance = playerTransform.position - delta;
+                Vector3 distance = playerTransform.position - botsList[i].transform.position;
                 // Bots beyond the max distance are moved to a nearby point so they stay around the
                 // player.
                 if (distance.sqrMagnitude > sqrMaxBotDistance)
