@@ -206,10 +206,10 @@ public class BossesController : MonoBehaviour
                                                     questController.BossKills : statsLoader.bossesStats.Count - 1;
 
                                                 var stat = statsLoader.bossesStats[bossModuleNumber];
-                                                var bs = bossTransform.GetComponent<BotStatManager>();
-                                                if(bs != null)
+                                                var statManager = bossTransform.GetComponent<BotStatManager>();
+                                                if(statManager != null)
                                                 {
-                                                    bs.SetStats(stat.health,
+                                                    statManager.SetStats(stat.health,
                                                        new float[3] { stat.damage1, stat.damage2, stat.damage3 },
                                                        new float[3] { 20f, 30f, 40f}
                                                        );
@@ -252,10 +252,10 @@ public class BossesController : MonoBehaviour
                                                 var bossModuleNumber = questController.BossKills < statsLoader.mobsStats.Count ?
                                                     questController.BossKills : statsLoader.mobsStats.Count - 1;
                                                 var stat = statsLoader.mobsStats[bossModuleNumber];
-                                                var bs = bot.GetComponent<BotStatManager>();
-                                                if (bs != null)
+                                                var statManager = bot.GetComponent<BotStatManager>();
+                                                if (statManager != null)
                                                 {
-                                                    bs.SetStats(stat.health,
+                                                    statManager.SetStats(stat.health,
                                                        new float[1] {stat.damage},
                                                        new float[1] {20f}
                                                        );

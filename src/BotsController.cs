@@ -243,10 +243,10 @@ public class BotsController : MonoBehaviour
                             var bossModuleNumber = questController.BossKills < statsLoader.mobsStats.Count ?
                                 questController.BossKills : statsLoader.mobsStats.Count - 1;
                             var stat = statsLoader.mobsStats[bossModuleNumber];
-                            var bs = botController.GetComponent<BotStatManager>();
-                            if (bs != null)
+                            var statManager = botController.GetComponent<BotStatManager>();
+                            if (statManager != null)
                             {
-                                bs.SetStats(stat.health,
+                                statManager.SetStats(stat.health,
                                    new float[1] { stat.damage },
                                    new float[1] { 20f }
                                    );
