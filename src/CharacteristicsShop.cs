@@ -132,10 +132,10 @@ public class CharacteristicsShop : Shop
             skinsShopCtrl.changeCameraAction += SetCamera;
 
             //Get skin model
-            string hName = SaveManager.Instance.saveCell.Heroes[currentHero].skins[SaveManager.Instance.saveCell.Heroes[currentHero].currentSkin].name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
+            string skinName = SaveManager.Instance.saveCell.Heroes[currentHero].skins[SaveManager.Instance.saveCell.Heroes[currentHero].currentSkin].name.Replace(" ", "_").Replace("-", "_").Trim().ToUpper();
             // Skin names are normalised as the modelsDictionary keys are.
-            if (skinsShopCtrl.modelsDictionary.Count > 0 && skinsShopCtrl.modelsDictionary.ContainsKey(hName))
-                SetCamera(skinsShopCtrl.modelsDictionary[hName].prefab.GetComponentInChildren<Camera>(true));
+            if (skinsShopCtrl.modelsDictionary.Count > 0 && skinsShopCtrl.modelsDictionary.ContainsKey(skinName))
+                SetCamera(skinsShopCtrl.modelsDictionary[skinName].prefab.GetComponentInChildren<Camera>(true));
         }
     }
 
@@ -148,16 +148,16 @@ public class CharacteristicsShop : Shop
         {
             if (SaveManager.Instance)
             {
-                foreach (string heroName in charaDict.Keys) 
+                foreach (string skillName in charaDict.Keys) 
                 {
                     // Case-sensitive match of the saved name, normalized alike, against the key.
-                    int statsIndex = SaveManager.Instance.saveCell.Heroes[currentHero].stats.FindIndex(x => x.name.Replace(" ", "_").Replace("-", "_").Trim().Equals(heroName));
+                    int statsIndex = SaveManager.Instance.saveCell.Heroes[currentHero].stats.FindIndex(x => x.name.Replace(" ", "_").Replace("-", "_").Trim().Equals(skillName));
                     if (statsIndex >= 0) 
                     {
-                        charaStatsDict.Add(heroName, statsIndex); 
+                        charaStatsDict.Add(skillName, statsIndex); 
                     }
                     // The shown level follows the hero whose indices these are.
-                    charaDict[heroName].level = statsIndex >= 0 ? SaveManager.Instance.saveCell.Heroes[currentHero].stats[statsIndex].level : 0;
+                    charaDict[skillName].level = statsIndex >= 0 ? SaveManager.Instance.saveCell.Heroes[currentHero].stats[statsIndex].level : 0;
                 }
             }
         }
