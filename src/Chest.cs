@@ -151,7 +151,7 @@ public class Chest : MonoBehaviour
 		{
 			bonus.position = selfTransform.position + selfTransform.up * 0.25f + selfTransform.forward * 0.35f;
 			Vector3 endPos = bonus.position + selfTransform.up + selfTransform.forward * 0.5f;
-			Vector3 t;
+			Vector3 offset;
 		
 			do
 			{
@@ -161,8 +161,8 @@ public class Chest : MonoBehaviour
 				// Each step covers 2 * fixedDeltaTime of the remaining gap (4% at 0.02 s); the
 				// loop ends within about 0.32 units (sqrt 0.1) of endPos.
 				bonus.position = Vector3.Lerp (bonus.position, endPos, 2 * Time.fixedDeltaTime);
-				t = bonus.position - endPos; 
-			} while (t.sqrMagnitude > 0.1f);
+				offset = bonus.position - endPos; 
+			} while (offset.sqrMagnitude > 0.1f);
 
 			if (bonus) bonus.SetParent (null);
 		}
