@@ -62,7 +62,7 @@ public class ChestsController : MonoBehaviour
 
         currentHero = SaveManager.Instance.saveCell.CURRENT_HERO;
         // If no stat is named "LUCK", luckyStatNumber stays -1 and luck has no effect.
-        for (int i = SaveManager.Instance.saveCell.Heroes[currentHero].stats.Count, j = 0; j < i; j++)
+        for (int statsCount = SaveManager.Instance.saveCell.Heroes[currentHero].stats.Count, j = 0; j < statsCount; j++)
         {
             if (SaveManager.Instance.saveCell.Heroes[currentHero].stats[j].name.Equals("LUCK"))
             {
