@@ -134,8 +134,8 @@ public class DoorController : MonoBehaviour
                 // The sign of this 2D cross product of the object's offset with the door's width
                 // (its right) on the ground picks which side of the door the object is on, and
                 // that side sets the swing direction.
-                float objT = (tformObject.position.x - selfTransform.position.x) * selfTransform.right.z - (tformObject.position.z - selfTransform.position.z) * selfTransform.right.x;
-                if (objT > 0)
+                float side = (tformObject.position.x - selfTransform.position.x) * selfTransform.right.z - (tformObject.position.z - selfTransform.position.z) * selfTransform.right.x;
+                if (side > 0)
                 {
                     currentDirection = -rotateDirection;
                 }
