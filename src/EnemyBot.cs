@@ -156,11 +156,8 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
     // HP init function.
     public void SetStartHealthParameters(float maxHP)
     {
-        // MaxHP check from manager.
-        var setMaxHP = maxHP;
-
         // Fill data.
-        currentHealth = maxHealth = setMaxHP;
+        currentHealth = maxHealth = maxHP;
 
         spriteHealth = GetComponentInChildren<v_SpriteHealth>();
         if (spriteHealth)
