@@ -233,10 +233,10 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                 {
                     // Current distance.
                     var deltaPos = playerTransform.position - selfTransform.position;
-                    var playerDist = deltaPos.sqrMagnitude;
+                    var playerDistSqr = deltaPos.sqrMagnitude;
 
                     // If bot gonna be in attack range.
-                    if (playerDist < attackDistSqr)
+                    if (playerDistSqr < attackDistSqr)
                     {
                         // First stop.
                         agent.enabled = false;
@@ -276,7 +276,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                     }
 
                     // If coming in.
-                    else if (playerDist <= playerDistanceSqr)
+                    else if (playerDistSqr <= playerDistanceSqr)
                     {
                         if (!agent.isActiveAndEnabled)
                         {
@@ -311,7 +311,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                         }
                     }
                     // If bot lost the player.
-                    else if (playerDist >= playerLostDistanceSqr)
+                    else if (playerDistSqr >= playerLostDistanceSqr)
                     {
                         if (!agent.isActiveAndEnabled)
                         {
