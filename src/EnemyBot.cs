@@ -156,11 +156,8 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
     // HP init function.
     public void SetStartHealthParameters(float maxHP)
     {
-        // MaxHP check from manager.
-        var setMaxHP = maxHP;
-
         // Fill data.
-        currentHealth = maxHealth = setMaxHP;
+        currentHealth = maxHealth = maxHP;
 
         spriteHealth = GetComponentInChildren<v_SpriteHealth>();
         if (spriteHealth)
@@ -236,10 +233,10 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                 {
                     // Current distance.
                     var deltaPos = playerTransform.position - selfTransform.position;
-                    var playerDist = deltaPos.sqrMagnitude;
+                    var playerDistSqr = deltaPos.sqrMagnitude;
 
                     // If bot gonna be in attack range.
-                    if (playerDist < attackDistSqr)
+                    if (playerDistSqr < attackDistSqr)
                     {
                         // First stop.
                         agent.enabled = false;
@@ -279,7 +276,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                     }
 
                     // If coming in.
-                    else if (playerDist <= playerDistanceSqr)
+                    else if (playerDistSqr <= playerDistanceSqr)
                     {
                         if (!agent.isActiveAndEnabled)
                         {
@@ -314,7 +311,7 @@ public class EnemyBot : MonoBehaviour, vIMeleeFighter
                         }
                     }
                     // If bot lost the player.
-                    else if (playerDist >= playerLostDistanceSqr)
+                    else if (playerDistSqr >= playerLostDistanceSqr)
                     {
                         if (!agent.isActiveAndEnabled)
                         {
