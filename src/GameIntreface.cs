@@ -70,7 +70,7 @@ public class GameIntreface : MonoBehaviour
 		// Bars start full so no stale fill shows before the first update.
 		SetHealth(1f);
 		SetStamina(1f);
-		if ((bool)RunButton)
+		if (RunButton)
 		{
 			rubButtonChange = RunButton.GetComponent<ChangeButtonSprite>();
 		}
@@ -78,7 +78,7 @@ public class GameIntreface : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)QuestButtonImage)
+		if (QuestButtonImage)
 		{
 			QuestButtonImage.color = clrStart;
 		}
@@ -86,7 +86,7 @@ public class GameIntreface : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)MoneyController.Instance && (bool)MoneyText)
+		if (MoneyController.Instance && MoneyText)
 		{
 			// Money text updates only through this event, so it stays unchanged until the first
 			// money change.
@@ -97,7 +97,7 @@ public class GameIntreface : MonoBehaviour
 
 	private void SetParamsForUI()
     {
-		if ((bool)EventText)
+		if (EventText)
 		{
 			EventText.text = string.Empty;
 		}
@@ -108,7 +108,7 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetEventText(string text, float time)
 	{
-		if ((bool)EventText)
+		if (EventText)
 		{
 			EventText.text = text;
 			// A new message cancels the previous timer so an older message cannot clear the newer
@@ -130,7 +130,7 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetGamePanel(bool isActive)
 	{
-		if ((bool)GamePanel)
+		if (GamePanel)
 		{
 			GamePanel.SetActive(isActive);
 		}
@@ -138,7 +138,7 @@ public class GameIntreface : MonoBehaviour
 
 	private void SetMoney(int money)
 	{
-		if ((bool)MoneyText)
+		if (MoneyText)
 		{
 			MoneyText.text = money.ToString();
 		}
@@ -146,11 +146,11 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetHealthAndStamina(float rateHealth, float rateStamina)
 	{
-		if ((bool)HealthSlider)
+		if (HealthSlider)
 		{
 			HealthSlider.fillAmount = rateHealth;
 		}
-		if ((bool)StaminaSlider)
+		if (StaminaSlider)
 		{
 			StaminaSlider.fillAmount = rateStamina;
 		}
@@ -158,7 +158,7 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetHealth(float rate)
 	{
-		if ((bool)HealthSlider)
+		if (HealthSlider)
 		{
 			HealthSlider.fillAmount = rate;
 		}
@@ -166,7 +166,7 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetStamina(float rate)
 	{
-		if ((bool)StaminaSlider)
+		if (StaminaSlider)
 		{
 			StaminaSlider.fillAmount = rate;
 		}
@@ -174,16 +174,16 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetHealthPotion(int number)
 	{
-		if ((bool)HealthPotionText)
+		if (HealthPotionText)
 		{
 			HealthPotionText.text = number.ToString();
 		}
-		if ((bool)HealthPotionButton)
+		if (HealthPotionButton)
 		{
 			HealthPotionButton.interactable = number > 0;
 			// Index 0 is the icon for having potions, index 1 for having none; any other array
 			// length leaves the icon as is.
-			if ((bool)HealthPotionIcon && HealthPotionSprites.Length == 2)
+			if (HealthPotionIcon && HealthPotionSprites.Length == 2)
 			{
 				HealthPotionIcon.sprite = ((number > 0) ? HealthPotionSprites[0] : HealthPotionSprites[1]);
 			}
@@ -192,7 +192,7 @@ public class GameIntreface : MonoBehaviour
 
 	public void SetAttackButtonActive(bool isActive)
 	{
-		if ((bool)AttackButton)
+		if (AttackButton)
 		{
 			AttackButton.interactable = isActive;
 		}
@@ -204,7 +204,7 @@ public class GameIntreface : MonoBehaviour
 	/// </summary>
 	public void QuestButtonEvent(float time, float pause = 0.1f)
 	{
-		if ((bool)QuestButtonImage && time > 0f && pause > 0f)
+		if (QuestButtonImage && time > 0f && pause > 0f)
 		{
 			QuestButtonImage.color = clrStart;
 			if (flickCoroutine != null)

@@ -27,7 +27,7 @@ public class LoadingText : MonoBehaviour
 	private void Awake()
 	{
 		loadingText = GetComponent<Text>();
-		if ((bool)loadingText)
+		if (loadingText)
 		{
 			startText = loadingText.text;
 		}
