@@ -10,22 +10,22 @@ namespace MenuUtility
         public GameObject[] menu;
         public GameObject btn1;
         public GameObject btn2;
-        private bool b;
+        private bool isAnyMenuOpen;
 
         void Update()
         {
             // Recomputed every frame, so an empty or all-null menu hides both buttons.
-            b = false;
+            isAnyMenuOpen = false;
 
             foreach (GameObject g in menu)
             {
                 if (g != null && g.activeSelf)
                 {
-                    b = true;
+                    isAnyMenuOpen = true;
                 }
             }
 
-            if (b)
+            if (isAnyMenuOpen)
             {
                 // SetActive is called only when the state actually changes.
                 if (btn1 != null && !btn1.activeSelf)
