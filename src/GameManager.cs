@@ -123,8 +123,8 @@ public class GameManager : MonoBehaviour {
 
         int length = panels.Count;
         for (int i = 0; i < length; i++){
-            bool state1 = panels[i].state == state;
-            if(state1){
+            bool show = panels[i].state == state;
+            if(show){
                 currentPanel = panels[i];
             }
             else {
