@@ -96,11 +96,11 @@ public class MissionManager : MonoBehaviour
 
             // stepsProgress must have one entry per template step, or the index below goes out of
             // range.
-            int j = currentMission.template.steps.Count;
+            int stepsCount = currentMission.template.steps.Count;
 
             MissionSteps step;
 
-            for (int i = 0; i < j; i++)
+            for (int i = 0; i < stepsCount; i++)
             {
                 step = new MissionSteps();
                 step.description = currentMission.template.steps[i].Description;
@@ -125,11 +125,11 @@ public class MissionManager : MonoBehaviour
             {                
                 if (currentMission.template.steps[i].StepType == targetObject.type && currentMission.stepsProgress[i] < currentMission.template.steps[i].Count)
                 {
-                    int l = currentMission.template.steps[i].Targets.Length;
+                    int targetsCount = currentMission.template.steps[i].Targets.Length;
 
                     String targName;
 
-                    for (int j = 0; j < l; j++)
+                    for (int j = 0; j < targetsCount; j++)
                     {
                         targName = currentMission.template.steps[i].Targets[j].objectName.ToUpper();
 
@@ -238,19 +238,19 @@ public class MissionManager : MonoBehaviour
                         if(isPossibleStep && targetObject!=null)
                         {                               
                             string targName = targetObject.objectName.ToUpper();
-                            int j = currentMission.template.steps[step].Targets.Length;
-                            bool has = false;
+                            int targetsCount = currentMission.template.steps[step].Targets.Length;
+                            bool hasTarget = false;
 
-                            for (int i = 0; i < j; i++)
+                            for (int i = 0; i < targetsCount; i++)
                             {
                                 if (currentMission.template.steps[step].Targets[i].objectName.ToUpper().Equals(targName))
                                 {
-                                    has = true;
+                                    hasTarget = true;
                                     break;                                   
                                 }
                             }
 
-                            isPossibleStep = has;
+                            isPossibleStep = hasTarget;
                         }
 
                         if (isPossibleStep)
@@ -412,9 +412,9 @@ public class MissionManager : MonoBehaviour
     {
         if(currentMission!=null)
         {
-            int j = currentMission.template.steps.Count;
+            int stepsCount = currentMission.template.steps.Count;
 
-            for(int i=0; i<j; i++)
+            for(int i=0; i<stepsCount; i++)
             {
                 if (currentMission.stepsProgress[i] < currentMission.template.steps[i].Count)
                 {
