@@ -36,25 +36,25 @@ public class MissionsPanel : MonoBehaviour
 
     public void SetMission(List<MissionSteps> missionStepsList)
     {
-        int j = missionStepsList.Count;
+        int stepsCount = missionStepsList.Count;
 
         // An empty list changes nothing, so old rows stay visible.
-        if(j>0)
+        if(stepsCount>0)
         {
-            int k = itemList.Count;
+            int itemsCount = itemList.Count;
 
-            if(k>j)
+            if(itemsCount>stepsCount)
             {
                 // Extra rows from a longer earlier mission are hidden, not destroyed.
-                for(int i = j; i<k; i++)
+                for(int i = stepsCount; i<itemsCount; i++)
                 {
                     itemList[i].gameObject.SetActive(false);
                 }
             }
 
-            for (int i = 0; i < j; i++)
+            for (int i = 0; i < stepsCount; i++)
             {
-                if (i >= k)
+                if (i >= itemsCount)
                 {                    
                     // Without a grid, copies go next to the template under its parent.
                     tempItemPrefab = Instantiate(ItemPrefab, (GridLayout) ? GridLayout.transform : ItemPrefab.transform.parent);
