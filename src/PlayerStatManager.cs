@@ -232,8 +232,7 @@ public class PlayerStatManager : MonoBehaviour
         if (damagesArray.Length > 0)
         {
             int oldDamagesArrayLenth = botDamages.Count;
-            int loop = damagesArray.Length;
-            for (int i = 0; i < loop; i++)
+            for (int i = 0; i < damagesArray.Length; i++)
             {
                 if (i < oldDamagesArrayLenth)
                 {
@@ -256,8 +255,7 @@ public class PlayerStatManager : MonoBehaviour
         if (staminaArray.Length > 0)
         {
             int oldStaminaArrayLenth = staminaPunches.Count;
-            int loop = staminaArray.Length;
-            for (int i = 0; i < loop; i++)
+            for (int i = 0; i < staminaArray.Length; i++)
             {
                 if (i < oldStaminaArrayLenth)
                 {
