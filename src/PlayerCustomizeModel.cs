@@ -26,12 +26,12 @@ public class PlayerCustomizeModel : MonoBehaviour
         SetModelMesh();
     }
 
-    public void SetMesh(int num)
+    public void SetMesh(int meshNumber)
     {
-        if (count == 0 || num >= count || num < 0)
+        if (count == 0 || meshNumber >= count || meshNumber < 0)
             return;
 
-        currentMeshNumber = num;
+        currentMeshNumber = meshNumber;
         SetModelMesh();
     }
 
