@@ -57,13 +57,13 @@ public class ScrollViewHelper : MonoBehaviour
 		// cell height.
 		Vector2 a = Vector2.Scale(scrollRect.content.sizeDelta, position);
 		Vector2 cellSize = scrollRect.content.GetComponentInChildren<GridLayoutGroup>().cellSize;
-		if ((bool)topBorder)
+		if (topBorder)
 		{
 			// Top border fades out over the last cell before the top; Lerp clamps t to 0..1.
 			float t = (a.y - scrollRect.content.sizeDelta.y + cellSize.y) / cellSize.y;
 			topBorder.color = Color.Lerp(Color.white, transparentColor, t);
 		}
-		if ((bool)bottomBorder)
+		if (bottomBorder)
         {
 			bottomBorder.color = Color.Lerp(transparentColor, Color.white, a.y / cellSize.y);
 		}

@@ -30,9 +30,9 @@ public class ShopCamera : MonoBehaviour
 	{
 		if (ShopItemObject == null)
 		{
-			ShopItemObject = base.gameObject;
+			ShopItemObject = gameObject;
 		}
-		if ((bool)CameraPrefab)
+		if (CameraPrefab)
 		{
 			itemTransform = ShopItemObject.transform;
 			// Rotated 180 degrees about Y so the camera looks back at the item.
@@ -40,7 +40,7 @@ public class ShopCamera : MonoBehaviour
 			cam = camTransform.GetComponent<Camera>();
 			camTransform.SetParent(itemTransform);
 			anObjCollider = ShopItemObject.GetComponentInChildren<Collider>();
-			if ((bool)cam && (bool)anObjCollider)
+			if (cam && anObjCollider)
 			{
 				// Planes are taken at the start position and again after each step.
 				planes = GeometryUtility.CalculateFrustumPlanes(cam);
