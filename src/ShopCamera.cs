@@ -22,7 +22,7 @@ public class ShopCamera : MonoBehaviour
 
 	private Plane[] planes;
 
-	private Collider anObjCollider;
+	private Collider itemCollider;
 
 	private YieldInstruction yi = new WaitForSeconds(0.1f);
 
@@ -39,8 +39,8 @@ public class ShopCamera : MonoBehaviour
 			camTransform = Object.Instantiate(CameraPrefab, itemTransform.position, itemTransform.rotation * Quaternion.Euler(0f, 180f, 0f)).transform;
 			cam = camTransform.GetComponent<Camera>();
 			camTransform.SetParent(itemTransform);
-			anObjCollider = ShopItemObject.GetComponentInChildren<Collider>();
-			if (cam && anObjCollider)
+			itemCollider = ShopItemObject.GetComponentInChildren<Collider>();
+			if (cam && itemCollider)
 			{
 				// Planes are taken at the start position and again after each step.
 				planes = GeometryUtility.CalculateFrustumPlanes(cam);
@@ -56,7 +56,7 @@ public class ShopCamera : MonoBehaviour
 			yield return yi;
 			camTransform.Translate(itemTransform.forward * step);
 			planes = GeometryUtility.CalculateFrustumPlanes(cam);
-			if (!GeometryUtility.TestPlanesAABB(planes, anObjCollider.bounds))
+			if (!GeometryUtility.TestPlanesAABB(planes, itemCollider.bounds))
 			{
 				break;
 			}
