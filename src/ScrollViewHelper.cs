@@ -55,17 +55,17 @@ public class ScrollViewHelper : MonoBehaviour
 	{
 		// Converts the normalized position to pixels of content size so the border fade spans one
 		// cell height.
-		Vector2 a = Vector2.Scale(scrollRect.content.sizeDelta, position);
+		Vector2 pixelPosition = Vector2.Scale(scrollRect.content.sizeDelta, position);
 		Vector2 cellSize = scrollRect.content.GetComponentInChildren<GridLayoutGroup>().cellSize;
 		if (topBorder)
 		{
 			// Top border fades out over the last cell before the top; Lerp clamps t to 0..1.
-			float t = (a.y - scrollRect.content.sizeDelta.y + cellSize.y) / cellSize.y;
+			float t = (pixelPosition.y - scrollRect.content.sizeDelta.y + cellSize.y) / cellSize.y;
 			topBorder.color = Color.Lerp(Color.white, transparentColor, t);
 		}
 		if (bottomBorder)
         {
-			bottomBorder.color = Color.Lerp(transparentColor, Color.white, a.y / cellSize.y);
+			bottomBorder.color = Color.Lerp(transparentColor, Color.white, pixelPosition.y / cellSize.y);
 		}
 	}
 
