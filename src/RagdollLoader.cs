@@ -25,7 +25,7 @@ public class RagdollLoader : MonoBehaviour
         var rootBones = GetComponentsInChildren<Transform>();
         var ragdollBones = newModel.GetComponentsInChildren<Transform>();
 
-        Transform trans = null;
+        Transform hips = null;
 
         // Bones are paired by index, so the ragdoll prefab needs at least as many transforms in
         // the same hierarchy order.
@@ -38,13 +38,13 @@ public class RagdollLoader : MonoBehaviour
             // The last transform whose name contains "Hips" or "hips" wins.
             if (ragdollBones[i].name.Contains("Hips") || ragdollBones[i].name.Contains("hips"))
             {
-                trans = ragdollBones[i];
+                hips = ragdollBones[i];
             }
         }
 
         gameObject.SetActive(false);
 
-        return trans;
+        return hips;
     }
 
     public void ExplosionLoad(Vector3 explosionPosition, float explosionForce)
@@ -60,17 +60,17 @@ public class RagdollLoader : MonoBehaviour
 
     public void PunchLoad(Vector3 explosionPosition, float explosionForce)
     {
-        var trans = Load();
+        var hips = Load();
         
-        if (trans != null)
+        if (hips != null)
         {
-            var rb = trans.gameObject.GetComponent<Rigidbody>();
+            var rb = hips.gameObject.GetComponent<Rigidbody>();
 
             if (rb != null)
             {
                 // Sets speed directly, equal to explosionForce, pointing away from the hit
                 // position.
-                rb.velocity = (trans.position - explosionPosition).normalized * explosionForce;
+                rb.velocity = (hips.position - explosionPosition).normalized * explosionForce;
             }
         }
     }
