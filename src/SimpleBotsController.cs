@@ -113,9 +113,9 @@ public class SimpleBotsController : MonoBehaviour
     {
         if (pupilsPrefabs.Length > 0)
         {
-            int nums = 0;
+            int spawnedCount = 0;
             int pupilsInGroup = Random.Range(2, 5);
-            while (nums < pupilsInGroup)
+            while (spawnedCount < pupilsInGroup)
             {
                 yield return new WaitForSeconds(Random.Range(0.1f, 0.2f));
 
@@ -126,7 +126,7 @@ public class SimpleBotsController : MonoBehaviour
                 {
                     SetPupil(pupil);
                     pupilsList.Add(pupil);
-                    nums++;
+                    spawnedCount++;
                     if (sorterArea != null)
                     {
                         pupil.SetPointForBot(sorterArea);
