@@ -117,12 +117,12 @@ public class QuestUI : MonoBehaviour {
     {
         QuestButtonImage.color = clrEnable;
         float timer = 5.0f;
-        float dc = 0.5f;
-        yi = new WaitForSeconds(dc);
+        float blinkInterval = 0.5f;
+        yi = new WaitForSeconds(blinkInterval);
 
         while (timer >= 0)
         {
-            timer -= dc;
+            timer -= blinkInterval;
             yield return yi;
             if(QuestButtonImage.color == clrEnable)
             {
