@@ -28,7 +28,7 @@ public class StudyElementsUI : MonoBehaviour
 
 	public void SetPanelActive(bool isActive)
     {
-		if ((bool)studyPanel)
+		if (studyPanel)
         {
 			studyPanel.gameObject.SetActive(isActive);
 		}
@@ -36,7 +36,7 @@ public class StudyElementsUI : MonoBehaviour
 
 	public void SetActionButton(bool isActive)
 	{
-		if ((bool)actionButton)
+		if (actionButton)
 		{
 			actionButton.gameObject.SetActive(isActive);
 		}
@@ -44,7 +44,7 @@ public class StudyElementsUI : MonoBehaviour
 
 	public void SetText(string messageText)
 	{
-		if ((bool)studyPanelText)
+		if (studyPanelText)
 		{
 			studyPanelText.text = messageText;
 		}
@@ -56,15 +56,15 @@ public class StudyElementsUI : MonoBehaviour
 	/// </summary>
 	public void SetPlayerElements(bool isActive)
 	{
-		if ((bool)joystick)
+		if (joystick)
 		{
 			joystick.SetActive(isActive);
 		}
-		if ((bool)weaponPanel)
+		if (weaponPanel)
 		{
 			weaponPanel.SetActive(isActive);
 		}
-		if ((bool)attackButton)
+		if (attackButton)
 		{
 			attackButton.gameObject.SetActive(isActive);
 		}

@@ -36,41 +36,41 @@ public class WinLosePanel : MonoBehaviour
 	/// </summary>
 	public void SetWinPanel(int money = 0)
 	{
-		if ((bool)HeaderImage && (bool)WinSprite)
+		if (HeaderImage && WinSprite)
 		{
 			HeaderImage.sprite = WinSprite;
 		}
-		if ((bool)HeaderText)
+		if (HeaderText)
 		{
 			HeaderText.text = "WIN";
 		}
-		if ((bool)HealthPotionText)
+		if (HealthPotionText)
 		{
 			HealthPotionText.gameObject.SetActive(value: false);
 		}
-		if ((bool)MoneyText)
+		if (MoneyText)
 		{
 			MoneyText.gameObject.SetActive(value: true);
 			// Non-positive amounts display as "0" with no sign.
 			MoneyText.text = ((money <= 0) ? "0" : ("+" + money));
 		}
-		if ((bool)DescText)
+		if (DescText)
 		{
 			DescText.text = string.Empty;
 		}
-		if ((bool)ButtonContinue)
+		if (ButtonContinue)
 		{
 			ButtonContinue.gameObject.SetActive(value: false);
 		}
-		if ((bool)ButtonMenu)
+		if (ButtonMenu)
 		{
 			ButtonMenu.gameObject.SetActive(value: true);
 		}
-		if ((bool)ButtonAds)
+		if (ButtonAds)
 		{
 			ButtonAds.gameObject.SetActive(value: false);
 		}
-		if ((bool)ButtonAmazon)
+		if (ButtonAmazon)
 		{
 			ButtonAmazon.gameObject.SetActive(value: false);
 		}
@@ -82,49 +82,49 @@ public class WinLosePanel : MonoBehaviour
 	/// </summary>
 	public void SetLosePanel(int healthPotion = 0, int money = 0)
 	{
-		if ((bool)HeaderImage && (bool)LoseSprite)
+		if (HeaderImage && LoseSprite)
 		{
 			HeaderImage.sprite = LoseSprite;
 		}
-		if ((bool)HeaderText)
+		if (HeaderText)
 		{
 			HeaderText.text = "YOUR GAME IS OVER";
 		}
-		if ((bool)HealthPotionText)
+		if (HealthPotionText)
 		{
 			HealthPotionText.gameObject.SetActive(value: true);
 			// Potions lost are shown with a minus sign; zero or negative counts show as "0".
 			HealthPotionText.text = ((healthPotion <= 0) ? "0" : ("-" + healthPotion));
 		}
 
-		if ((bool)MoneyText)
+		if (MoneyText)
 		{
 			MoneyText.gameObject.SetActive(value: true);
 			MoneyText.text = ((money <= 0) ? "0" : (string.Empty + money));
 		}
-		if ((bool)DescText)
+		if (DescText)
 		{
 			DescText.text = "You can turn to life, but there will be no stuff with you.";
 		}
-		if ((bool)ButtonContinue)
+		if (ButtonContinue)
 		{
 			ButtonContinue.gameObject.SetActive(value: true);
 		}
-		if ((bool)ButtonMenu)
+		if (ButtonMenu)
 		{
 			ButtonMenu.gameObject.SetActive(value: false);
 		}
-		if ((bool)ButtonAds)
+		if (ButtonAds)
 		{
 			ButtonAds.gameObject.SetActive(value: true);
 		}
-		if ((bool)ButtonAmazon)
+		if (ButtonAmazon)
 		{
 			ButtonAmazon.gameObject.SetActive(value: false);
 		}
 		// The price is filled only when the shop has the resurrection entry, formatted with no
 		// decimals.
-		if ((bool)AmazonPriceText && (bool)TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
+		if (AmazonPriceText && TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
 		{
 			AmazonPriceText.text = TotemShopController.totemsDict["RESSURRECTION"].amazon.ToString("#0");
 		}
@@ -132,7 +132,7 @@ public class WinLosePanel : MonoBehaviour
 
 	public void BuyRessurrection()
 	{
-		if ((bool)MenuManager.Instance && (bool)TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
+		if (MenuManager.Instance && TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
 		{
 			// Passes the price truncated to an int; nothing happens when the menu manager, the
 			// shop or the entry is missing.
