@@ -83,7 +83,7 @@ public class StaminaBoost : Boost
 
                     int r = (int)(multiplier * tpc.maxStamina);
 
-                    tpc.maxStamina = (int)(r); //change stamina by multiplier
+                    tpc.maxStamina = r; //change stamina by multiplier
 
                     int f = (int)(tpc.currentStamina);
 
@@ -97,7 +97,7 @@ public class StaminaBoost : Boost
 
                     r = (int)(multiplier + tpc.maxStamina);
 
-                    tpc.maxStamina = (int)(r); //change stamina by value
+                    tpc.maxStamina = r; //change stamina by value
 
                     f = (int)(tpc.currentStamina);
 

@@ -74,9 +74,9 @@ public class StatBar : MonoBehaviour
 		if (fillAmount < 0.25f)
 		{
 			faderTimer += Time.unscaledDeltaTime;
-			if (faderTimer >= (float)Mathf.PI)
+			if (faderTimer >= Mathf.PI)
 			{
-				faderTimer -= (float)Mathf.PI;
+				faderTimer -= Mathf.PI;
 			}
 			Color color = Color.white;
 			color.a = Mathf.Sin(faderTimer) / 2f + 0.5f;
