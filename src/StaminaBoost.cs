@@ -81,13 +81,13 @@ public class StaminaBoost : Boost
                 case UnitType.PERCENT:
                     multiplier = 1 / multiplier; //calculate inverse multiplier
 
-                    int r = (int)(multiplier * tpc.maxStamina);
+                    int newMaxStamina = (int)(multiplier * tpc.maxStamina);
 
-                    tpc.maxStamina = r; //change stamina by multiplier
+                    tpc.maxStamina = newMaxStamina; //change stamina by multiplier
 
-                    int f = (int)(tpc.currentStamina);
+                    int stamina = (int)(tpc.currentStamina);
 
-                    tpc.currentStamina = f <= r ? f : r; //clamp current stamina to max stamina
+                    tpc.currentStamina = stamina <= newMaxStamina ? stamina : newMaxStamina; //clamp current stamina to max stamina
 
                     break;
 
@@ -95,13 +95,13 @@ public class StaminaBoost : Boost
                     multiplier = -multiplier; //invert value
 
 
-                    r = (int)(multiplier + tpc.maxStamina);
+                    newMaxStamina = (int)(multiplier + tpc.maxStamina);
 
-                    tpc.maxStamina = r; //change stamina by value
+                    tpc.maxStamina = newMaxStamina; //change stamina by value
 
-                    f = (int)(tpc.currentStamina);
+                    stamina = (int)(tpc.currentStamina);
 
-                    tpc.currentStamina = f <= r ? f : r; //clamp current stamina to max stamina
+                    tpc.currentStamina = stamina <= newMaxStamina ? stamina : newMaxStamina; //clamp current stamina to max stamina
                     break;
             }
         }
