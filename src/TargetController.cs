@@ -10,7 +10,7 @@ public class TargetController : MonoBehaviour {
 	public vLockOn			LockOn;
 	Transform				particleTransform;
 	YieldInstruction		yi			= new WaitForSeconds(1.0f);
-	Vector3					vectorZero	= Vector3.zero + Vector3.up * 0.1f;
+	Vector3					markerOffset	= Vector3.zero + Vector3.up * 0.1f;
 	void Awake()	{
 		if(TargetParticle) {
 			particleTransform = TargetParticle.transform;
@@ -38,7 +38,7 @@ public class TargetController : MonoBehaviour {
 	/// </summary>
 	void SetTarget(Transform tform)	{
 		particleTransform.SetParent(tform);
-		particleTransform.localPosition = vectorZero;
+		particleTransform.localPosition = markerOffset;
 		particleTransform.gameObject.SetActive(tform != null);
 	}
 	void DeleteTarget(Transform tform)	{
