@@ -37,9 +37,9 @@ public class WeaponShop : Shop
 
 		if (weapons.Length > 0)
 		{
-			foreach (var skin in weapons)
+			foreach (var weapon in weapons)
 			{
-				modelsDictionary.Add(skin.name, skin);
+				modelsDictionary.Add(weapon.name, weapon);
 			}
 		}
 			
