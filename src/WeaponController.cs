@@ -97,15 +97,15 @@ public class WeaponController : MonoBehaviour {
 	public void PickWeapon(string weaponName) {
 		weaponName = weaponName.Trim().ToUpper();
 		if (weaponName.Length > 0 && SaveManager.Instance && SaveManager.Instance.saveCell != null && weaponsDictionary.ContainsKey(weaponName)) {
-			int num = weaponsDictionary[weaponName];
+			int weaponIndex = weaponsDictionary[weaponName];
 			// The first pickup unlocks the weapon with durability 1; later pickups add 1 if it has
 			// a durability limit. Max durability is not enforced here.
-			if (SaveManager.Instance.saveCell.Weapons[num].state == 0) {
+			if (SaveManager.Instance.saveCell.Weapons[weaponIndex].state == 0) {
 				weaponsAccessLength++;
-				SaveManager.Instance.saveCell.Weapons[num].state = 1;
-				SaveManager.Instance.saveCell.Weapons[num].durability = 1f;
-			} else if (SaveManager.Instance.saveCell.Weapons[num].max_durability > 0f) {
-				SaveManager.Instance.saveCell.Weapons[num].durability += 1f;
+				SaveManager.Instance.saveCell.Weapons[weaponIndex].state = 1;
+				SaveManager.Instance.saveCell.Weapons[weaponIndex].durability = 1f;
+			} else if (SaveManager.Instance.saveCell.Weapons[weaponIndex].max_durability > 0f) {
+				SaveManager.Instance.saveCell.Weapons[weaponIndex].durability += 1f;
 			}
 			SaveManager.Instance.SaveData();
 			weaponPanel.SetWeaponButtons(weaponsAccessLength);
@@ -121,13 +121,13 @@ public class WeaponController : MonoBehaviour {
 			// 0..max_durability. Weapons with max_durability 0 never wear.
 			foreach(string name in usedWeaponDictionary.Keys) {
 				if (usedWeaponDictionary[name]) {
-					int num = weaponsDictionary[name];
-					if (SaveManager.Instance.saveCell.Weapons[num].max_durability > 0f) {
-						SaveManager.Instance.saveCell.Weapons[num].durability -= 1f;
-						if (SaveManager.Instance.saveCell.Weapons[num].durability < 0f) {
-							SaveManager.Instance.saveCell.Weapons[num].durability = 0f;
-						} else if (SaveManager.Instance.saveCell.Weapons[num].durability > SaveManager.Instance.saveCell.Weapons[num].max_durability) {
-							SaveManager.Instance.saveCell.Weapons[num].durability = SaveManager.Instance.saveCell.Weapons[num].max_durability;
+					int weaponIndex = weaponsDictionary[name];
+					if (SaveManager.Instance.saveCell.Weapons[weaponIndex].max_durability > 0f) {
+						SaveManager.Instance.saveCell.Weapons[weaponIndex].durability -= 1f;
+						if (SaveManager.Instance.saveCell.Weapons[weaponIndex].durability < 0f) {
+							SaveManager.Instance.saveCell.Weapons[weaponIndex].durability = 0f;
+						} else if (SaveManager.Instance.saveCell.Weapons[weaponIndex].durability > SaveManager.Instance.saveCell.Weapons[weaponIndex].max_durability) {
+							SaveManager.Instance.saveCell.Weapons[weaponIndex].durability = SaveManager.Instance.saveCell.Weapons[weaponIndex].max_durability;
 						}
 					}
 				}
