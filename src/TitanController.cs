@@ -116,8 +116,7 @@ public class TitanController : MonoBehaviour {
 				// koef flips sign after each rest, so the same step moves up and then down.
 				selfTransform.Translate(0.0f, koef * dt, 0.0f);
 				if(koef > 0.0f)	{
-					Vector3 v3Pos = selfTransform.position;
-					if((v3Pos.y - targetPoint.y) >= standHeight)	{
+					if((selfTransform.position.y - targetPoint.y) >= standHeight)	{
 						timerAction = UnityEngine.Random.Range(5.0f, 10.0f);
 						actionName = UnityEngine.Random.Range(0, 100) % 2 != 0 ? "mutant_idle" : "zombie_idle";
 						animator.SetBool(actionName, true);

@@ -23,7 +23,7 @@ public class WorldInit : MonoBehaviour {
 
 		for (int i = 0; i < prefabs.Length; i++){
 			if (prefabs[i] != null){
-				GameObject inst = Object.Instantiate(prefabs[i]);
+				Object.Instantiate(prefabs[i]);
 			}
 		}
 
