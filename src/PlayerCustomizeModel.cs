@@ -26,12 +26,12 @@ public class PlayerCustomizeModel : MonoBehaviour
         SetModelMesh();
     }
 
-    public void SetMesh(int meshNumber)
+    public void SetMesh(int num)
     {
-        if (count == 0 || meshNumber >= count || meshNumber < 0)
+        if (count == 0 || num >= count || num < 0)
             return;
 
-        currentMeshNumber = meshNumber;
+        currentMeshNumber = num;
         SetModelMesh();
     }
 
