@@ -79,26 +79,26 @@ public class HealthBoost : Boost
                     multiplier = 1/(multiplier + 1); //calculate inverse multiplier
 
 
-                    int r = (int)(multiplier * tpc.maxHealth);
+                    int newMaxHealth = (int)(multiplier * tpc.maxHealth);
 
-                    tpc.maxHealth = r; //change health by multiplier
+                    tpc.maxHealth = newMaxHealth; //change health by multiplier
 
-                    int f = (int)(tpc.currentHealth);
+                    int health = (int)(tpc.currentHealth);
 
-                    tpc.currentHealth = f <= r ? f : r; //clamp current health to max health
+                    tpc.currentHealth = health <= newMaxHealth ? health : newMaxHealth; //clamp current health to max health
                     break;
 
                 case UnitType.UNIT:
                     multiplier = -multiplier; //invert value
 
 
-                    r = (int)(multiplier + tpc.maxHealth);
+                    newMaxHealth = (int)(multiplier + tpc.maxHealth);
 
-                    tpc.maxHealth = r; //change health by value
+                    tpc.maxHealth = newMaxHealth; //change health by value
 
-                    f = (int)(tpc.currentHealth);
+                    health = (int)(tpc.currentHealth);
 
-                    tpc.currentHealth = f <= r ? f : r; //clamp current health to max health
+                    tpc.currentHealth = health <= newMaxHealth ? health : newMaxHealth; //clamp current health to max health
 
                     break;
             }
