@@ -124,7 +124,7 @@ public class WinLosePanel : MonoBehaviour
 		}
 		// The price is filled only when the shop has the resurrection entry, formatted with no
 		// decimals.
-		if (AmazonPriceText && TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
+		if ((bool)AmazonPriceText && (bool)TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
 		{
 			AmazonPriceText.text = TotemShopController.totemsDict["RESSURRECTION"].amazon.ToString("#0");
 		}
@@ -132,7 +132,7 @@ public class WinLosePanel : MonoBehaviour
 
 	public void BuyRessurrection()
 	{
-		if (MenuManager.Instance && TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
+		if ((bool)MenuManager.Instance && (bool)TotemShopController && TotemShopController.totemsDict.ContainsKey("RESSURRECTION"))
 		{
 			// Passes the price truncated to an int; nothing happens when the menu manager, the
 			// shop or the entry is missing.
