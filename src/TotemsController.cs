@@ -150,7 +150,7 @@ public class TotemsController : MonoBehaviour {
 	}
 
 	private IEnumerator CheckTotems() {
-		int totemCellID = 0;
+		int num = 0;
 		float startSeconds = 0f;
 		float secondsForSaving = 10f;
 		// The slot count is read once. The coroutine is restarted on every StartGame, so a changed
@@ -159,17 +159,17 @@ public class TotemsController : MonoBehaviour {
 		while (true) {
 			yield return yi;
 			for (int i = 0; i < Items.Length; i++) {
-				totemCellID = totemsNums[i];
-				if (length > totemCellID) {
-					if (SaveManager.Instance.saveCell.Totems[totemCellID].time > 0f) {
-						if (boostersDictionary.ContainsKey(SaveManager.Instance.saveCell.Totems[totemCellID].totem)) {
-							boostersDictionary[SaveManager.Instance.saveCell.Totems[totemCellID].totem].CheckBoost(checkingTime);
+				num = totemsNums[i];
+				if (length > num) {
+					if (SaveManager.Instance.saveCell.Totems[num].time > 0f) {
+						if (boostersDictionary.ContainsKey(SaveManager.Instance.saveCell.Totems[num].totem)) {
+							boostersDictionary[SaveManager.Instance.saveCell.Totems[num].totem].CheckBoost(checkingTime);
 						}
 						// Time can go below zero by up to checkingTime; the > 0 check on the next
 						// tick stops further countdown.
-						SaveManager.Instance.saveCell.Totems[totemCellID].time -= checkingTime;
+						SaveManager.Instance.saveCell.Totems[num].time -= checkingTime;
 					}
-					Items[i].SetTotemTime(SaveManager.Instance.saveCell.Totems[totemCellID].time, SaveManager.Instance.saveCell.Totems[totemCellID].maxTime);
+					Items[i].SetTotemTime(SaveManager.Instance.saveCell.Totems[num].time, SaveManager.Instance.saveCell.Totems[num].maxTime);
 				}
 			}
 			startSeconds += checkingTime;
